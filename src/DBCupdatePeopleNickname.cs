@@ -1,0 +1,33 @@
+using System.Collections;
+using System.Collections.Generic;
+using LitJson;
+
+[APItype.InformServerWithoutACK]
+public static class DBCupdatePeopleNicknameExt
+{
+    /// <summary>
+    /// Queues the rename and returns after one frame without waiting for the server, so the caller
+    /// never sees success or failure.
+    /// </summary>
+    public static IEnumerator updatePeopleNickname( this DatabaseManager dbm, People pio)
+	{
+		DBCupdatePeopleNickname command = new DBCupdatePeopleNickname( dbm, pio);
+		dbm.commandQueue.push( command);
+		yield return null;
+	}
+}
+
+public class DBCupdatePeopleNickname : DBCommandBase
+{
+	public DBCupdatePeopleNickname( DatabaseManager dbm, People pio) : base( dbm)
+	{
+		priority = 100;
+		targetAPI = "PeopleAction/updatePeopleNickname";
+		apiDebugCode = "PUPN";
+		
+		// Both values are read from the object when the command is built, so a later change to the
+		// nickname is not sent.
+		data["peopleId"	]			= pio.id;
+		data["nickname"	]	= pio.nickname;
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds a mission's progress bar value and its display label.
+/// </summary>
+public class MissionProgress {
+	public float progressBar;
+	public string progressLabel;
+
+	public MissionProgress(float progressBar, string progressLabel)
+	{
+		this.progressBar = progressBar;
+		this.progressLabel = progressLabel;
+	}
+}

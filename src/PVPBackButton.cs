@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class PVPBackButton : MonoBehaviour
+{
+	private	PVPGameManager	gameManager;
+	private DatabaseManager	dbManager;
+	
+	private void Start ()
+	{
+		gameManager = PVPGameManager.getRuntime();
+		dbManager = DatabaseManager.getRuntime();
+		UIEventListener listener = this.gameObject.GetComponent<UIEventListener> ();
+		// Needs a UIEventListener on this same object.
+		listener.OnTapDelegateList += backButtonPress;
+	}
+
+	public	void	backButtonPress(GameObject gameObj)
+	{
+		BattleResultDialog resultDialog;
+		// The result dialog is looked up on this button's direct parent only.
+		resultDialog = this.transform.parent.GetComponent<BattleResultDialog> ();
+		if (resultDialog != null) {
+				resultDialog.closeResult();
+		}
+
+		// Ranked and dummy practice matches show the reward chest; every other mode returns
+		// straight to the main map.
+		if (dbManager.pvpSetInfoObject.isRankMode () ||
+		    dbManager.pvpSetInfoObject.pvpMode == PvpModeSet.dummyPVP) {
+			resultDialog.setChestData ();
+		} else {
+				gameManager.backToSLG (gameObj);
+		}
+	}
+}
