@@ -236,7 +236,9 @@ public class DBCommandBase
 		CryptoStream cryStream = new CryptoStream(memStream, decryptor, CryptoStreamMode.Read);
 
 		byte[] strBytes = new byte[encryptedBytes.Length];
-		cryStream.Read(strBytes, 0, strBytes.Length);
+		int total = 0, read;
+		while( (read = cryStream.Read(strBytes, total, strBytes.Length - total)) > 0 )
+			total += read;
 
 		string r = System.Text.Encoding.UTF8.GetString (strBytes);
 

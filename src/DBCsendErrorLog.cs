@@ -12,3 +12,14 @@ public class DBCsendErrorLog : DBCommandBase
 		data["errorMsg"] = errorLogString;
 	}
 }
+
+public static class DBCsendErrorLogExt
+{
+	/// <summary>
+	/// Queues the upload and returns at once: it is called while an error message is being made.
+	/// </summary>
+	public static void sendErrorLog(this DatabaseManager dbm, string errorLogString)
+	{
+		dbm.commandQueue.push(new DBCsendErrorLog(dbm, errorLogString));
+	}
+}

@@ -1,0 +1,79 @@
+// Does the engine's part: creates what the first scene holds, steps the player loop, and reads
+// commands on standard input: tap <object path>, wait <seconds>, dump, quit.
+using System;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Host
+{
+	public static void Main()
+	{
+		firstScene();
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			string[] words = line.Trim().Split(new[] { ' ' }, 2);
+			string argument = words.Length > 1 ? words[1].Trim() : string.Empty;
+			switch (words[0]) {
+			case "tap": tap(argument); break;
+			case "wait": PlayerLoop.run(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "dump": Console.Write(dump()); break;
+			case "quit": PlayerLoop.quit(); return;
+			case "": break;
+			default: Console.WriteLine("unknown command: " + words[0]); break;
+			}
+		}
+		PlayerLoop.quit();
+	}
+
+	// The first scene: the database manager, the main camera with its input, and the FPS readout.
+	public static void firstScene()
+	{
+		new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
+		CameraControl.getRuntime();
+		var hud = new GameObject("HUDFPS");
+		hud.AddComponent<HUDFPS>().textDisplay = hud.AddComponent<TextMesh>();
+	}
+
+	// Presses and releases the pointer over the object, one frame each.
+	public static bool tap(string path)
+	{
+		GameObject target = GameObject.Find(path);
+		if (target == null) {
+			Console.WriteLine("no active object at " + path);
+			return false;
+		}
+		Collider2D collider = target.GetComponent<Collider2D>();
+		Vector3 world = collider != null ? collider.bounds.center : target.transform.position;
+		Vector3 screen = Camera.main.WorldToScreenPoint(world);
+		Input.setMouse(screen, true);
+		PlayerLoop.step();
+		Input.setMouse(screen, false);
+		PlayerLoop.step();
+		return true;
+	}
+
+	// The scene tree with active flags and the text of every label: the screen as text.
+	public static string dump()
+	{
+		var text = new StringBuilder();
+		foreach (GameObject root in PlayerLoop.rootObjects())
+			dump(root.transform, 0, text);
+		return text.ToString();
+	}
+
+	static void dump(Transform t, int depth, StringBuilder text)
+	{
+		text.Append(' ', depth * 2).Append(t.name);
+		if (!t.gameObject.activeSelf)
+			text.Append(" [inactive]");
+		foreach (Component c in t.gameObject.GetComponents<Component>())
+			if (c is Renderer r && !r.enabled)
+				text.Append(" [hidden]");
+			else if (c.GetType().GetProperty("text") is PropertyInfo p && p.PropertyType == typeof(string))
+				text.Append(" \"").Append(p.GetValue(c)).Append('"');
+		text.Append('\n');
+		foreach (Transform child in t)
+			dump(child, depth + 1, text);
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public static class CoroutineUtility
+{
+	/// <summary>
+	/// A flag that a coroutine polls: turned on by a callback or a button, reset by the waiter.
+	/// </summary>
+	public class Trigger
+	{
+		private bool on;
+
+		public void turnOn(GameObject go = null)
+		{
+			on = true;
+		}
+
+		public bool isOn()
+		{
+			return on;
+		}
+
+		public void reset()
+		{
+			on = false;
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Runs the commands one after another, the lowest priority value first. A command more urgent
+/// than the one running (a login asked for while a command waits on RELOGIN) runs at once.
+/// </summary>
+public class DBCommandQueue
+{
+	private DatabaseManager dbm;
+	private List<DBCommandBase> waiting = new List<DBCommandBase>();
+	private DBCommandBase current;
+
+	public DBCommandQueue(DatabaseManager dbm)
+	{
+		this.dbm = dbm;
+	}
+
+	public void push(DBCommandBase command)
+	{
+		if (current != null && command.priority < current.priority) {
+			dbm.StartCoroutine(command.execute());
+			return;
+		}
+		waiting.Add(command);
+	}
+
+	public IEnumerator run()
+	{
+		while (true) {
+			if (waiting.Count == 0) {
+				yield return null;
+				continue;
+			}
+			DBCommandBase next = waiting[0];
+			foreach (DBCommandBase command in waiting) {
+				if (command.priority < next.priority) {
+					next = command;
+				}
+			}
+			waiting.Remove(next);
+			current = next;
+			yield return dbm.StartCoroutine(next.execute());
+			current = null;
+		}
+	}
+}

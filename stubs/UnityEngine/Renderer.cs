@@ -1,0 +1,34 @@
+// Stand-in for the renderers and TextMesh: they hold what would be drawn and draw nothing.
+namespace UnityEngine
+{
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = new Color(1, 1, 1);
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class TextMesh : Component
+	{
+		public string text { get; set; }
+		public Color color = new Color(1, 1, 1);
+	}
+
+	public static class GUI
+	{
+		public static Color color = new Color(1, 1, 1);
+
+		public static void Label(Rect position, string text) { }
+	}
+
+	public class PropertyAttribute : System.Attribute { }
+
+	[System.AttributeUsage(System.AttributeTargets.Field)]
+	public class SerializeField : System.Attribute { }
+}

@@ -1,0 +1,46 @@
+// Test helper: a fresh engine, the game server stand-in on the settings' port, and the host's
+// first scene, for each test.
+using System;
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Play : IDisposable
+{
+	public readonly GameServer server;
+
+	public Play(bool boot = true)
+	{
+		PlayerLoop.reset();
+		server = new GameServer(GameServer.settingsPort());
+		server.start();
+		if (boot) {
+			Host.firstScene();
+			run(1f);
+		}
+	}
+
+	public DatabaseManager dbm { get { return DatabaseManager.getRuntime(); } }
+
+	public void run(float seconds) { PlayerLoop.run(seconds); }
+
+	public void tap(string path)
+	{
+		Assert.True(Host.tap(path), "nothing to tap at " + path);
+	}
+
+	public string screen { get { return Host.dump(); } }
+
+	public string label(string path) { return GameObject.Find(path).GetComponent<TextMesh>().text; }
+
+	// Runs a coroutine on the database manager, as the game's own callers do.
+	public Coroutine start(IEnumerator routine) { return dbm.StartCoroutine(routine); }
+
+	public void Dispose()
+	{
+		PlayerLoop.reset();
+		server.stop();
+	}
+}
