@@ -72,7 +72,7 @@ namespace UnityEngine
 			if (found == null && gameObject.placeholder) {
 				Transform t = this;
 				foreach (string part in path.Split('/'))
-					t = t.Find(part) ?? t.makeChild(part);
+					t = t.findPath(new[] { part }, 0, false) ?? t.makeChild(part);
 				return t;
 			}
 			return found;
