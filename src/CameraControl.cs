@@ -14,6 +14,8 @@ public class CameraControl : MonoBehaviour
 
 	private static CameraControl instance;
 
+	public Transform center; // 화면 가운데의 월드 지점 (z = 0)
+
 	private GameObject lastObject;
 	private TouchEvent lastEvent = TouchEvent.None;
 	private Vector3 pressPosition;
@@ -36,6 +38,11 @@ public class CameraControl : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		if (center == null) {
+			center = new GameObject("Center").transform;
+			center.SetParent(transform, false);
+			center.localPosition = new Vector3(0, 0, -transform.position.z);
+		}
 	}
 
 	public GameObject getLastObject()

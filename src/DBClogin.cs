@@ -43,6 +43,9 @@ public class DBClogin : DBCommandBase
 			dbm.id = JsonToValue.Long(result.data, "id", 0);
 			dbm.loginHash = JsonToValue.Long(result.data, "loginHash", 0);
 			dbm.userInfo = new UserInfoObject(result.data["userInfo"]);
+			dbm.readSettings(result.data["settings"]);
+			dbm.tribeInfo = new TribalInfoObject(result.data["tribal"]);
+			dbm.guildSummary = result.data.Contains("bandSummary") ? new GuildSummaryInfoObject(result.data["bandSummary"]) : new GuildSummaryInfoObject();
 			Debug.Log("Logged in as " + dbm.userInfo.name);
 		}
 		executing = Status.completed;

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using LitJson;
 
@@ -13,9 +15,62 @@ public class DatabaseManager : MonoBehaviour
 
 	public DBCommandQueue commandQueue { get; private set; }
 
+	public enum ItemType
+	{
+		coin = 1, soulGem = 2, friendlyPoint = 3, clover = 4, meat = 5, grass = 6, fish = 7, shell = 8,
+		wood = 9, stone = 10, honey = 16,
+		backpackItem = 500, dinoPiece = 1000, soulBone = 2000, battleItem = 3000, itemManualBook = 4000, dinoSkin = 5000
+	}
+
+	public enum BlessingEffect { dinoAtk }
+
 	public long id;
 	public long loginHash;
 	public UserInfoObject userInfo;
+	public TribalInfoObject tribeInfo;
+	public GuildSummaryInfoObject guildSummary;
+
+	public SocialHub socialHub;
+	public Mailbox mailbox;
+	public MissionCenter missionCenter = new MissionCenter();
+	public List<int> formulaList = new List<int>();
+	public List<int> possessDinoSkinsList = new List<int>();
+
+	// 전투 상대
+	public PvPSetInfoObject pvpSetInfoObject;
+	public TribalInfoObject enemyTribeInfo;
+	public GuildSummaryInfoObject enemyGuildSummary;
+
+	// 국가전: 거점마다 세 상대
+	public List<PvPSetInfoObject> nationWarOpponentSummaries = new List<PvPSetInfoObject>();
+	public List<TribalInfoObject> nationWarOpponentTribes = new List<TribalInfoObject>();
+	public List<GuildSummaryInfoObject> nationWarOpponentGuildList = new List<GuildSummaryInfoObject>();
+	public NationWarDymanicInfoObject nationWarStatus;
+	public List<RankingInfoObject>[] nationWarRankingList = { new List<RankingInfoObject>(), new List<RankingInfoObject>(), new List<RankingInfoObject>() };
+
+	public List<PvPlogSummaryInfoObject> pvpAttackerRaidLogs = new List<PvPlogSummaryInfoObject>();
+	public List<PvPlogSummaryInfoObject> pvpDefenderRaidLogs = new List<PvPlogSummaryInfoObject>();
+	public List<PvPlogSummaryInfoObject> pvpAttackerRankLogs = new List<PvPlogSummaryInfoObject>();
+	public List<PvPlogSummaryInfoObject> pvpDefenderRankLogs = new List<PvPlogSummaryInfoObject>();
+	public List<DvDlogSummaryInfoObject> dvdAttackerRankLogs = new List<DvDlogSummaryInfoObject>();
+	public List<DvDlogSummaryInfoObject> dvdDefenderRankLogs = new List<DvDlogSummaryInfoObject>();
+
+	// 서버 설정 (로그인 때 받음)
+	public Dictionary<int, BlessingStaticInfoObject> blessingSettings = new Dictionary<int, BlessingStaticInfoObject>();
+	public Dictionary<int, AbilityInfoObject> abilitySettings = new Dictionary<int, AbilityInfoObject>();
+	public List<SoulBoneStaitcInfo> soulBoneStaticInfo = new List<SoulBoneStaitcInfo>();
+	public List<SoulBoneBonusStaticInfo> soulBoneBonusStaticInfo = new List<SoulBoneBonusStaticInfo>();
+	public int receiveFriendlyPointLimitPerDay;
+	public int soulBoneLimit;
+	public int dinoPiecesToDinoRate;
+	public float tribalConstructionValueDinoZooCountWeight;
+	public float tribalConstructionValueWorkerLiveAreaWeight;
+	public float tribalConstructionValueDefenderLiveAreaWeight;
+	public float tribalConstructionValueAttackerLiveAreaWeight;
+	public float tribalDefenseValueHouseLevelWeight;
+	public float tribalDefenseValuePeopleHpWeight;
+	public float tribalDefenseValuePeopleDpsWeight;
+	public float tribalDefenseValueHouseEquipSoulLevelWeight;
 
 	private JsonData localeTable;
 	private Coroutine booting;
@@ -35,6 +90,43 @@ public class DatabaseManager : MonoBehaviour
 		instance = this;
 		commandQueue = new DBCommandQueue(this);
 		StartCoroutine(commandQueue.run());
+		socialHub = gameObject.AddComponent<SocialHub>();
+		socialHub.initialize();
+		mailbox = gameObject.AddComponent<Mailbox>();
+		mailbox.initialize(this);
+	}
+
+	// 로그인 응답의 설정값
+	public void readSettings(JsonData settings)
+	{
+		blessingSettings.Clear();
+		foreach (JsonData blessing in settings["blessings"]) {
+			BlessingStaticInfoObject info = new BlessingStaticInfoObject(blessing);
+			blessingSettings[info.id] = info;
+		}
+		abilitySettings.Clear();
+		foreach (JsonData ability in settings["abilities"]) {
+			AbilityInfoObject info = new AbilityInfoObject(ability);
+			abilitySettings[info.id] = info;
+		}
+		soulBoneStaticInfo.Clear();
+		foreach (JsonData info in settings["soulBoneStatic"])
+			soulBoneStaticInfo.Add(new SoulBoneStaitcInfo(info));
+		soulBoneBonusStaticInfo.Clear();
+		foreach (JsonData info in settings["soulBoneBonus"])
+			soulBoneBonusStaticInfo.Add(new SoulBoneBonusStaticInfo(info));
+		receiveFriendlyPointLimitPerDay = JsonToValue.Int(settings, "receiveFriendlyPointLimitPerDay", 0);
+		dinoPiecesToDinoRate = JsonToValue.Int(settings, "dinoPiecesToDinoRate", 0);
+		soulBoneLimit = JsonToValue.Int(settings, "soulBoneLimit", 0);
+		JsonData weights = settings["tribalValueWeights"];
+		tribalConstructionValueDinoZooCountWeight = JsonToValue.Float(weights, "constructionDinoZooCount", 0);
+		tribalConstructionValueWorkerLiveAreaWeight = JsonToValue.Float(weights, "constructionWorkerLiveArea", 0);
+		tribalConstructionValueDefenderLiveAreaWeight = JsonToValue.Float(weights, "constructionDefenderLiveArea", 0);
+		tribalConstructionValueAttackerLiveAreaWeight = JsonToValue.Float(weights, "constructionAttackerLiveArea", 0);
+		tribalDefenseValueHouseLevelWeight = JsonToValue.Float(weights, "defenseHouseLevel", 0);
+		tribalDefenseValuePeopleHpWeight = JsonToValue.Float(weights, "defensePeopleHp", 0);
+		tribalDefenseValuePeopleDpsWeight = JsonToValue.Float(weights, "defensePeopleDps", 0);
+		tribalDefenseValueHouseEquipSoulLevelWeight = JsonToValue.Float(weights, "defenseHouseEquipSoulLevel", 0);
 	}
 
 	void Start()
@@ -63,6 +155,19 @@ public class DatabaseManager : MonoBehaviour
 			node = node[key.ToString()];
 		}
 		return node != null && node.IsString ? (string)node : string.Join(".", keys);
+	}
+
+	// 기기에 저장된 파일 (없으면 빈 문자열)
+	public string readFromFile(string filename)
+	{
+		string path = Path.Combine(Application.persistentDataPath, filename);
+		return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
+	}
+
+	public void writeToFile(string filename, string text)
+	{
+		Directory.CreateDirectory(Application.persistentDataPath);
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, filename), text);
 	}
 
 	// 처음부터 다시 시작

@@ -1,5 +1,3 @@
-using System.Collections;
-
 namespace LitJson
 {
 	/// <summary>
@@ -49,6 +47,11 @@ namespace LitJson
 		{
 			JsonData v = get(json, key);
 			return v != null && v.IsString ? (string)v : defaultValue;
+		}
+
+		public static int[] IntArray(JsonData json, string key)
+		{
+			return IntArray(json, key, new int[0]);
 		}
 
 		public static int[] IntArray(JsonData json, string key, int[] defaultValue)

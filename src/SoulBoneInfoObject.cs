@@ -40,7 +40,7 @@ public class SoulBoneInfoObject
 		if(mainEffect != null)
 			effectList.Add(mainEffect);
 		
-		if(json["subEffectList"] != null)
+		if(json.Contains("subEffectList"))
 		{
 			for(int i = 0; i < json["subEffectList"].Count; i++)
 			{
@@ -90,6 +90,7 @@ public class SoulBoneInfoObject
 		// With no abilities, mainEffect is written as an empty JSON array rather than an effect
 		// object.
 		string tmpJson = JsonMapper.ToJson(tmpList);
+		jsonData["subEffectList"] = JsonMapper.ToObject(new JsonReader(tmpJson));
 		if(abilities.Count == 0)
 		{
 			jsonData["mainEffect"]	= JsonMapper.ToObject(new JsonReader(tmpJson));

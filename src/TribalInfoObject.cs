@@ -1,11 +1,8 @@
 using System;
-using yIRC;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using UnityEngine.Purchasing;
 
 [System.Serializable]
 public class TribalInfoObject
@@ -343,9 +340,7 @@ public class TribalInfoObject
         }
 
         #region 大關表流水號
-        // The fallback here is null, unlike the collections above, which fall back to empty
-        // arrays.
-        int[] communicationPveStage = JsonToValue.IntArray(json, "pveStages", null); 
+        int[] communicationPveStage = JsonToValue.IntArray(json, "pveStages", new int[0]); 
         #endregion
 
         #region 生產狀態集合
@@ -782,11 +777,12 @@ public class TribalInfoObject
 
     /// <summary>
     /// Only the first blessing whose configured type matches is used. Every blessing id must exist
-    /// in dbManager.blessingSettings, or the lookup fails. When nothing matches, the result is 0.
+    /// in dbManager.blessingSettings, or the lookup fails. When nothing matches, the result is
+    /// defaultValue.
     /// </summary>
     public static float getBlessingParameter(TribalInfoObject target, DatabaseManager dbManager, DatabaseManager.BlessingEffect type, int paramID = 0, float defaultValue = 0)
     {
-        float result = 0;
+        float result = defaultValue;
         BlessingDynamicInfoObject buff = target.blessings.Find(x => dbManager.blessingSettings[x.id].type == type);
         if (buff != null)
         {

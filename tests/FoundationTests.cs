@@ -24,7 +24,7 @@ public class FoundationTests
 			Assert.Equal("Ugga", play.dbm.userInfo.name);
 			JsonData login = play.server.requests("MemberAction/login")[0];
 			Assert.Equal(AdvertisingId.val, (string)login["deviceId"]);
-			JsonData member = play.server.state["members"][0];
+			JsonData member = play.player;
 			Assert.Equal((long)member["id"], play.dbm.id);
 			Assert.Equal((long)member["loginHash"], play.dbm.loginHash);
 			Assert.Equal((int)member["userInfo"]["showId"], play.dbm.userInfo.showId);
@@ -44,7 +44,7 @@ public class FoundationTests
 			Assert.Null(GameObject.Find("ConfirmDialog"));
 			Assert.Equal("Unknown API: TestAction/unknown", (string)play.server.requests("MessageAction/sendErrorLog")[0]["errorMsg"]);
 			Assert.True(play.server.requests("MemberAction/login").Count >= 2);
-			Assert.Equal((long)play.server.state["members"][0]["loginHash"], play.dbm.loginHash);
+			Assert.Equal((long)play.player["loginHash"], play.dbm.loginHash);
 		}
 	}
 
@@ -58,7 +58,7 @@ public class FoundationTests
 			Assert.Equal(2, play.server.requests("MemberAction/login").Count);
 			List<JsonData> logs = play.server.requests("MessageAction/sendErrorLog");
 			Assert.Equal(2, logs.Count);
-			Assert.Equal((long)play.server.state["members"][0]["loginHash"], long.Parse((string)logs[1]["member"]["loginHash"]));
+			Assert.Equal((long)play.player["loginHash"], long.Parse((string)logs[1]["member"]["loginHash"]));
 			Assert.Equal(1, play.server.state["errorLogs"].Count);
 			Assert.Null(GameObject.Find("ConfirmDialog"));
 		}
@@ -77,7 +77,7 @@ public class FoundationTests
 			play.tap("ConfirmDialog/OkButton");
 			play.run(1f);
 			Assert.Equal(2, play.server.requests("MemberAction/login").Count);
-			Assert.False((bool)play.server.state["members"][0]["stale"]);
+			Assert.False((bool)play.player["stale"]);
 		}
 	}
 

@@ -14,6 +14,7 @@ public class Play : IDisposable
 	public Play(bool boot = true)
 	{
 		PlayerLoop.reset();
+		Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
 		server = new GameServer(GameServer.settingsPort());
 		server.start();
 		if (boot) {
@@ -23,6 +24,9 @@ public class Play : IDisposable
 	}
 
 	public DatabaseManager dbm { get { return DatabaseManager.getRuntime(); } }
+
+	// The server's record of the player: the member made at the first login.
+	public LitJson.JsonData player { get { LitJson.JsonData members = server.state["members"]; return members[members.Count - 1]; } }
 
 	public void run(float seconds) { PlayerLoop.run(seconds); }
 

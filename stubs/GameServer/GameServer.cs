@@ -34,6 +34,8 @@ public partial class GameServer
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		apis["MemberAction/login"] = login;
 		apis["MessageAction/sendErrorLog"] = sendErrorLog;
+		registerBattles();
+		registerMail();
 	}
 
 	public static int settingsPort()
@@ -146,11 +148,39 @@ public partial class GameServer
 
 	JsonData list(string key)
 	{
-		if (!state.ContainsKey(key) || state[key] == null || !state[key].IsArray) {
-			state[key] = new JsonData();
-			state[key].SetJsonType(JsonType.Array);
-		}
+		if (!state.ContainsKey(key) || state[key] == null || !state[key].IsArray)
+			state[key] = array();
 		return state[key];
+	}
+
+	static JsonData copy(JsonData json)
+	{
+		return JsonMapper.ToObject(json.ToJson());
+	}
+
+	static JsonData array()
+	{
+		var empty = new JsonData();
+		empty.SetJsonType(JsonType.Array);
+		return empty;
+	}
+
+	static int num(JsonData json, string key)
+	{
+		return JsonToValue.Int(json, key, 0);
+	}
+
+	static void add(JsonData json, string key, int delta)
+	{
+		json[key] = num(json, key) + delta;
+	}
+
+	// Takes the cost from a counter, or refuses when there is not enough.
+	static void spend(JsonData json, string key, int cost)
+	{
+		if (num(json, key) < cost)
+			throw new Failure(ResponseType.NOT_ALLOWED, "Not enough " + key);
+		add(json, key, -cost);
 	}
 
 	JsonData findMember(long id)
@@ -172,21 +202,27 @@ public partial class GameServer
 			if (JsonToValue.String(m, "deviceId", null) == device)
 				member = m;
 		if (member == null) {
-			member = JsonMapper.ToObject(state["newMember"].ToJson());
+			member = copy(state["newMember"]);
 			long id = JsonToValue.Long(state, "nextMemberId", 1);
 			state["nextMemberId"] = id + 1;
 			member["id"] = id;
 			member["deviceId"] = device;
 			member["userInfo"]["showId"] = (int)(id + JsonToValue.Long(state, "showIdOffset", 0));
+			member["tribal"]["memberId"] = id;
 			list("members").Add(member);
 		}
 		member["loginHash"] = (long)random.Next(1, int.MaxValue) * 1000 + random.Next(1000);
 		member["stale"] = false;
+		matchCandidates(member);
 
 		var data = new JsonData();
 		data["id"] = member["id"];
 		data["loginHash"] = member["loginHash"];
 		data["userInfo"] = member["userInfo"];
+		data["settings"] = state["settings"];
+		data["tribal"] = member["tribal"];
+		if (member.Contains("bandSummary"))
+			data["bandSummary"] = member["bandSummary"];
 		return data;
 	}
 

@@ -4,6 +4,9 @@ namespace UnityEngine
 {
 	public static class Application
 	{
+		// Where the game keeps its files; the host and the tests may point it elsewhere.
+		public static string persistentDataPath = System.IO.Path.Combine(System.AppContext.BaseDirectory, "PersistentData");
+
 		public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
 
 		public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod)

@@ -10,11 +10,48 @@ namespace UnityEngine
 		public string text { get; internal set; }
 	}
 
-	public class Sprite : Object { }
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
 
-	public class Texture : Object { }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		{
+			return new Sprite { texture = texture };
+		}
+	}
 
-	public class Texture2D : Texture { }
+	public enum TextureFormat { RGB24 }
+
+	public enum FilterMode { Point }
+
+	public class Texture : Object
+	{
+		public FilterMode filterMode;
+	}
+
+	// A texture keeps its size and pixels; nothing is drawn.
+	public class Texture2D : Texture
+	{
+		Color[] pixels;
+
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, false) { }
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		{
+			this.width = width;
+			this.height = height;
+			pixels = new Color[width * height];
+		}
+
+		public int width { get; private set; }
+		public int height { get; private set; }
+
+		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
+
+		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
+
+		public void Apply() { }
+	}
 
 	public class AudioClip : Object { }
 

@@ -21,6 +21,7 @@ namespace UnityEngine
 		static readonly List<WWW> pending = new List<WWW>();
 		readonly Task<HttpResponseMessage> request;
 		string body;
+		byte[] bodyBytes;
 		string failure;
 
 		public WWW(string url) : this(url, null) { }
@@ -45,7 +46,8 @@ namespace UnityEngine
 					return false;
 				try {
 					HttpResponseMessage response = request.Result;
-					body = response.Content.ReadAsStringAsync().Result;
+					bodyBytes = response.Content.ReadAsByteArrayAsync().Result;
+					body = System.Text.Encoding.UTF8.GetString(bodyBytes);
 					if (!response.IsSuccessStatusCode)
 						failure = (int)response.StatusCode + " " + response.ReasonPhrase;
 				} catch (AggregateException e) {
@@ -56,6 +58,18 @@ namespace UnityEngine
 		}
 
 		public string text { get { return isDone ? body ?? string.Empty : string.Empty; } }
+
+		public byte[] bytes { get { return isDone && bodyBytes != null ? bodyBytes : new byte[0]; } }
+
+		// A PNG answer gives a blank texture of the image's size (its header holds width and height).
+		public Texture2D texture {
+			get {
+				byte[] b = bytes;
+				if (b.Length < 24 || b[1] != 'P' || b[2] != 'N' || b[3] != 'G')
+					return null;
+				return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]);
+			}
+		}
 
 		public string error { get { return isDone ? failure : null; } }
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// The arena battle modes.
+/// </summary>
+public enum ArenaModeSet
+{
+}

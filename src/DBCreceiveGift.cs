@@ -1,0 +1,32 @@
+using System.Collections;
+using LitJson;
+
+[APItype.InformServerWithACK]
+public static class DBCreceiveGiftExt
+{
+	/// <summary>
+	/// Claims the gift of a mail on the server; the caller then adds the items to the tribe.
+	/// </summary>
+	public static IEnumerator receiveGift(this DatabaseManager dbm, int mailID)
+	{
+		DBCreceiveGift command = new DBCreceiveGift(dbm, mailID);
+		dbm.commandQueue.push(command);
+
+		while(command.executing != DBCommandBase.Status.completed)
+			yield return null;
+
+		if(!command.result.isSuccess)
+			yield return dbm.StartCoroutine(SystemDialog.confirmDialog(command.getErrorMessage(), string.Empty));
+	}
+}
+
+public class DBCreceiveGift : DBCommandBase
+{
+	public DBCreceiveGift(DatabaseManager dbm, int mailID) : base(dbm)
+	{
+		priority = 100;
+		targetAPI = "MessageAction/receiveGift";
+		apiDebugCode = "RCGF";
+		data["messageId"] = mailID;
+	}
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using LitJson;
+
+/// <summary>
+/// A dino of the tribe as the server keeps it.
+/// </summary>
+public class DinoDynamicInfoObject
+{
+	public int id;
+	public int soulLevel;
+	public List<int> equipPeopleIds;
+	public List<int> battleItems;
+
+	public DinoDynamicInfoObject(JsonData json)
+	{
+		id = JsonToValue.Int(json, "id", -1);
+		soulLevel = JsonToValue.Int(json, "soulLevel", 0);
+		equipPeopleIds = new List<int>(JsonToValue.IntArray(json, "equipPeopleIds", new int[0]));
+		battleItems = new List<int>(JsonToValue.IntArray(json, "battleItems", new int[0]));
+	}
+
+	public JsonData ToObject()
+	{
+		JsonData json = new JsonData();
+		json["id"] = id;
+		json["soulLevel"] = soulLevel;
+		json["equipPeopleIds"] = JsonMapper.ToObject(JsonMapper.ToJson(equipPeopleIds));
+		json["battleItems"] = JsonMapper.ToObject(JsonMapper.ToJson(battleItems));
+		return json;
+	}
+}
