@@ -65,7 +65,7 @@ public partial class GameServer
 			if ((bool)b["open"] && (long)b["attackerId"] == (long)member["id"] && (string)b["mode"] == mode && (id == -1 || (long)b["id"] == id))
 				found = b;
 		if (found == null)
-			throw new Failure(ResponseType.NOT_ALLOWED, "No open " + mode + " battle");
+			throw new Failure(REFUSED, "No open " + mode + " battle");
 		return found;
 	}
 
@@ -102,7 +102,7 @@ public partial class GameServer
 			isFriend |= (int)friend == showId;
 		JsonData defender = byShowId(showId);
 		if (!isFriend || defender == null)
-			throw new Failure(ResponseType.NOT_ALLOWED, "Not a friend: " + showId);
+			throw new Failure(REFUSED, "Not a friend: " + showId);
 		closeAll(member, mode);
 		var data = new JsonData();
 		data["pvpSet"] = pvpSet(newBattle(member, defender, mode), defender);
@@ -155,7 +155,7 @@ public partial class GameServer
 				if ((bool)b["open"] && (long)b["id"] == (long)set["id"] && (long)b["attackerId"] == (long)member["id"] && (string)b["mode"] == mode)
 					battle = b;
 		if (battle == null)
-			throw new Failure(ResponseType.NOT_ALLOWED, "No open battle " + set["id"].ToJson());
+			throw new Failure(REFUSED, "No open battle " + set["id"].ToJson());
 		finishPvp(member, battle, num(set, "result"));
 		add(member["tribal"], "coin", num(set, "totemCoin"));
 		foreach (JsonData house in set["houseCoin"])
@@ -178,7 +178,7 @@ public partial class GameServer
 			if ((bool)b["open"] && (long)b["attackerId"] == (long)member["id"] && ((string)b["mode"] == "raid" || (string)b["mode"] == "rank"))
 				battle = battle ?? b;
 		if (battle == null)
-			throw new Failure(ResponseType.NOT_ALLOWED, "No battle to quit");
+			throw new Failure(REFUSED, "No battle to quit");
 		finishPvp(member, battle, 0);
 		return null;
 	}
@@ -207,7 +207,7 @@ public partial class GameServer
 	JsonData stage(int id)
 	{
 		if (!state["pveStages"].Contains(id.ToString()))
-			throw new Failure(ResponseType.NOT_ALLOWED, "No stage " + id);
+			throw new Failure(REFUSED, "No stage " + id);
 		return state["pveStages"][id.ToString()];
 	}
 
@@ -266,7 +266,7 @@ public partial class GameServer
 	JsonData nationWarList(JsonData member, int station, bool reset)
 	{
 		if (station < 1 || station > 3)
-			throw new Failure(ResponseType.NOT_ALLOWED, "No station " + station);
+			throw new Failure(REFUSED, "No station " + station);
 		JsonData offsets = member["nationWar"].Contains("offsets") ? member["nationWar"]["offsets"] : (member["nationWar"]["offsets"] = JsonMapper.ToObject("[0,0,0]"));
 		if (reset)
 			offsets[station - 1] = (int)offsets[station - 1] + 3;
@@ -334,6 +334,6 @@ public partial class GameServer
 				p["nickname"] = request["nickname"];
 				return null;
 			}
-		throw new Failure(ResponseType.NOT_ALLOWED, "No villager " + num(request, "peopleId"));
+		throw new Failure(REFUSED, "No villager " + num(request, "peopleId"));
 	}
 }

@@ -48,7 +48,7 @@ public partial class GameServer
 			else
 				kept.Add(g);
 		if (gift == null)
-			throw new Failure(ResponseType.NOT_ALLOWED, "No gift " + num(request, "messageId"));
+			throw new Failure(REFUSED, "No gift " + num(request, "messageId"));
 		state["gifts"] = kept;
 		JsonData items = array();
 		foreach (JsonData item in gift["items"])

@@ -20,6 +20,9 @@ public partial class GameServer
 		public Failure(int type, string message) : base(message) { this.type = type; }
 	}
 
+	// A request that the game's rules refuse: the game shows the message as it is.
+	public const int REFUSED = 100;
+
 	readonly HttpListener listener = new HttpListener();
 	readonly Dictionary<string, Func<JsonData, JsonData, JsonData>> apis = new Dictionary<string, Func<JsonData, JsonData, JsonData>>();
 	readonly List<KeyValuePair<string, JsonData>> received = new List<KeyValuePair<string, JsonData>>();
@@ -179,7 +182,7 @@ public partial class GameServer
 	static void spend(JsonData json, string key, int cost)
 	{
 		if (num(json, key) < cost)
-			throw new Failure(ResponseType.NOT_ALLOWED, "Not enough " + key);
+			throw new Failure(REFUSED, "Not enough " + key);
 		add(json, key, -cost);
 	}
 
@@ -210,6 +213,13 @@ public partial class GameServer
 			member["userInfo"]["showId"] = (int)(id + JsonToValue.Long(state, "showIdOffset", 0));
 			member["tribal"]["memberId"] = id;
 			list("members").Add(member);
+			// The template's past attacks on the new player become its defence logs.
+			foreach (JsonData attack in member["attacks"]) {
+				JsonData entry = copy(attack);
+				entry["attackerId"] = byShowId(num(attack, "attackerShowId"))["id"];
+				entry["defenderId"] = id;
+				list("logs").Add(entry);
+			}
 		}
 		member["loginHash"] = (long)random.Next(1, int.MaxValue) * 1000 + random.Next(1000);
 		member["stale"] = false;
