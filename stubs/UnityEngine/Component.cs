@@ -17,7 +17,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 
@@ -92,8 +91,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -111,9 +108,5 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { PlayerLoop.stopCoroutine(this, c => c == routine); }
 
 		public void StopCoroutine(string methodName) { PlayerLoop.stopCoroutine(this, c => c.methodName == methodName); }
-
-		public void StopAllCoroutines() { PlayerLoop.stopCoroutines(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -148,19 +148,6 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() { return components.FindAll(c => c is T && !c.destroyed).ConvertAll(c => (T)(object)c).ToArray(); }
 
-		public T GetComponentInChildren<T>()
-		{
-			T found = GetComponent<T>();
-			if (found != null)
-				return found;
-			foreach (Transform child in transform) {
-				found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null)
-					return found;
-			}
-			return default(T);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var found = new List<T>();

@@ -39,15 +39,6 @@ namespace UnityEngine
 			PlayerLoop.destroyLater(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj == null)
-				return;
-			obj.destroyNow();
-		}
-
-		public static void DontDestroyOnLoad(Object target) { }
-
 		internal virtual void destroyNow() { destroyed = true; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
 
-		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
-
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
@@ -32,10 +30,6 @@ namespace UnityEngine
 		}
 
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
@@ -63,8 +57,6 @@ namespace UnityEngine
 				PlayerLoop.removeRoot(gameObject);
 			parentValue = null;
 		}
-
-		public void Translate(Vector3 translation) { position += translation; }
 
 		public Transform Find(string path)
 		{
@@ -97,14 +89,6 @@ namespace UnityEngine
 						return found;
 				}
 			return null;
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentValue)
-				if (t == other)
-					return true;
-			return false;
 		}
 	}
 }

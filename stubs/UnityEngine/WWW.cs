@@ -59,12 +59,10 @@ namespace UnityEngine
 
 		public string text { get { return isDone ? body ?? string.Empty : string.Empty; } }
 
-		public byte[] bytes { get { return isDone && bodyBytes != null ? bodyBytes : new byte[0]; } }
-
 		// A PNG answer gives a blank texture of the image's size (its header holds width and height).
 		public Texture2D texture {
 			get {
-				byte[] b = bytes;
+				byte[] b = isDone && bodyBytes != null ? bodyBytes : new byte[0];
 				if (b.Length < 24 || b[1] != 'P' || b[2] != 'N' || b[3] != 'G')
 					return null;
 				return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]);

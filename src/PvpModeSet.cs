@@ -1,0 +1,2 @@
+// The battle modes are one enum, PvPuiManager.PvpModeSet; the files that name it bare mean it too.
+global using PvpModeSet = PvPuiManager.PvpModeSet;
