@@ -46,7 +46,7 @@ public static class SystemDialog
 	private static GameObject open(string name, string message, string title)
 	{
 		GameObject dialog = new GameObject(name);
-		Vector3 front = Camera.main.transform.position;
+		Vector3 front = CameraControl.getRuntime().transform.position;
 		front.z += 5f;
 		dialog.transform.position = front;
 		dialog.AddComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
