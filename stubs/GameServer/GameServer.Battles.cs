@@ -57,12 +57,17 @@ public partial class GameServer
 		return battle;
 	}
 
+	static bool isOpen(JsonData battle, JsonData member, string mode)
+	{
+		return (bool)battle["open"] && (long)battle["attackerId"] == (long)member["id"] && (string)battle["mode"] == mode;
+	}
+
 	// The member's open battle of a mode (with that id, or the latest when id is -1).
 	JsonData openBattle(JsonData member, string mode, long id)
 	{
 		JsonData found = null;
 		foreach (JsonData b in list("battles"))
-			if ((bool)b["open"] && (long)b["attackerId"] == (long)member["id"] && (string)b["mode"] == mode && (id == -1 || (long)b["id"] == id))
+			if (isOpen(b, member, mode) && (id == -1 || (long)b["id"] == id))
 				found = b;
 		if (found == null)
 			throw new Failure(REFUSED, "No open " + mode + " battle");
@@ -79,7 +84,7 @@ public partial class GameServer
 	void closeAll(JsonData member, string mode)
 	{
 		foreach (JsonData b in list("battles"))
-			if ((bool)b["open"] && (long)b["attackerId"] == (long)member["id"] && (string)b["mode"] == mode)
+			if (isOpen(b, member, mode))
 				close(b, -1);
 	}
 
@@ -118,9 +123,10 @@ public partial class GameServer
 		foreach (string mode in new[] { "raid", "rank" }) {
 			bool open = false;
 			foreach (JsonData b in list("battles"))
-				open |= (bool)b["open"] && (long)b["attackerId"] == (long)member["id"] && (string)b["mode"] == mode;
+				open |= isOpen(b, member, mode);
+			List<JsonData> others = opponents(member);
 			if (!open)
-				newBattle(member, opponents(member)[list("battles").Count % opponents(member).Count], mode);
+				newBattle(member, others[list("battles").Count % others.Count], mode);
 		}
 	}
 
@@ -150,10 +156,9 @@ public partial class GameServer
 	{
 		JsonData set = request["pvpSet"];
 		JsonData battle = null;
-		foreach (string mode in new[] { "raid", "rank" })
-			foreach (JsonData b in list("battles"))
-				if ((bool)b["open"] && (long)b["id"] == (long)set["id"] && (long)b["attackerId"] == (long)member["id"] && (string)b["mode"] == mode)
-					battle = b;
+		foreach (JsonData b in list("battles"))
+			if ((long)b["id"] == (long)set["id"] && (isOpen(b, member, "raid") || isOpen(b, member, "rank")))
+				battle = b;
 		if (battle == null)
 			throw new Failure(REFUSED, "No open battle " + set["id"].ToJson());
 		finishPvp(member, battle, num(set, "result"));
@@ -175,7 +180,7 @@ public partial class GameServer
 	{
 		JsonData battle = null;
 		foreach (JsonData b in list("battles"))
-			if ((bool)b["open"] && (long)b["attackerId"] == (long)member["id"] && ((string)b["mode"] == "raid" || (string)b["mode"] == "rank"))
+			if (isOpen(b, member, "raid") || isOpen(b, member, "rank"))
 				battle = battle ?? b;
 		if (battle == null)
 			throw new Failure(REFUSED, "No battle to quit");
