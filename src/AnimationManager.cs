@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -11,5 +12,24 @@ public class AnimationManager : MonoBehaviour
 	{
 		if (soulBoneGetAnim == null)
 			soulBoneGetAnim = gameObject.AddComponent<SoulBoneGetAnimation>();
+	}
+
+	/// <summary>
+	/// Moves and scales t to localPos and localScale over time seconds; ease (0 to 1) slows the
+	/// end of the move.
+	/// </summary>
+	public static IEnumerator smoothMove(Transform t, Vector3 localPos, Vector3 localScale, float time, float ease)
+	{
+		Vector3 fromPos = t.localPosition;
+		Vector3 fromScale = t.localScale;
+		for (float timer = 0; timer < time; timer += Time.deltaTime) {
+			float p = timer / time;
+			p += ease * p * (1 - p);
+			t.localPosition = fromPos + (localPos - fromPos) * p;
+			t.localScale = fromScale + (localScale - fromScale) * p;
+			yield return null;
+		}
+		t.localPosition = localPos;
+		t.localScale = localScale;
 	}
 }

@@ -12,9 +12,17 @@ public class CameraControl : MonoBehaviour
 	public const float pressTime = 0.3f;    // 이보다 오래 누르면 탭이 아니라 누르기
 	public const float dragDistance = 10f;  // 화면상 이동 거리(픽셀)가 이보다 크면 드래그
 
+	public const float moveTime = 0.5f;     // moveTo가 카메라를 옮기는 시간
+
 	private static CameraControl instance;
 
+	public static Rect screenBoundary;      // 화면에 보이는 월드 영역 (카메라 기준)
+
 	public Transform center; // 화면 가운데의 월드 지점 (z = 0)
+	public Rect mouseBoundary;              // 카메라 중심이 갈 수 있는 영역
+	public Wind wind;
+
+	private Coroutine moving;
 
 	private GameObject lastObject;
 	private TouchEvent lastEvent = TouchEvent.None;
@@ -38,11 +46,31 @@ public class CameraControl : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		Camera cam = GetComponent<Camera>();
+		float height = 2 * cam.orthographicSize;
+		screenBoundary = new Rect(-height * cam.aspect / 2, -height / 2, height * cam.aspect, height);
 		if (center == null) {
 			center = new GameObject("Center").transform;
 			center.SetParent(transform, false);
 			center.localPosition = new Vector3(0, 0, -transform.position.z);
 		}
+	}
+
+	/// <summary>
+	/// Moves the camera's centre to target, kept inside mouseBoundary, and answers how many
+	/// seconds the move takes.
+	/// </summary>
+	public float moveTo(Vector2 target, bool now = false)
+	{
+		Vector3 to = new Vector3(Mathf.Clamp(target.x, mouseBoundary.xMin, mouseBoundary.xMax), Mathf.Clamp(target.y, mouseBoundary.yMin, mouseBoundary.yMax), transform.position.z);
+		if (moving != null)
+			StopCoroutine(moving);
+		if (now || to == transform.position) {
+			transform.position = to;
+			return 0f;
+		}
+		moving = StartCoroutine(AnimationManager.smoothMove(transform, to, transform.localScale, moveTime, 0.5f));
+		return moveTime;
 	}
 
 	public GameObject getLastObject()

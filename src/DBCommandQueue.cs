@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -23,6 +24,23 @@ public class DBCommandQueue
 			return;
 		}
 		waiting.Add(command);
+	}
+
+	/// <summary>
+	/// Pushes a command and waits for it; a failure shows its dialog before isSuccess gets the
+	/// result.
+	/// </summary>
+	public IEnumerator pushAndWait(DBCommandBase command, Action<bool> isSuccess)
+	{
+		push(command);
+
+		while(command.executing != DBCommandBase.Status.completed)
+			yield return null;
+
+		if(!command.result.isSuccess)
+			yield return dbm.StartCoroutine(SystemDialog.confirmDialog(command.getErrorMessage(), string.Empty));
+
+		isSuccess(command.result.isSuccess);
 	}
 
 	public IEnumerator run()

@@ -24,12 +24,16 @@ public class DatabaseManager : MonoBehaviour
 
 	public enum BlessingEffect { dinoAtk }
 
+	// 부족 경험치를 주는 일 (eventExp의 인덱스)
+	public enum EventType { buildHouse, buildDinoZoo }
+
 	public long id;
 	public long loginHash;
 	public UserInfoObject userInfo;
 	public TribalInfoObject tribeInfo;
 	public GuildSummaryInfoObject guildSummary;
 
+	public TribalManager tribalManager;
 	public SocialHub socialHub;
 	public Mailbox mailbox;
 	public MissionCenter missionCenter = new MissionCenter();
@@ -60,6 +64,10 @@ public class DatabaseManager : MonoBehaviour
 	public Dictionary<int, AbilityInfoObject> abilitySettings = new Dictionary<int, AbilityInfoObject>();
 	public List<SoulBoneStaitcInfo> soulBoneStaticInfo = new List<SoulBoneStaitcInfo>();
 	public List<SoulBoneBonusStaticInfo> soulBoneBonusStaticInfo = new List<SoulBoneBonusStaticInfo>();
+	public Dictionary<int, BuildLimitInfoObject> buildLimit = new Dictionary<int, BuildLimitInfoObject>();
+	public Dictionary<int, Dictionary<int, HouseStaticInfoObject>> houseSettings = new Dictionary<int, Dictionary<int, HouseStaticInfoObject>>();
+	public int dailyIncomeSoulgem;
+	public int[] eventExp = new int[0];
 	public int receiveFriendlyPointLimitPerDay;
 	public int soulBoneLimit;
 	public int dinoPiecesToDinoRate;
@@ -115,6 +123,17 @@ public class DatabaseManager : MonoBehaviour
 		soulBoneBonusStaticInfo.Clear();
 		foreach (JsonData info in settings["soulBoneBonus"])
 			soulBoneBonusStaticInfo.Add(new SoulBoneBonusStaticInfo(info));
+		buildLimit.Clear();
+		foreach (string level in settings["buildLimit"].Keys)
+			buildLimit[int.Parse(level)] = new BuildLimitInfoObject(settings["buildLimit"][level]);
+		houseSettings.Clear();
+		foreach (string type in settings["houseSettings"].Keys) {
+			houseSettings[int.Parse(type)] = new Dictionary<int, HouseStaticInfoObject>();
+			foreach (string level in settings["houseSettings"][type].Keys)
+				houseSettings[int.Parse(type)][int.Parse(level)] = new HouseStaticInfoObject(settings["houseSettings"][type][level]);
+		}
+		dailyIncomeSoulgem = JsonToValue.Int(settings, "dailyIncomeSoulgem", 0);
+		eventExp = JsonToValue.IntArray(settings, "eventExp", new int[0]);
 		receiveFriendlyPointLimitPerDay = JsonToValue.Int(settings, "receiveFriendlyPointLimitPerDay", 0);
 		dinoPiecesToDinoRate = JsonToValue.Int(settings, "dinoPiecesToDinoRate", 0);
 		soulBoneLimit = JsonToValue.Int(settings, "soulBoneLimit", 0);
@@ -139,7 +158,35 @@ public class DatabaseManager : MonoBehaviour
 	{
 		JsonData settings = JsonMapper.ToObject(Resources.Load<TextAsset>("settings").text);
 		DBCommandBase.serverURL = JsonToValue.String(settings, "serverURL", string.Empty);
+		yield return enter();
+	}
+
+	// 로그인하고, 옛 마을을 치운 뒤 플레이어의 마을을 새로 지음
+	IEnumerator enter()
+	{
 		yield return StartCoroutine(this.login());
+		if (tribalManager != null) {
+			tribalManager.destroy();
+			yield return null;
+		}
+		TribeCreator creator = gameObject.AddComponent<TribeCreator>();
+		yield return creator.create(tribeInfo, guildSummary, TribeCreator.InstantiateOption.SLG, tribeInfo.photoID_Background, manager => tribalManager = manager);
+		CameraControl.getRuntime().mouseBoundary = tribalManager.tribalBoundary;
+	}
+
+	// 재화마다 글자 색
+	public Color getCurrencyColor(ItemType type)
+	{
+		switch (type) {
+		case ItemType.wood: return new Color(0.6f, 0.4f, 0.2f);
+		case ItemType.stone: return new Color(0.5f, 0.5f, 0.55f);
+		default: return new Color(1, 1, 1);
+		}
+	}
+
+	public Sprite getItemIcon(int type)
+	{
+		return Resources.Load<Sprite>("Icons/Items/" + type);
 	}
 
 	public string localeString(params object[] keys)
@@ -188,10 +235,10 @@ public class DatabaseManager : MonoBehaviour
 		reboot();
 	}
 
-	// 다시 로그인하여 플레이어 데이터를 새로 받음
+	// 다시 로그인하여 플레이어 데이터와 마을을 새로 받음
 	public static void softRestart()
 	{
 		DatabaseManager dbm = getRuntime();
-		dbm.StartCoroutine(dbm.login());
+		dbm.booting = dbm.StartCoroutine(dbm.enter());
 	}
 }

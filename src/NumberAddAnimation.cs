@@ -67,9 +67,9 @@ public class NumberAddAnimation : MonoBehaviour {
 			return;
 		}
 		
-		// A remaining gap smaller than one step snaps to the target, so integer division in the
+		// A remaining gap of at most one step snaps to the target, so integer division in the
 		// step size can never overshoot or stall.
-		if(Math.Abs(targetNumber - couuntNumber) < Math.Abs(intervalAddNumber)){
+		if(Math.Abs(targetNumber - couuntNumber) <= Math.Abs(intervalAddNumber)){
 			couuntNumber = targetNumber;
 			stopChangeSize();
 			
@@ -84,6 +84,10 @@ public class NumberAddAnimation : MonoBehaviour {
 			changeSize();
 		}
 		
+		showNumber();
+	}
+
+	void showNumber(){
 		if(targetLable != null){
 			if(isfloatMode == false){ //for int
 				targetLable.text = couuntNumber.ToString();
@@ -97,23 +101,21 @@ public class NumberAddAnimation : MonoBehaviour {
 	public void init(float startNumber,float _enlarge = 100.0f,Transform parent = null)
 	{
 		enlarge = _enlarge;
+		isfloatMode = true;
 		// The fraction beyond 1/enlarge is truncated by the int cast, e.g. 0.257 with enlarge 100
 		// becomes 25.
 		setNumber((int)(startNumber * enlarge));
 		
 		setAnimationTransform();
-		
-		isfloatMode = true;
 	}
 	
 	//for int
 	public void init(int startNumber,Transform parent = null)
 	{
+		isfloatMode = false;
 		setNumber(startNumber);
 		
 		setAnimationTransform();
-		
-		isfloatMode = false;
 	}
 	
 	void setAnimationTransform(){
@@ -139,9 +141,7 @@ public class NumberAddAnimation : MonoBehaviour {
 		
 		addTime += 1;
 		
-		if(targetLable != null){
-			targetLable.text = couuntNumber.ToString();
-		}
+		showNumber();
 		setTarget = false;
 	}
 	
@@ -187,14 +187,9 @@ public class NumberAddAnimation : MonoBehaviour {
 		}
 	}
 	
-	/// <summary>
-	/// Writes the label as a plain int even in float mode.
-	/// </summary>
 	public void soonToTargetNumber(){
 		couuntNumber = targetNumber;
-		if(targetLable != null){
-			targetLable.text = couuntNumber.ToString();
-		}
+		showNumber();
 	}
 	
 	public int getNumber(){

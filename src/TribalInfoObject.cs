@@ -415,6 +415,11 @@ public class TribalInfoObject
              JsonToValue.Long(json, "arenaRankTime", -1),
              JsonToValue.Int(json, "arenaAttackerDinoId", -1),
              JsonToValue.Int(json, "arenaDefenderDinoId", -1));
+
+        if (json.Contains("ghostfires"))
+            foreach (JsonData x in json["ghostfires"])
+                ghostfires.Add(x.IsDouble ? (float)(double)x : (int)x);
+        hocMemberInfo.isReceived = JsonToValue.Bool(json.Contains("hocMemberInfo") ? json["hocMemberInfo"] : null, "isReceived", false);
     }
 
     /// <summary>

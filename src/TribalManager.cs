@@ -1,5 +1,4 @@
 using UnityEngine;
-using DRAMEVEX;
 
 /// <summary>
 /// Owns the per-tribe sub-managers, the play-area boundary and the ground height for one built

@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using DRAMEVEX;
-
 /// <summary>
 /// Builds one tribe's scene as a coroutine, step by step, reporting progress through createCallBack
 /// and handing back the manager through setTribalManager.

@@ -18,6 +18,17 @@ public class UIEventListener : MonoBehaviour
 	public DelegateList<VectorDelegate> OnDragStartDelegateList = new DelegateList<VectorDelegate>();
 	public DelegateList<DeepPressDelegate> OnDeepPressDelegateList = new DelegateList<DeepPressDelegate>();
 
+	/// <summary>
+	/// The listener of an object, added with a box collider when the object has none, so that
+	/// the pointer reaches it.
+	/// </summary>
+	public static UIEventListener get(GameObject go)
+	{
+		if (go.GetComponent<Collider2D>() == null)
+			go.AddComponent<BoxCollider2D>();
+		return go.GetComponent<UIEventListener>() ?? go.AddComponent<UIEventListener>();
+	}
+
 	private void fire(DelegateList<VoidDelegate> handlers)
 	{
 		foreach (VoidDelegate d in handlers.ToArray())

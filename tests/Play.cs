@@ -17,10 +17,15 @@ public class Play : IDisposable
 		Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
 		server = new GameServer(GameServer.settingsPort());
 		server.start();
-		if (boot) {
-			Host.firstScene();
-			run(1f);
-		}
+		if (boot)
+			this.boot();
+	}
+
+	// The host's first scene, booted: login and the player's village.
+	public void boot()
+	{
+		Host.firstScene();
+		run(1f);
 	}
 
 	public DatabaseManager dbm { get { return DatabaseManager.getRuntime(); } }

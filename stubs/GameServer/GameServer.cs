@@ -39,6 +39,7 @@ public partial class GameServer
 		apis["MessageAction/sendErrorLog"] = sendErrorLog;
 		registerBattles();
 		registerMail();
+		registerVillage();
 	}
 
 	public static int settingsPort()

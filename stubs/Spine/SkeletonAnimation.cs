@@ -18,6 +18,8 @@ namespace Spine
 		public string animationName;
 		public bool loop;
 		public float time;
+		public float delay;
+		internal TrackEntry next;
 	}
 
 	public class AnimationState
@@ -31,6 +33,19 @@ namespace Spine
 			return entry;
 		}
 
+		// Queues an animation after the track's last one; with no clip lengths here, it follows
+		// once the one before has played for its delay.
+		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
+		{
+			TrackEntry last = GetCurrent(trackIndex);
+			if (last == null)
+				return SetAnimation(trackIndex, animationName, loop);
+			while (last.next != null)
+				last = last.next;
+			last.next = new TrackEntry { animationName = animationName, loop = loop, delay = delay };
+			return last.next;
+		}
+
 		public TrackEntry GetCurrent(int trackIndex)
 		{
 			TrackEntry entry;
@@ -39,8 +54,12 @@ namespace Spine
 
 		public void Update(float delta)
 		{
-			foreach (TrackEntry entry in tracks.Values)
+			foreach (int track in new System.Collections.Generic.List<int>(tracks.Keys)) {
+				TrackEntry entry = tracks[track];
 				entry.time += delta;
+				if (entry.next != null && entry.time >= entry.next.delay)
+					tracks[track] = entry.next;
+			}
 		}
 	}
 }

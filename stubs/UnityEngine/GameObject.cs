@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.GameObject: components, active flags, Find by name or path.
 // A placeholder object (a prefab that has no art here) adds a component that GetComponent asks
-// for, and creates a child that Find asks for.
+// for (a box for a Collider2D), and creates a child that Find asks for.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -106,7 +106,7 @@ namespace UnityEngine
 				return;
 			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsNotSerialized)
 						continue;
 					if (f.GetValue(c) != null)
 						continue;
@@ -134,7 +134,7 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c) && !c.destroyed)
 					return c;
 			if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-				return AddComponent(type);
+				return AddComponent(type == typeof(Collider2D) ? typeof(BoxCollider2D) : type);
 			return null;
 		}
 

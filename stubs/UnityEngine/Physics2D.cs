@@ -1,4 +1,4 @@
-// Stand-in for the 2D colliders: each answers point tests from its box bounds.
+// Stand-in for the 2D colliders and bodies: each collider answers point tests from its box bounds.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,6 +23,9 @@ namespace UnityEngine
 			}
 		}
 	}
+
+	// Nothing is simulated: a body only marks what the game hands to its effects.
+	public class Rigidbody2D : Component { }
 
 	public static class Physics2D
 	{

@@ -1,4 +1,4 @@
-// Stand-in for the engine's value types: Vector2, Vector3, Quaternion (held as Euler angles),
+// Stand-in for the engine's value types: Vector2, Vector3, Vector4, Quaternion (held as Euler angles),
 // Color, Rect, Bounds and Mathf.
 using System;
 
@@ -60,6 +60,13 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
+	public struct Vector4
+	{
+		public float x, y, z, w;
+
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+	}
+
 	public struct Quaternion
 	{
 		public Vector3 eulerAngles;
@@ -84,6 +91,8 @@ namespace UnityEngine
 		public float x, y, width, height;
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
 
 		public float xMin { get { return x; } }
 		public float yMin { get { return y; } }
@@ -111,6 +120,7 @@ namespace UnityEngine
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static int Min(int a, int b) { return Math.Min(a, b); }
+		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }

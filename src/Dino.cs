@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A dino standing in the village.
+/// </summary>
+public class Dino : MonoBehaviour
+{
+}

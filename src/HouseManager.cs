@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The tribe's buildings in the village: each house at its position, left of the chief's house,
+/// which stands at 0 with the fortune sculpture beside it.
+/// </summary>
+public class HouseManager : MonoBehaviour
+{
+	public const float houseWidth = 6.8f;
+
+	private TribalManager tribalManager;
+
+	public Dictionary<HouseDynamicInfoObject, GameObject> houses = new Dictionary<HouseDynamicInfoObject, GameObject>();
+	public UIGeneralHouse gatheringCamp;
+	public HouseOfChiefs houseOfChiefs;
+
+	public static float getPositionX(int positionID)
+	{
+		return -houseWidth * positionID;
+	}
+
+	public void initialize(TribalManager tribalManager, TribeCreator.InstantiateOption option)
+	{
+		this.tribalManager = tribalManager;
+		foreach (HouseDynamicInfoObject info in tribalManager.tribe.houses) {
+			GameObject house = (GameObject)Instantiate(Resources.Load<GameObject>("Houses/House_" + info.type.ToString("00")), new Vector3(getPositionX(info.positionID), tribalManager.ground), Quaternion.identity);
+			houses[info] = house;
+			// 채집 캠프
+			if (info.type == 12)
+				gatheringCamp = house.GetComponent<UIGeneralHouse>();
+		}
+
+		houseOfChiefs = Instantiate(Resources.Load<HOCavatar>("Houses/HouseOfChiefs"), new Vector3(0f, tribalManager.ground), Quaternion.identity);
+		// 하루 소울젬은 플레이어 자신의 마을에서만
+		if (option == TribeCreator.InstantiateOption.SLG) {
+			FortuneSculpture sculpture = Instantiate(Resources.Load<FortuneSculpture>("Houses/FortuneSculpture"), houseOfChiefs.transform);
+			sculpture.transform.localPosition = Vector3.right * houseWidth / 2;
+		}
+		houseOfChiefs.initialize(tribalManager);
+	}
+
+	/// <summary>
+	/// True while the tribe has fewer houses than the highest level allows.
+	/// </summary>
+	public bool isExpandable()
+	{
+		DatabaseManager dbManager = tribalManager.dbManager;
+		return TribalInfoObject.houseCount(tribalManager.tribe) < dbManager.buildLimit[dbManager.buildLimit.Keys.Max()].house;
+	}
+
+	public Vector3 getLastHousePosition()
+	{
+		Vector3 last = houseOfChiefs.transform.position;
+		foreach (GameObject house in houses.Values)
+			if (house.transform.position.x < last.x)
+				last = house.transform.position;
+		return last;
+	}
+
+	// 방어탑(1~4)마다 부서진 모습
+	public void creatAllTowerDamagedAnime()
+	{
+		foreach (KeyValuePair<HouseDynamicInfoObject, GameObject> house in houses)
+			if (house.Key.type >= 1 && house.Key.type <= 4)
+				Instantiate(Resources.Load<GameObject>("Animations/TowerDamaged"), house.Value.transform);
+	}
+
+	public void destroy()
+	{
+		foreach (GameObject house in houses.Values)
+			Destroy(house);
+		houses.Clear();
+		Destroy(houseOfChiefs.gameObject);
+	}
+}

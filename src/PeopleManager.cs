@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The tribe's villagers in the village, each by the house it lives in.
+/// </summary>
+public class PeopleManager : MonoBehaviour
+{
+	public List<GameObject> villagers = new List<GameObject>();
+
+	public void initialize(TribalManager tribalManager)
+	{
+		foreach (People people in tribalManager.tribe.people) {
+			float x = people.livedHouse != null ? HouseManager.getPositionX(people.livedHouse.positionID) : 0f;
+			GameObject villager = (GameObject)Instantiate(Resources.Load<GameObject>("People/People"), new Vector3(x, tribalManager.ground), Quaternion.identity);
+			villager.name = people.nickname;
+			villagers.Add(villager);
+		}
+	}
+
+	public void destroy()
+	{
+		foreach (GameObject villager in villagers)
+			Destroy(villager);
+		villagers.Clear();
+	}
+}

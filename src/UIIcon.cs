@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A piece of UI that shows and hides as one: the renderers of its subtree, except those under
+/// another UIIcon, which shows and hides itself.
+/// </summary>
+public class UIIcon : MonoBehaviour
+{
+	protected bool cutoff;
+	protected Vector4 cutoffArea;
+
+	public virtual void show()
+	{
+		setRenderers(transform, true);
+	}
+
+	public virtual void hide()
+	{
+		setRenderers(transform, false);
+	}
+
+	// 스크롤 영역 밖은 잘라냄
+	public virtual void setCutoff(bool cutoff, Vector4 cutoffArea)
+	{
+		this.cutoff = cutoff;
+		this.cutoffArea = cutoffArea;
+	}
+
+	private static void setRenderers(Transform t, bool visible)
+	{
+		foreach (Renderer r in t.gameObject.GetComponents<Renderer>())
+			r.enabled = visible;
+		foreach (Transform child in t)
+			if (child.gameObject.GetComponents<UIIcon>().Length == 0)
+				setRenderers(child, visible);
+	}
+}

@@ -1,0 +1,92 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The dino pens right of the chief's house: the lab, the pens at 1 to n, the sign for the next
+/// pen, the arena and the backdoor.
+/// </summary>
+public class ZooManager : MonoBehaviour
+{
+	public const float zooWidth = 11.8f;
+
+	private DatabaseManager dbManager;
+	private TribalManager tribalManager;
+
+	public List<Zoo> zoos = new List<Zoo>();
+	public DinoLab dinoLab;
+	private BuildZooSign buildZooSign;
+	private Zoo arena;
+	private Backdoor backdoor;
+
+	public static float getPositionX(int n)
+	{
+		return zooWidth * n;
+	}
+
+	public Vector3 getPosition(int n)
+	{
+		return new Vector3(getPositionX(n), tribalManager.ground);
+	}
+
+	public IEnumerator initialize(TribalManager tribalManager)
+	{
+		dbManager = DatabaseManager.getRuntime();
+		this.tribalManager = tribalManager;
+
+		int n = tribalManager.tribe.dinoZoos.Count;
+		dinoLab = Instantiate(Resources.Load<DinoLab>("DinoZoo/DinoLab"), new Vector3(getPositionX(1) / 2, tribalManager.ground), Quaternion.identity);
+		for (int i = 1; i <= n; i++)
+			zoos.Add(createZoo(i));
+
+		buildZooSign = Instantiate(Resources.Load<BuildZooSign>("DinoZoo/BuildZooSign"), getPosition(n + 1), Quaternion.identity);
+		UIEventListener.get(buildZooSign.gameObject);
+		buildZooSign.initialize(tribalManager);
+
+		arena = createZoo(n + 2);
+		arena.name = "Arena";
+		backdoor = Instantiate(Resources.Load<Backdoor>("DinoZoo/Backdoor"), getPosition(n + 2) + Vector3.right * 8f, Quaternion.identity);
+		yield break;
+	}
+
+	private Zoo createZoo(int n)
+	{
+		return Instantiate(Resources.Load<Zoo>("DinoZoo/DinoZoo"), getPosition(n), Quaternion.identity);
+	}
+
+	/// <summary>
+	/// True while the tribe has fewer pens than the highest level allows.
+	/// </summary>
+	public bool isExpandable()
+	{
+		return zoos.Count < dbManager.buildLimit[dbManager.buildLimit.Keys.Max()].dinoZoo;
+	}
+
+	// 서버에 짓고 간판 자리에 새 우리
+	public IEnumerator startBuilding()
+	{
+		bool built = false;
+		yield return StartCoroutine(dbManager.buildDinoZoo(result => built = result));
+		if (!built)
+			yield break;
+
+		zoos.Add(createZoo(zoos.Count + 1));
+		tribalManager.expandZoo();
+		// 간판은 재화가 바뀔 때만 새로 그리는데, 재화는 우리보다 한 프레임 먼저 바뀜
+		if (buildZooSign != null)
+			buildZooSign.updateInfo();
+	}
+
+	public void destroy()
+	{
+		foreach (Zoo zoo in zoos)
+			Destroy(zoo.gameObject);
+		zoos.Clear();
+		Destroy(dinoLab.gameObject);
+		if (buildZooSign != null)
+			Destroy(buildZooSign.gameObject);
+		Destroy(arena.gameObject);
+		Destroy(backdoor.gameObject);
+	}
+}
