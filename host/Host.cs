@@ -45,6 +45,12 @@ public static class Host
 			Console.WriteLine("no active object at " + path);
 			return false;
 		}
+		tap(target);
+		return true;
+	}
+
+	public static void tap(GameObject target)
+	{
 		Collider2D collider = target.GetComponent<Collider2D>();
 		Vector3 world = collider != null ? collider.bounds.center : target.transform.position;
 		Vector3 screen = Camera.main.WorldToScreenPoint(world);
@@ -52,7 +58,6 @@ public static class Host
 		PlayerLoop.step();
 		Input.setMouse(screen, false);
 		PlayerLoop.step();
-		return true;
 	}
 
 	// The scene tree with active flags and the text of every label: the screen as text.

@@ -234,17 +234,17 @@ public class ChatRoom : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo>
     {
         if (e.Data.Channel == currentChannel)
         {
-            nameCnt[0] += e.UserList.Length - 1;    // minus 1 for self
+            nameCnt[0] += e.UserList.Length;
             nameCmdTimer[0] = nameCmdTimeout;
         }
         else if (e.Data.Channel == countryChannelName)
         {
-            nameCnt[1] += e.UserList.Length - 1;    // minus 1 for self
+            nameCnt[1] += e.UserList.Length;
             nameCmdTimer[1] = nameCmdTimeout;
         }
         else if (e.Data.Channel == guildChannelName)
         {
-            nameCnt[2] += e.UserList.Length - 1;    // minus 1 for self
+            nameCnt[2] += e.UserList.Length;
             nameCmdTimer[2] = nameCmdTimeout;
         }
     }
@@ -325,17 +325,17 @@ public class ChatRoom : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo>
         if (newChannelName.Length == 6)
         {
             currentChannel = newChannelName;
-            nameCnt[0] = 0;
+            nameCnt[0] = -1;   // minus 1 for self, once per join
             chatLog[0].add(string.Format(dbManager.localeString("dialogs", "chat", "joinChannel"), newChannelName));
         }
         else if (newChannelName == countryChannelName)
         {
-            nameCnt[1] = 0;
+            nameCnt[1] = -1;   // minus 1 for self, once per join
             chatLog[1].add(string.Format(dbManager.localeString("dialogs", "chat", "joinChannel"), newChannelName));
         }
         else if (newChannelName == guildChannelName)
         {
-            nameCnt[2] = 0;
+            nameCnt[2] = -1;   // minus 1 for self, once per join
             chatLog[2].add(string.Format(dbManager.localeString("dialogs", "chat", "joinChannel"), newChannelName));
         }
 

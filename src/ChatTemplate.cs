@@ -161,6 +161,8 @@ public class ChatTemplate
 
             case Type.joinChannel:
             case Type.leaveChannel:
+            case Type.joinBand:
+            case Type.quitBand:
                 if (param.Length < 1) break;
                 message = String.Format(dbm.localeString("chatTemplate", type.ToString()), param[0]);
                 break;

@@ -46,6 +46,7 @@ public class DBClogin : DBCommandBase
 			dbm.readSettings(result.data["settings"]);
 			dbm.tribeInfo = new TribalInfoObject(result.data["tribal"]);
 			dbm.guildSummary = result.data.Contains("bandSummary") ? new GuildSummaryInfoObject(result.data["bandSummary"]) : new GuildSummaryInfoObject();
+			dbm.socialHub.setMyFriendList(result.data);
 			Debug.Log("Logged in as " + dbm.userInfo.name);
 		}
 		executing = Status.completed;

@@ -36,6 +36,7 @@ public class DatabaseManager : MonoBehaviour
 	public TribalManager tribalManager;
 	public SocialHub socialHub;
 	public Mailbox mailbox;
+	public ChatRoom chatRoom;
 	public MissionCenter missionCenter = new MissionCenter();
 	public List<int> formulaList = new List<int>();
 	public List<int> possessDinoSkinsList = new List<int>();
@@ -69,6 +70,7 @@ public class DatabaseManager : MonoBehaviour
 	public int dailyIncomeSoulgem;
 	public int[] eventExp = new int[0];
 	public int receiveFriendlyPointLimitPerDay;
+	public int friendFinishYourEventFriendPoint;
 	public int soulBoneLimit;
 	public int dinoPiecesToDinoRate;
 	public float tribalConstructionValueDinoZooCountWeight;
@@ -79,6 +81,14 @@ public class DatabaseManager : MonoBehaviour
 	public float tribalDefenseValuePeopleHpWeight;
 	public float tribalDefenseValuePeopleDpsWeight;
 	public float tribalDefenseValueHouseEquipSoulLevelWeight;
+
+	// 채팅 설정 ("" 이면 #CH000)
+	public string preferredChannelName = string.Empty;
+	public bool silentChat;
+	public bool hideJoinLeaveMessage;
+	public bool hideNewDinoMessage;
+	public bool hideHocEnhanceMessage;
+	public string locale = "en";
 
 	private JsonData localeTable;
 	private Coroutine booting;
@@ -102,6 +112,8 @@ public class DatabaseManager : MonoBehaviour
 		socialHub.initialize();
 		mailbox = gameObject.AddComponent<Mailbox>();
 		mailbox.initialize(this);
+		chatRoom = gameObject.AddComponent<ChatRoom>();
+		chatRoom.initialize(this);
 	}
 
 	// 로그인 응답의 설정값
@@ -135,6 +147,7 @@ public class DatabaseManager : MonoBehaviour
 		dailyIncomeSoulgem = JsonToValue.Int(settings, "dailyIncomeSoulgem", 0);
 		eventExp = JsonToValue.IntArray(settings, "eventExp", new int[0]);
 		receiveFriendlyPointLimitPerDay = JsonToValue.Int(settings, "receiveFriendlyPointLimitPerDay", 0);
+		friendFinishYourEventFriendPoint = JsonToValue.Int(settings, "friendFinishYourEventFriendPoint", 0);
 		dinoPiecesToDinoRate = JsonToValue.Int(settings, "dinoPiecesToDinoRate", 0);
 		soulBoneLimit = JsonToValue.Int(settings, "soulBoneLimit", 0);
 		JsonData weights = settings["tribalValueWeights"];
@@ -153,12 +166,16 @@ public class DatabaseManager : MonoBehaviour
 		booting = StartCoroutine(boot());
 	}
 
-	// 설정 읽기 -> 로그인 -> 플레이어 데이터
+	// 설정 읽기 -> 로그인 -> 플레이어 데이터와 마을 -> 메일, 채팅
 	IEnumerator boot()
 	{
 		JsonData settings = JsonMapper.ToObject(Resources.Load<TextAsset>("settings").text);
 		DBCommandBase.serverURL = JsonToValue.String(settings, "serverURL", string.Empty);
 		yield return enter();
+		yield return StartCoroutine(mailbox.fetchMail());
+		chatRoom.server = JsonToValue.String(settings, "chatServer", string.Empty);
+		chatRoom.port = JsonToValue.Int(settings, "chatPort", 0);
+		chatRoom.connect(false);
 	}
 
 	// 로그인하고, 옛 마을을 치운 뒤 플레이어의 마을을 새로 지음

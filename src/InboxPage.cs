@@ -85,7 +85,7 @@ public class InboxPage : UIIcon
 		List<int> mailIDs = new List<int>();
 		foreach( KeyValuePair<int,Mail> pair in mailbox.mails )
 		{
-			if( pair.Value.type == MailType.cloverRequest || pair.Value.type == MailType.normal )
+			if( pair.Value.type == (int)MailType.requestClover || pair.Value.type == (int)MailType.giveClover )
 			{
 				mailIDs.Add( pair.Value.id );
 			}
@@ -108,7 +108,7 @@ public class InboxPage : UIIcon
 		List<long> friendIDs = new List<long>();
 		foreach( KeyValuePair<int,Mail> pair in mailbox.mails )
 		{
-			if( pair.Value.type == MailType.cloverPayback )
+			if( pair.Value.type == (int)MailType.returnClover )
 			{
 				mailIDs.Add( pair.Value.id );
 				// Friend IDs stay index-aligned with mailIDs; one clover goes to each payback
@@ -133,7 +133,7 @@ public class InboxPage : UIIcon
 		mailIDs.Clear();
 		foreach( KeyValuePair< int, Mail > pair in mailbox.mails )
 		{
-			if( pair.Value.type == MailType.finishEvent )
+			if( pair.Value.type == (int)MailType.helpEvent )
 			{
 				mailIDs.Add( pair.Value.id );
 			}

@@ -43,6 +43,11 @@ namespace LitJson
 			return v != null && v.IsBoolean ? (bool)v : defaultValue;
 		}
 
+		public static string String(JsonData json, string key)
+		{
+			return String(json, key, null);
+		}
+
 		public static string String(JsonData json, string key, string defaultValue)
 		{
 			JsonData v = get(json, key);

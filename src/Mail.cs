@@ -7,7 +7,7 @@ public class Mail
 {
 	public int id;
 	public int type;
-	public long senderId;
+	public int senderShowID;
 	public string message;
 	public long time;
 
@@ -15,7 +15,7 @@ public class Mail
 	{
 		id = JsonToValue.Int(json, "id", -1);
 		type = JsonToValue.Int(json, "type", -1);
-		senderId = JsonToValue.Long(json, "senderId", -1);
+		senderShowID = JsonToValue.Int(json, "senderShowId", -1);
 		message = JsonToValue.String(json, "message", string.Empty);
 		time = JsonToValue.Long(json, "time", 0);
 	}
@@ -25,7 +25,7 @@ public class Mail
 		JsonData json = new JsonData();
 		json["id"] = id;
 		json["type"] = type;
-		json["senderId"] = senderId;
+		json["senderShowId"] = senderShowID;
 		json["message"] = message;
 		json["time"] = time;
 		return json;

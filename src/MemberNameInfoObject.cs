@@ -6,6 +6,7 @@ using LitJson;
 public class MemberNameInfoObject
 {
 	public string name = string.Empty;
+	public bool isKing;
 
 	public MemberNameInfoObject()
 	{
@@ -14,5 +15,6 @@ public class MemberNameInfoObject
 	public MemberNameInfoObject(JsonData json)
 	{
 		name = JsonToValue.String(json, "name", string.Empty);
+		isKing = JsonToValue.Bool(json, "isKing", false);
 	}
 }

@@ -57,7 +57,7 @@ public class SellSoulBoneScrollAdder : UIScrollFieldAdder {
 			content.height = padding.y + padding.w;
 			// Rows are rounded up: 16 bones at 3 per row give 6 rows.
 			content.height += items[0].GetComponent<UIComponent>().height * Mathf.Ceil((float)soulBoneList.Count / (float)itemInRow);
-			content.height += (margin.x + margin.z) * Mathf.Ceil((float)soulBoneList.Count / (float)itemInRow);
+			content.height += (margin.y + margin.w) * Mathf.Ceil((float)soulBoneList.Count / (float)itemInRow);
 			if (content.height < scrollField.height) 
 			{
 				content.height = scrollField.height;

@@ -1,23 +1,30 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// A piece of UI that shows and hides as one: the renderers of its subtree, except those under
 /// another UIIcon, which shows and hides itself.
 /// </summary>
-public class UIIcon : MonoBehaviour
+public class UIIcon : UIComponent
 {
 	protected bool cutoff;
 	protected Vector4 cutoffArea;
+	private bool hiding;
 
 	public virtual void show()
 	{
+		hiding = false;
 		setRenderers(transform, true);
 	}
 
 	public virtual void hide()
 	{
+		hiding = true;
 		setRenderers(transform, false);
+	}
+
+	public bool isHiding()
+	{
+		return hiding;
 	}
 
 	// 스크롤 영역 밖은 잘라냄

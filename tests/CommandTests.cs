@@ -20,17 +20,10 @@ public class CommandTests
 		return null;
 	}
 
-	// The friends as the friend list gives them to the social hub.
-	static void befriend(Play play)
-	{
-		play.dbm.socialHub.setMyFriendList(JsonMapper.ToObject("{\"friendList\":[{\"memberId\":901,\"showId\":52001,\"name\":\"Grok\",\"fbFriend\":true,\"fbId\":\"g1\",\"img\":\"\"},{\"memberId\":902,\"showId\":52002,\"name\":\"Mala\",\"fbFriend\":false,\"img\":\"\"}]}"));
-	}
-
 	[Fact]
 	public void friendBattleRunsFromAssignmentToItsEnd()
 	{
 		using (var play = new Play()) {
-			befriend(play);
 			bool assigned = false;
 			play.start(play.dbm.assignPvpList(52001, ok => assigned = ok));
 			play.run(0.5f);
@@ -39,8 +32,7 @@ public class CommandTests
 			PvPSetInfoObject set = play.dbm.pvpSetInfoObject;
 			Assert.Equal(PvPuiManager.PvpModeSet.vsfriend, set.pvpMode);
 			Assert.Equal("Grok", set.memberName);
-			Assert.True(set.isFbFriend);
-			Assert.Equal("g1", set.fbId);
+			Assert.False(set.isFbFriend);
 			Assert.Equal(0, set.winStandingsPoint);
 			Assert.Equal(150, set.winRewards[0].amount);
 			Assert.Equal(901, play.dbm.enemyTribeInfo.memberID);

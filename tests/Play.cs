@@ -47,8 +47,10 @@ public class Play : IDisposable
 	// Runs a coroutine on the database manager, as the game's own callers do.
 	public Coroutine start(IEnumerator routine) { return dbm.StartCoroutine(routine); }
 
+	// The game quits first, so its chat connection leaves the server and frees its nick.
 	public void Dispose()
 	{
+		PlayerLoop.quit();
 		PlayerLoop.reset();
 		server.stop();
 	}

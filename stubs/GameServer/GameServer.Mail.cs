@@ -1,4 +1,7 @@
-// The game server stand-in's mail APIs: messages, gifts and the soul bones that gifts turn into.
+// The game server stand-in's mail and friend APIs: messages, gifts and the soul bones that gifts
+// turn into, clovers between friends.
+using System;
+using System.Collections.Generic;
 using LitJson;
 
 public partial class GameServer
@@ -10,6 +13,83 @@ public partial class GameServer
 		apis["MessageAction/delMessage"] = delMessage;
 		apis["MessageAction/receiveGift"] = receiveGift;
 		apis["SoulBoneAction/convertSoulBone"] = convertSoulBone;
+		apis["MessageAction/convertClover"] = convertClover;
+		apis["FriendAction/giveClover"] = giveClover;
+	}
+
+	JsonData deliver(JsonData to, int type, int senderShowId, string text)
+	{
+		var message = new JsonData();
+		int id = JsonToValue.Int(state, "nextMessageId", 1);
+		state["nextMessageId"] = id + 1;
+		message["id"] = id;
+		message["to"] = to["id"];
+		message["type"] = type;
+		message["senderShowId"] = senderShowId;
+		message["message"] = text;
+		message["time"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+		list("messages").Add(message);
+		return message;
+	}
+
+	// The member's friends as the game's friend list reads them; none is a Facebook friend.
+	JsonData friendList(JsonData member)
+	{
+		JsonData friends = array();
+		foreach (JsonData showId in member["friends"]) {
+			JsonData f = byShowId((int)showId);
+			var friend = new JsonData();
+			friend["memberId"] = f["id"];
+			friend["showId"] = showId;
+			friend["name"] = f["userInfo"]["name"];
+			friend["fbId"] = f["fbId"];
+			friend["fbFriend"] = false;
+			friend["img"] = f["img"];
+			friends.Add(friend);
+		}
+		return friends;
+	}
+
+	// Each listed clover mail (asked or given) gives a clover and goes; with payback, its sender
+	// gets a clover back.
+	JsonData convertClover(JsonData member, JsonData request)
+	{
+		JsonData kept = array();
+		var paybacks = new List<int>();
+		foreach (JsonData message in list("messages")) {
+			bool converted = false;
+			foreach (JsonData id in request["messageIds"])
+				converted |= (long)message["to"] == (long)member["id"] && num(message, "id") == (int)id && (num(message, "type") == 7 || num(message, "type") == 8);
+			if (!converted) {
+				kept.Add(message);
+				continue;
+			}
+			add(member["tribal"], "clover", 1);
+			if ((bool)request["payback"])
+				paybacks.Add(num(message, "senderShowId"));
+		}
+		state["messages"] = kept;
+		foreach (int showId in paybacks)
+			deliver(byShowId(showId), 9, num(member["userInfo"], "showId"), "A clover back");
+		return null;
+	}
+
+	JsonData giveClover(JsonData member, JsonData request)
+	{
+		foreach (JsonData showId in request["friendIds"])
+			if (!isFriend(member, (int)showId))
+				throw new Failure(REFUSED, "Not a friend: " + showId);
+		foreach (JsonData showId in request["friendIds"])
+			deliver(byShowId((int)showId), 8, num(member["userInfo"], "showId"), "A clover for you");
+		return null;
+	}
+
+	static bool isFriend(JsonData member, int showId)
+	{
+		foreach (JsonData friend in member["friends"])
+			if ((int)friend == showId)
+				return true;
+		return false;
 	}
 
 	// The entries of a state list that are addressed to the member.

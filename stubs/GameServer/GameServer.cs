@@ -27,6 +27,7 @@ public partial class GameServer
 	readonly Dictionary<string, Func<JsonData, JsonData, JsonData>> apis = new Dictionary<string, Func<JsonData, JsonData, JsonData>>();
 	readonly List<KeyValuePair<string, JsonData>> received = new List<KeyValuePair<string, JsonData>>();
 	readonly System.Random random = new System.Random();
+	static readonly byte[] blankPicture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAD0lEQVR4nGP4jwQYiOMAANuQL9FuRbCyAAAAAElFTkSuQmCC");
 	Thread serving;
 
 	public readonly JsonData state;
@@ -96,6 +97,13 @@ public partial class GameServer
 				return;
 			}
 			string api = context.Request.Url.AbsolutePath.Trim('/');
+			// 사진 서버: 어떤 .png든 빈 그림
+			if (context.Request.HttpMethod == "GET" && api.EndsWith(".png")) {
+				context.Response.ContentType = "image/png";
+				context.Response.OutputStream.Write(blankPicture, 0, blankPicture.Length);
+				context.Response.Close();
+				continue;
+			}
 			string body;
 			using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
 				body = reader.ReadToEnd();
@@ -221,6 +229,17 @@ public partial class GameServer
 				entry["defenderId"] = id;
 				list("logs").Add(entry);
 			}
+			// The template's mail becomes the new player's; a gift's items wait under its message id.
+			foreach (JsonData mail in member["messages"]) {
+				JsonData message = deliver(member, num(mail, "type"), num(mail, "senderShowId"), (string)mail["message"]);
+				if (mail.ContainsKey("gift")) {
+					var gift = new JsonData();
+					gift["messageId"] = message["id"];
+					gift["to"] = id;
+					gift["items"] = mail["gift"];
+					list("gifts").Add(gift);
+				}
+			}
 		}
 		member["loginHash"] = (long)random.Next(1, int.MaxValue) * 1000 + random.Next(1000);
 		member["stale"] = false;
@@ -232,6 +251,7 @@ public partial class GameServer
 		data["userInfo"] = member["userInfo"];
 		data["settings"] = state["settings"];
 		data["tribal"] = member["tribal"];
+		data["friendList"] = friendList(member);
 		if (member.Contains("bandSummary"))
 			data["bandSummary"] = member["bandSummary"];
 		return data;

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// The content of a scroll field: the icons added to it move with it.
+/// </summary>
+public class UIContent : UIIcon
+{
+	public void addChild(UIIcon icon)
+	{
+		icon.transform.SetParent(transform, false);
+	}
+}
