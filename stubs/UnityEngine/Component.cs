@@ -5,6 +5,8 @@ using System.Collections;
 
 namespace UnityEngine
 {
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
 	public class Component : Object
 	{
 		internal bool awakened, started;
@@ -19,6 +21,8 @@ namespace UnityEngine
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
+		// A message that no component receives is never an error here.
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value); }
 
 		internal void resetLifecycle()
 		{

@@ -24,8 +24,12 @@ namespace UnityEngine
 		}
 	}
 
-	// Nothing is simulated: a body only marks what the game hands to its effects.
-	public class Rigidbody2D : Component { }
+	// Nothing is simulated: a body keeps the gravity scale and velocity that the game sets.
+	public class Rigidbody2D : Component
+	{
+		public float gravityScale = 1f;
+		public Vector2 velocity;
+	}
 
 	public static class Physics2D
 	{

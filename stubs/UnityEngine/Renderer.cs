@@ -4,6 +4,9 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
+
+		// No art to measure: a point at the object.
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public class SpriteRenderer : Renderer

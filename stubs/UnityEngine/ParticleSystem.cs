@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.ParticleSystem: it keeps whether it plays and draws nothing.
+namespace UnityEngine
+{
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+
+		public void Play() { isPlaying = true; }
+
+		public void Pause() { isPlaying = false; }
+	}
+}
