@@ -44,6 +44,9 @@ public class DatabaseManager : MonoBehaviour
 	public PvPSetInfoObject pvpSetInfoObject;
 	public TribalInfoObject enemyTribeInfo;
 	public GuildSummaryInfoObject enemyGuildSummary;
+	public TribalInfoObject tribeInfoBackup;
+	// 다시 볼 전투 (다시 보기 목록은 어느 파일에도 없음)
+	public ReplayInfoObject replayInfo;
 
 	// 국가전: 거점마다 세 상대
 	public List<PvPSetInfoObject> nationWarOpponentSummaries = new List<PvPSetInfoObject>();

@@ -22,9 +22,8 @@ public class MoveController_Soldier : MonoBehaviour, IMoveController {
 	public void move()
 	{
 		Vector3 pos = transform.position;
-		// move only ever steps left (-x). The difference is not absolute, so any target at or left
-		// of the current position is snapped to at once.
-		if (moveTargetPostion.x - transform.position.x < everyFramSpeed ())
+		// move only ever steps left (-x); a target within one step is snapped to.
+		if (Mathf.Abs(moveTargetPostion.x - transform.position.x) < everyFramSpeed ())
 		{
 			pos = transform.position;
 			pos.x = moveTargetPostion.x;

@@ -37,6 +37,12 @@ public class PvPSetInfoObject
 		loseCoin = JsonToValue.Int(json, "loseCoin", 0);
 	}
 
+	// 랭크전을 여는 파일은 없음
+	public bool isRankMode()
+	{
+		return pvpMode == PvPuiManager.PvpModeSet.rank;
+	}
+
 	/// <summary>
 	/// The coins at stake become the reward lists: winCoin on a win, loseCoin on a loss.
 	/// </summary>

@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class PvPuiManager : MonoBehaviour
 {
-	public enum PvpModeSet { vsfriend, practice, nationWar }
+	public enum PvpModeSet { vsfriend, practice, nationWar, pve, dummyPVP, rank }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// What moves a battle actor.
+/// </summary>
+public interface IMoveController
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The special attacks of a house; no file names one.
+/// </summary>
+public enum SpecialAttackType
+{
+}
