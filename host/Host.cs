@@ -26,12 +26,12 @@ public static class Host
 		PlayerLoop.quit();
 	}
 
-	// The first scene: the database manager, the main camera with its input, the animation layer
-	// and the FPS readout.
+	// The first scene: the database manager, the main camera with its input and music, the
+	// animation layer and the FPS readout.
 	public static void firstScene()
 	{
 		new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
-		CameraControl.getRuntime();
+		CameraControl.getRuntime().gameObject.AddComponent<BGMspeaker>();
 		new GameObject("AnimationLayer").AddComponent<AnimationManager>();
 		var hud = new GameObject("HUDFPS");
 		hud.AddComponent<HUDFPS>().textDisplay = hud.AddComponent<TextMesh>();

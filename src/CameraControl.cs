@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -13,6 +14,7 @@ public class CameraControl : MonoBehaviour
 	public const float dragDistance = 10f;  // 화면상 이동 거리(픽셀)가 이보다 크면 드래그
 
 	public const float moveTime = 0.5f;     // moveTo가 카메라를 옮기는 시간
+	public const float fadeTime = 0.3f;
 
 	private static CameraControl instance;
 
@@ -21,6 +23,7 @@ public class CameraControl : MonoBehaviour
 	public Transform center; // 화면 가운데의 월드 지점 (z = 0)
 	public Rect mouseBoundary;              // 카메라 중심이 갈 수 있는 영역
 	public Wind wind;
+	public Transform snapTo;                // 카메라가 따라갈 것 (없으면 null)
 
 	private Coroutine moving;
 
@@ -71,6 +74,53 @@ public class CameraControl : MonoBehaviour
 		}
 		moving = StartCoroutine(AnimationManager.smoothMove(transform, to, transform.localScale, moveTime, 0.5f));
 		return moveTime;
+	}
+
+	// 화면을 검게 덮었다가 걷음
+	public IEnumerator fadeOut()
+	{
+		return fade(0f, 1f);
+	}
+
+	public IEnumerator fadeIn()
+	{
+		return fade(1f, 0f);
+	}
+
+	IEnumerator fade(float from, float to)
+	{
+		SpriteRenderer fader = screenCover("Fader");
+		fader.enabled = true;
+		for (float timer = 0; timer < fadeTime; timer += Time.deltaTime) {
+			fader.color = new Color(0f, 0f, 0f, from + (to - from) * timer / fadeTime);
+			yield return null;
+		}
+		fader.color = new Color(0f, 0f, 0f, to);
+		fader.enabled = to > 0f;
+	}
+
+	// 창 뒤의 마을을 어둡게 (z: 월드 깊이)
+	public void showFilter(float z)
+	{
+		SpriteRenderer filter = screenCover("Filter");
+		filter.transform.position = new Vector3(transform.position.x, transform.position.y, z);
+		filter.enabled = true;
+	}
+
+	public void hideFilter()
+	{
+		screenCover("Filter").enabled = false;
+	}
+
+	private SpriteRenderer screenCover(string name)
+	{
+		Transform cover = transform.Find(name);
+		if (cover == null) {
+			cover = new GameObject(name).transform;
+			cover.SetParent(transform, false);
+			cover.gameObject.AddComponent<SpriteRenderer>().color = new Color(0f, 0f, 0f, 0.5f);
+		}
+		return cover.GetComponent<SpriteRenderer>();
 	}
 
 	public GameObject getLastObject()

@@ -14,9 +14,12 @@ public static class CoroutineUtility
 			on = true;
 		}
 
+		// 알린 것은 지움
 		public bool isOn()
 		{
-			return on;
+			bool wasOn = on;
+			on = false;
+			return wasOn;
 		}
 
 		public void reset()

@@ -54,6 +54,14 @@ public class DatabaseManager : MonoBehaviour
 	public List<TribalInfoObject> nationWarOpponentTribes = new List<TribalInfoObject>();
 	public List<GuildSummaryInfoObject> nationWarOpponentGuildList = new List<GuildSummaryInfoObject>();
 	public NationWarDymanicInfoObject nationWarStatus;
+	public int currentNationWarSession;
+	public int[] nationWarDinos = new int[3];
+	public int[] nationWarResults = new int[3];
+	public int totalNWTimes;
+	public int nationWarTimesCost;
+	public int nationWarTimesAmount;
+	public int nationWarRefreshOpponentCost;
+	public List<RankRewardInfoObject> nationWarRewards = new List<RankRewardInfoObject>();
 	public List<RankingInfoObject>[] nationWarRankingList = { new List<RankingInfoObject>(), new List<RankingInfoObject>(), new List<RankingInfoObject>() };
 
 	public List<PvPlogSummaryInfoObject> pvpAttackerRaidLogs = new List<PvPlogSummaryInfoObject>();
@@ -92,6 +100,7 @@ public class DatabaseManager : MonoBehaviour
 	public bool hideNewDinoMessage;
 	public bool hideHocEnhanceMessage;
 	public string locale = "en";
+	public SettingsInfoObject gameSettings = new SettingsInfoObject();
 
 	private JsonData localeTable;
 	private Coroutine booting;
@@ -151,6 +160,13 @@ public class DatabaseManager : MonoBehaviour
 		eventExp = JsonToValue.IntArray(settings, "eventExp", new int[0]);
 		receiveFriendlyPointLimitPerDay = JsonToValue.Int(settings, "receiveFriendlyPointLimitPerDay", 0);
 		friendFinishYourEventFriendPoint = JsonToValue.Int(settings, "friendFinishYourEventFriendPoint", 0);
+		totalNWTimes = JsonToValue.Int(settings, "totalNWTimes", 0);
+		nationWarTimesCost = JsonToValue.Int(settings, "nationWarTimesCost", 0);
+		nationWarTimesAmount = JsonToValue.Int(settings, "nationWarTimesAmount", 0);
+		nationWarRefreshOpponentCost = JsonToValue.Int(settings, "nationWarRefreshOpponentCost", 0);
+		nationWarRewards.Clear();
+		foreach (JsonData reward in settings["nationWarRewards"])
+			nationWarRewards.Add(new RankRewardInfoObject(reward));
 		dinoPiecesToDinoRate = JsonToValue.Int(settings, "dinoPiecesToDinoRate", 0);
 		soulBoneLimit = JsonToValue.Int(settings, "soulBoneLimit", 0);
 		JsonData weights = settings["tribalValueWeights"];
@@ -192,6 +208,7 @@ public class DatabaseManager : MonoBehaviour
 		TribeCreator creator = gameObject.AddComponent<TribeCreator>();
 		yield return creator.create(tribeInfo, guildSummary, TribeCreator.InstantiateOption.SLG, tribeInfo.photoID_Background, manager => tribalManager = manager);
 		CameraControl.getRuntime().mouseBoundary = tribalManager.tribalBoundary;
+		NationWarSceneManager.getRuntime().placeTower();
 	}
 
 	// 재화마다 글자 색

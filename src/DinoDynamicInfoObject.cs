@@ -8,6 +8,10 @@ public class DinoDynamicInfoObject
 {
 	public int id;
 	public int soulLevel;
+	public int level;
+	public int curSkin;
+	public int dinoZooID;
+	public int discoverId;
 	public List<int> equipPeopleIds;
 	public List<int> battleItems;
 
@@ -15,6 +19,10 @@ public class DinoDynamicInfoObject
 	{
 		id = JsonToValue.Int(json, "id", -1);
 		soulLevel = JsonToValue.Int(json, "soulLevel", 0);
+		level = JsonToValue.Int(json, "level", 1);
+		curSkin = JsonToValue.Int(json, "curSkin", 0);
+		dinoZooID = JsonToValue.Int(json, "dinoZooId", -1);
+		discoverId = JsonToValue.Int(json, "discoverId", -1);
 		equipPeopleIds = new List<int>(JsonToValue.IntArray(json, "equipPeopleIds", new int[0]));
 		battleItems = new List<int>(JsonToValue.IntArray(json, "battleItems", new int[0]));
 	}
@@ -24,6 +32,10 @@ public class DinoDynamicInfoObject
 		JsonData json = new JsonData();
 		json["id"] = id;
 		json["soulLevel"] = soulLevel;
+		json["level"] = level;
+		json["curSkin"] = curSkin;
+		json["dinoZooId"] = dinoZooID;
+		json["discoverId"] = discoverId;
 		json["equipPeopleIds"] = JsonMapper.ToObject(JsonMapper.ToJson(equipPeopleIds));
 		json["battleItems"] = JsonMapper.ToObject(JsonMapper.ToJson(battleItems));
 		return json;

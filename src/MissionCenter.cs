@@ -4,10 +4,17 @@
 /// </summary>
 public class MissionCenter
 {
+	public enum MissionGroup { limitedConsumeSoulgem }
+
 	public bool progressChanged;
 
 	public void updateMissionProgress()
 	{
 		progressChanged = true;
+	}
+
+	public void updateMissionProgress(MissionGroup group, int amount)
+	{
+		updateMissionProgress();
 	}
 }

@@ -313,7 +313,7 @@ public class NationWarDialogs : DialogEntries
       }
       else if (scouting.isOn())
       {
-        windowManager.Add("nationWarDialogs", NationWarDialogEntry.scouting, nationWarSelectOpponentDialog.activatedID);
+        windowManager.Add("nationWarDialogs", NationWarDialogEntry.scouting, station * 3 - 3 + nationWarSelectOpponentDialog.activatedID);
         next.turnOn();
         yield return StartCoroutine(cameraCtrl.fadeOut());
         cameraCtrl.snapTo = null;

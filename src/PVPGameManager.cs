@@ -202,6 +202,16 @@ public class PVPGameManager : MonoBehaviour
 			scorer.updateChallenge(PVEScorerController.ChallengeType.PassLevelChallenge, result);
 			dbm.StartCoroutine(dbm.endPvE(set.id, result, scorer.checkStarNumber(), 0, pveDino, dino.hpRatio, new List<PvPHouseCoinInfoObject>(), new List<int>()));
 			tappable(new GameObject("RetryButton"), dialog, 1.5f, -1.5f).AddComponent<PVERetryButton>();
+		} else if (set.pvpMode == PvpModeSet.nationWar) {
+			// 국가전: 첫 상대와의 결과, 자동 공격처럼 보냄
+			int session = dbm.currentNationWarSession;
+			long[] memberIDs = new long[3];
+			for (int i = 0; i < 3; i++)
+				memberIDs[i] = dbm.nationWarOpponentTribes[session + i].memberID;
+			dbm.nationWarResults[0] = result == 1 ? 1 : -1;
+			dbm.StartCoroutine(dbm.endNationWar(session / 3 + 1, memberIDs, dbm.nationWarDinos, dbm.nationWarResults, false));
+			dbm.nationWarStatus.nationWarTimes++;
+			NationWarSceneManager.getRuntime().handleNationWarResult();
 		}
 	}
 

@@ -13,6 +13,7 @@ public class PvPSetInfoObject
 	public string fbId = string.Empty;
 	public bool isFbFriend;
 	public string img = string.Empty;
+	public string memberCountryName = string.Empty;
 	public int winStandingsPoint;
 	public int loseStandingsPoint;
 	public int winCoin;
@@ -31,6 +32,7 @@ public class PvPSetInfoObject
 		memberId = JsonToValue.Long(json, "memberId", -1);
 		memberName = JsonToValue.String(json, "memberName", string.Empty);
 		img = JsonToValue.String(json, "img", string.Empty);
+		memberCountryName = JsonToValue.String(json, "memberCountryName", string.Empty);
 		winStandingsPoint = JsonToValue.Int(json, "winStandingsPoint", 0);
 		loseStandingsPoint = JsonToValue.Int(json, "loseStandingsPoint", 0);
 		winCoin = JsonToValue.Int(json, "winCoin", 0);

@@ -42,6 +42,17 @@ public static class SystemDialog
 		result(answer);
 	}
 
+	/// <summary>
+	/// Asks whether to spend the soul gems, showing the cost; answers 1 for yes and 0 for no.
+	/// </summary>
+	public static IEnumerator confirmSpendSoulgemDialog(string message, int cost, Action<int> result)
+	{
+		IEnumerator dialog = yesNoDialog(message, result);
+		dialog.MoveNext();
+		addLabel(GameObject.Find("YesNoDialog"), "Cost", cost.ToString(), -0.5f);
+		yield return dialog;
+	}
+
 	// 화면 전체를 막는 배경 위에 제목과 메세지
 	private static GameObject open(string name, string message, string title)
 	{

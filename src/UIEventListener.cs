@@ -29,6 +29,13 @@ public class UIEventListener : MonoBehaviour
 		return go.GetComponent<UIEventListener>() ?? go.AddComponent<UIEventListener>();
 	}
 
+	// 화면 전체를 덮음 (바깥을 누르면 닫히는 창)
+	public static void setToFullScreen(BoxCollider2D collider)
+	{
+		Vector3 scale = collider.transform.lossyScale;
+		collider.size = new Vector2(CameraControl.screenBoundary.width / scale.x, CameraControl.screenBoundary.height / scale.y);
+	}
+
 	private void fire(DelegateList<VoidDelegate> handlers)
 	{
 		foreach (VoidDelegate d in handlers.ToArray())

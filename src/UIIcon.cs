@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UIIcon : UIComponent
 {
+	public int id;
 	protected bool cutoff;
 	protected Vector4 cutoffArea;
 	private bool hiding;

@@ -83,10 +83,9 @@ public class ZooManager : MonoBehaviour
 		foreach (Zoo zoo in zoos)
 			Destroy(zoo.gameObject);
 		zoos.Clear();
-		Destroy(dinoLab.gameObject);
-		if (buildZooSign != null)
-			Destroy(buildZooSign.gameObject);
-		Destroy(arena.gameObject);
-		Destroy(backdoor.gameObject);
+		// 정찰한 마을에는 우리 쪽이 없음
+		foreach (Component part in new Component[] { dinoLab, buildZooSign, arena, backdoor })
+			if (part != null)
+				Destroy(part.gameObject);
 	}
 }

@@ -174,7 +174,9 @@ public class CommandTests
 			play.start(play.dbm.readNationWarStatus());
 			play.start(play.dbm.getNationWarRankingList());
 			play.run(1f);
-			Assert.Equal(3, play.dbm.nationWarStatus.nationWarTimes);
+			// 쓴 횟수: 0 - 3 (산 것) + 1; 보석: 100 - 10 (새 상대) - 30
+			Assert.Equal(-2, play.dbm.nationWarStatus.nationWarTimes);
+			Assert.Equal(60, (int)play.player["tribal"]["soulGem"]);
 			Assert.Equal(2, play.dbm.nationWarStatus.wins);
 			JsonData end = last(play, "PvpAction/endNationWar");
 			Assert.Equal(2, end["battleItems"].Count);

@@ -72,7 +72,7 @@ public class TribeTests
 	public void blessingParameterFallsBackToItsDefault()
 	{
 		using (var play = new Play()) {
-			Assert.Equal(5f, TribalInfoObject.getBlessingParameter(play.dbm.tribeInfo, play.dbm, DatabaseManager.BlessingEffect.dinoAtk, 1));
+			Assert.Equal(0.1f, TribalInfoObject.getBlessingParameter(play.dbm.tribeInfo, play.dbm, DatabaseManager.BlessingEffect.dinoAtk, 1));
 			Assert.Equal(1.5f, TribalInfoObject.getBlessingParameter(new TribalInfoObject(), play.dbm, DatabaseManager.BlessingEffect.dinoAtk, 0, 1.5f));
 		}
 	}

@@ -25,8 +25,8 @@ public partial class GameServer
 		apis["PveAction/endPve"] = endPve;
 		apis["PveAction/quitPve"] = (m, r) => { close(openBattle(m, "pve", -1), -1); return null; };
 		apis["PvpAction/readNationWarList"] = (m, r) => nationWarList(m, num(r, "point"), false);
-		apis["PvpAction/resetNationWarList"] = (m, r) => nationWarList(m, num(r, "point"), true);
-		apis["PvpAction/buyNationWar"] = (m, r) => { spend(m["tribal"], "soulGem", num(state["settings"], "nationWarCost")); add(m["nationWar"], "nationWarTimes", 1); return null; };
+		apis["PvpAction/resetNationWarList"] = (m, r) => { spend(m["tribal"], "soulGem", num(state["settings"], "nationWarRefreshOpponentCost")); return nationWarList(m, num(r, "point"), true); };
+		apis["PvpAction/buyNationWar"] = (m, r) => { spend(m["tribal"], "soulGem", num(state["settings"], "nationWarTimesCost")); add(m["nationWar"], "nationWarTimes", -num(state["settings"], "nationWarTimesAmount")); return null; };
 		apis["PvpAction/endNationWar"] = endNationWar;
 		apis["PvpAction/readNationWar"] = (m, r) => { var d = new JsonData(); d["NationWarDymanic"] = m["nationWar"]; return d; };
 		apis["PvpAction/readNationWarLeaderLoard"] = readLeaderboards;
@@ -102,11 +102,8 @@ public partial class GameServer
 	JsonData friendBattle(JsonData member, JsonData request, string mode)
 	{
 		int showId = num(request, "memberId");
-		bool isFriend = false;
-		foreach (JsonData friend in member["friends"])
-			isFriend |= (int)friend == showId;
 		JsonData defender = byShowId(showId);
-		if (!isFriend || defender == null)
+		if (!isFriend(member, showId) || defender == null)
 			throw new Failure(REFUSED, "Not a friend: " + showId);
 		closeAll(member, mode);
 		var data = new JsonData();
@@ -289,13 +286,13 @@ public partial class GameServer
 		return data;
 	}
 
-	// One attempt is used; each win adds to the wins and to the station's standings.
+	// One attempt is used, skipped (auto) or fought; each win adds to the wins and to the station's
+	// standings. nationWarTimes counts the attempts used.
 	JsonData endNationWar(JsonData member, JsonData request)
 	{
 		JsonData war = member["nationWar"];
 		int station = num(request, "point");
-		if (!(bool)request["skip"])
-			spend(war, "nationWarTimes", 1);
+		add(war, "nationWarTimes", 1);
 		int wins = 0;
 		foreach (JsonData result in request["results"])
 			wins += (int)result == 1 ? 1 : 0;

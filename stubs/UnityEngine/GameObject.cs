@@ -99,7 +99,8 @@ namespace UnityEngine
 			return c;
 		}
 
-		// Null serialized references of a component on a placeholder become placeholder children.
+		// Null serialized references of a component on a placeholder become placeholder children; null
+		// arrays become empty, as in Unity.
 		void fillSerializedFields(Component c)
 		{
 			if (depth() > 6)
@@ -110,7 +111,9 @@ namespace UnityEngine
 						continue;
 					if (f.GetValue(c) != null)
 						continue;
-					if (f.FieldType == typeof(GameObject))
+					if (f.FieldType.IsArray)
+						f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					else if (f.FieldType == typeof(GameObject))
 						f.SetValue(c, transform.Find(f.Name).gameObject);
 					else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
 						f.SetValue(c, transform.Find(f.Name).gameObject.GetComponent(f.FieldType));

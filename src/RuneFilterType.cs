@@ -1,0 +1,4 @@
+/// <summary>
+/// What a rune list shows.
+/// </summary>
+public enum RuneFilterType { runeForInit }
