@@ -8,5 +8,8 @@ public static class LoadingScreen
 	{
 		if (sceneName == "PVPTest")
 			PVPGameManager.getRuntime();
+		// 새 장면은 밝게 시작함
+		CameraControl cameraCtrl = CameraControl.getRuntime();
+		cameraCtrl.StartCoroutine(cameraCtrl.fadeIn());
 	}
 }

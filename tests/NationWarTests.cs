@@ -121,6 +121,7 @@ public class NationWarTests
 			Assert.Equal(new[] { -1, -1, -1 }, play.dbm.nationWarResults);
 			Assert.Equal(2, play.dbm.tribeInfo.dinos[0].id);
 			Assert.NotNull(GameObject.Find("PVPManagers"));
+			Assert.False(Camera.main.transform.Find("Fader").GetComponent<SpriteRenderer>().enabled);
 
 			GameObject.Find("PVPManagers").GetComponent<PVPGameManager>().gameOver(1);
 			play.run(0.5f);
