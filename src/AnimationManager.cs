@@ -7,11 +7,14 @@ using UnityEngine;
 public class AnimationManager : MonoBehaviour
 {
 	public SoulBoneGetAnimation soulBoneGetAnim;
+	public GachaponAnimation gachaponAnim;
 
 	void Awake()
 	{
 		if (soulBoneGetAnim == null)
 			soulBoneGetAnim = gameObject.AddComponent<SoulBoneGetAnimation>();
+		if (gachaponAnim == null)
+			gachaponAnim = gameObject.AddComponent<GachaponAnimation>();
 	}
 
 	/// <summary>

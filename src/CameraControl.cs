@@ -21,6 +21,8 @@ public class CameraControl : MonoBehaviour
 	public Transform center; // 화면 가운데의 월드 지점 (z = 0)
 	public Rect mouseBoundary;              // 카메라 중심이 갈 수 있는 영역
 	public Wind wind;
+	public Transform filter;
+	public bool mouseLock;	// 수업 중 카메라를 끌지 못함
 
 	private Coroutine moving;
 
@@ -54,6 +56,10 @@ public class CameraControl : MonoBehaviour
 			center.SetParent(transform, false);
 			center.localPosition = new Vector3(0, 0, -transform.position.z);
 		}
+		if (filter == null) {
+			filter = new GameObject("Filter").transform;
+			filter.gameObject.SetActive(false);
+		}
 	}
 
 	/// <summary>
@@ -73,14 +79,33 @@ public class CameraControl : MonoBehaviour
 		return moveTime;
 	}
 
-	public GameObject getLastObject()
+	public Transform getLastObject()
 	{
-		return lastObject;
+		return lastObject == null ? null : lastObject.transform;
 	}
 
-	public TouchEvent getLastEvent()
+	// "On" + 사건 이름 ("OnTap")
+	public string getLastEvent()
 	{
-		return lastEvent;
+		return "On" + lastEvent;
+	}
+
+	// 화면을 어둡게 하는 막을 z에
+	public void showFilter(float z)
+	{
+		filter.gameObject.SetActive(true);
+		filter.position = new Vector3(transform.position.x, transform.position.y, z);
+	}
+
+	public void hideFilter()
+	{
+		filter.gameObject.SetActive(false);
+	}
+
+	public static Vector3 convertMousePositionToWorld(Vector3 mousePosition, float z)
+	{
+		Vector3 world = Camera.main.ScreenToWorldPoint(mousePosition);
+		return new Vector3(world.x, world.y, z);
 	}
 
 	void Update()

@@ -26,7 +26,8 @@ public static class DBCconvertSoulBoneExt
 		for(int i = 0; i < soulBones.Length; i++)
 			soulBones[i] = new SoulBoneInfoObject(command.result.data["soulBones"][i]);
 		tribe.soulBoneBackPack.AddRange(soulBones);
-		setSoulBones(soulBones);
+		if (setSoulBones != null)
+			setSoulBones(soulBones);
 	}
 }
 

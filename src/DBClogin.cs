@@ -45,6 +45,10 @@ public class DBClogin : DBCommandBase
 			dbm.userInfo = new UserInfoObject(result.data["userInfo"]);
 			dbm.readSettings(result.data["settings"]);
 			dbm.tribeInfo = new TribalInfoObject(result.data["tribal"]);
+			dbm.missionCenter.read(result.data["missions"], result.data["settings"]["missionSettings"]);
+			dbm.cutscenes.Clear();
+			foreach (string name in result.data["cutscenes"].Keys)
+				dbm.cutscenes[name] = new Cutscene(result.data["cutscenes"][name]);
 			dbm.guildSummary = result.data.Contains("bandSummary") ? new GuildSummaryInfoObject(result.data["bandSummary"]) : new GuildSummaryInfoObject();
 			dbm.socialHub.setMyFriendList(result.data);
 			Debug.Log("Logged in as " + dbm.userInfo.name);

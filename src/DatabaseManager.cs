@@ -38,6 +38,12 @@ public class DatabaseManager : MonoBehaviour
 	public Mailbox mailbox;
 	public ChatRoom chatRoom;
 	public MissionCenter missionCenter = new MissionCenter();
+	public MissionTutorialTutor tutor;
+	public Dictionary<string, Cutscene> cutscenes = new Dictionary<string, Cutscene>();
+	public Dictionary<int, ProduceSetting> produceSetting = new Dictionary<int, ProduceSetting>();
+	public Dictionary<int, bool> dinoBookList = new Dictionary<int, bool>();
+	public int peopleFullStaminaHoneyCost;
+	public int[] arenaResetHours = new int[0];	// 경기장을 초기화하는 시각 (UTC)
 	public List<int> formulaList = new List<int>();
 	public List<int> possessDinoSkinsList = new List<int>();
 
@@ -145,6 +151,11 @@ public class DatabaseManager : MonoBehaviour
 				houseSettings[int.Parse(type)][int.Parse(level)] = new HouseStaticInfoObject(settings["houseSettings"][type][level]);
 		}
 		dailyIncomeSoulgem = JsonToValue.Int(settings, "dailyIncomeSoulgem", 0);
+		peopleFullStaminaHoneyCost = JsonToValue.Int(settings, "peopleFullStaminaHoneyCost", 0);
+		arenaResetHours = JsonToValue.IntArray(settings, "arenaResetHours", new int[0]);
+		produceSetting.Clear();
+		foreach (string id in settings["produceSettings"].Keys)
+			produceSetting[int.Parse(id)] = new ProduceSetting(settings["produceSettings"][id]);
 		eventExp = JsonToValue.IntArray(settings, "eventExp", new int[0]);
 		receiveFriendlyPointLimitPerDay = JsonToValue.Int(settings, "receiveFriendlyPointLimitPerDay", 0);
 		friendFinishYourEventFriendPoint = JsonToValue.Int(settings, "friendFinishYourEventFriendPoint", 0);
@@ -189,6 +200,10 @@ public class DatabaseManager : MonoBehaviour
 		TribeCreator creator = gameObject.AddComponent<TribeCreator>();
 		yield return creator.create(tribeInfo, guildSummary, TribeCreator.InstantiateOption.SLG, tribeInfo.photoID_Background, manager => tribalManager = manager);
 		CameraControl.getRuntime().mouseBoundary = tribalManager.tribalBoundary;
+		if (tutor != null)
+			Destroy(tutor.gameObject);
+		tutor = Instantiate(Resources.Load<MissionTutorialTutor>("Tutorial/MissionTutorialTutor"));
+		tutor.initialize();
 	}
 
 	// 재화마다 글자 색
@@ -199,6 +214,23 @@ public class DatabaseManager : MonoBehaviour
 		case ItemType.stone: return new Color(0.5f, 0.5f, 0.55f);
 		default: return new Color(1, 1, 1);
 		}
+	}
+
+	// 먹이마다 그 먹이를 얻는 직업
+	public People.Profession getProfesstionByFoodType(ItemType foodType)
+	{
+		switch (foodType) {
+		case ItemType.meat: return People.Profession.hunter;
+		case ItemType.grass: return People.Profession.farmer;
+		case ItemType.fish: return People.Profession.fisher;
+		case ItemType.shell: return People.Profession.diver;
+		default: return People.Profession.valueHolder;
+		}
+	}
+
+	public bool isArenaResetTime()
+	{
+		return Array.IndexOf(arenaResetHours, DateTime.UtcNow.Hour) >= 0;
 	}
 
 	public Sprite getItemIcon(int type)

@@ -8,6 +8,9 @@ public class DinoDynamicInfoObject
 {
 	public int id;
 	public int soulLevel;
+	public int staticDataID;
+	public float stamina;
+	public int zooType;
 	public List<int> equipPeopleIds;
 	public List<int> battleItems;
 
@@ -15,6 +18,9 @@ public class DinoDynamicInfoObject
 	{
 		id = JsonToValue.Int(json, "id", -1);
 		soulLevel = JsonToValue.Int(json, "soulLevel", 0);
+		staticDataID = JsonToValue.Int(json, "staticId", 0);
+		stamina = JsonToValue.Float(json, "stamina", 0);
+		zooType = JsonToValue.Int(json, "zooType", 0);
 		equipPeopleIds = new List<int>(JsonToValue.IntArray(json, "equipPeopleIds", new int[0]));
 		battleItems = new List<int>(JsonToValue.IntArray(json, "battleItems", new int[0]));
 	}
@@ -24,6 +30,9 @@ public class DinoDynamicInfoObject
 		JsonData json = new JsonData();
 		json["id"] = id;
 		json["soulLevel"] = soulLevel;
+		json["staticId"] = staticDataID;
+		json["stamina"] = (double)stamina;
+		json["zooType"] = zooType;
 		json["equipPeopleIds"] = JsonMapper.ToObject(JsonMapper.ToJson(equipPeopleIds));
 		json["battleItems"] = JsonMapper.ToObject(JsonMapper.ToJson(battleItems));
 		return json;

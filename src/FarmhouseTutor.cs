@@ -39,17 +39,9 @@ public class FarmhouseTutor : MissionState
 		tribalManager = executor.tribalManager;
 		farmhouse = tribalManager.houseManager.farmhouse;
 		slgPeopleManager = tribalManager.GetComponent<SLGpeopleManager>();
-		if (taskId == checkTargetLabor)
-		{
-			tutorProcess = executor.farmhouseTutor(this);
-		}
-		else if (taskId == receiveReward)
+		if (taskId == receiveReward)
 		{
 			tutorProcess = nullTutor();
-		}
-		else if (taskId == harvestProduce)
-		{
-			tutorProcess = executor.harvestTutor(this);
 		}
 		else if (taskId == feedDino)
 		{

@@ -14,6 +14,7 @@ public class HouseDynamicInfoObject
 	public int livingAreaSize;
 	public List<int> defendedAreaPeopleSequence;
 	public List<int> equipDinoIds;
+	public List<int> peopleInHouse;
 
 	public HouseDynamicInfoObject(JsonData json)
 	{
@@ -25,6 +26,7 @@ public class HouseDynamicInfoObject
 		livingAreaSize = JsonToValue.Int(json, "livingAreaSize", 0);
 		defendedAreaPeopleSequence = new List<int>(JsonToValue.IntArray(json, "defendedAreaPeopleSequence", new int[0]));
 		equipDinoIds = new List<int>(JsonToValue.IntArray(json, "equipDinoIds", new int[0]));
+		peopleInHouse = new List<int>(JsonToValue.IntArray(json, "peopleInHouse", new int[0]));
 	}
 
 	public JsonData ToObject()
@@ -38,6 +40,7 @@ public class HouseDynamicInfoObject
 		json["livingAreaSize"] = livingAreaSize;
 		json["defendedAreaPeopleSequence"] = JsonMapper.ToObject(JsonMapper.ToJson(defendedAreaPeopleSequence));
 		json["equipDinoIds"] = JsonMapper.ToObject(JsonMapper.ToJson(equipDinoIds));
+		json["peopleInHouse"] = JsonMapper.ToObject(JsonMapper.ToJson(peopleInHouse));
 		return json;
 	}
 }

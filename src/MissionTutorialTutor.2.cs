@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class MissionTutorialTutor : MonoBehaviour {
 
@@ -114,6 +113,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
         yield return StartCoroutine(showTalkBubble(new CutsceneLine("Maya", dbManager.localeString("tutorial", "ins528-1"), "MayaHead"))); 
             
         yield return StartCoroutine(showTalkBubble(new CutsceneLine("Maya", dbManager.localeString("tutorial", "ins528-2"), "MayaHead")));
+        disableBlocker();
     }
 
     /// <summary>

@@ -260,11 +260,12 @@ public partial class MissionTutorialTutor : MonoBehaviour
         enableBlocker(-8.1f);
 
         CombatRecordDisplay recordDisplay = recordDialog.pvpRecordPage.combatRecordScrollAdder.getFirstItem();
-        // With no raid record there is no row to point at. The task is still closed on the server,
-        // but the early exit leaves the filter, the blocker and the last hint in their current
-        // state.
+        // With no raid record there is no row to point at: the lesson ends as the normal path does.
         if (recordDisplay == null)
         {
+            cameraCtrl.showFilter(-5f);
+            disableBlocker();
+            hideItems(clickPointer, instructionPanel, instructionPanelBig);
             StartCoroutine(DBCcloseTeachingTaskExt.closeTeachingTask(dbManager, 502));
             yield break;
         }
@@ -302,7 +303,6 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
         unHighlight(recordDisplay.replayBtn.transform, recordDisplay.revengeBtn.transform, recordDisplay.tryAgainBtn.transform);
         cameraCtrl.showFilter(-5f);
-        // Lifted only on the normal path; the empty-list exit above returns before reaching this.
         disableBlocker();
         hideItems(clickPointer, instructionPanel, instructionPanelBig);
         StartCoroutine(DBCcloseTeachingTaskExt.closeTeachingTask(dbManager, 502));
@@ -469,13 +469,14 @@ public partial class MissionTutorialTutor : MonoBehaviour
         unHighlight(spPanel);
         highlight(harvestBtn, -8f);
         highlight(gotoMarketBtn, -8f);
-        // Harvest and market buttons are disabled for the final step, and nothing below switches
-        // them back on before the tutorial closes.
+        // Harvest and market buttons are disabled for the final step, and on again after it.
         harvestBtn.GetComponent<UIButton>().collider2D.enabled = false;
         gotoMarketBtn.GetComponent<UIButton>().collider2D.enabled = false;
 
         setInstructionText(dbManager.localeString("tutorial", "ins504-4"), spPanel.position + new Vector3(-3f, -0.5f, -1f));
         yield return StartCoroutine(waitForClick());
+        harvestBtn.GetComponent<UIButton>().collider2D.enabled = true;
+        gotoMarketBtn.GetComponent<UIButton>().collider2D.enabled = true;
 
         // Every tutorial ends by restoring the filter to -5 and hiding the hints before closing
         // its task.

@@ -6,7 +6,7 @@ using LitJson;
 /// </summary>
 public class People
 {
-	public enum Profession { valueHolder, beekeeper, cubShielder, miner, lumberjack }
+	public enum Profession { valueHolder, beekeeper, cubShielder, miner, lumberjack, hunter, farmer, fisher, diver }
 
 	public enum Type { worker }
 
@@ -21,6 +21,8 @@ public class People
 		public Type type;
 		public int hp;
 		public int dps;
+		public int stamina;
+		public int maxStamina;
 
 		public Data(JsonData json)
 		{
@@ -30,6 +32,8 @@ public class People
 			type = (Type)JsonToValue.Int(json, "type", 0);
 			hp = JsonToValue.Int(json, "hp", 0);
 			dps = JsonToValue.Int(json, "dps", 0);
+			stamina = JsonToValue.Int(json, "stamina", 0);
+			maxStamina = JsonToValue.Int(json, "maxStamina", 0);
 		}
 	}
 
@@ -42,6 +46,17 @@ public class People
 	public string nickname { get { return data.nickname; } set { data.nickname = value; } }
 	public int hp { get { return data.hp; } }
 	public int dps { get { return data.dps; } }
+	public int stamina { get { return data.stamina; } set { data.stamina = value; } }
+	public int maxStamina { get { return data.maxStamina; } }
+	public Profession profession { get { return data.profession; } }
+	public Type type { get { return data.type; } }
+	// 생산 중인 자리가 있으면 일하는 중
+	public bool isWorking { get { foreach (ProduceData p in tribe.produceDataList.Values) if (p.peopleID == id) return true; return false; } }
+
+	public void refillStamina()
+	{
+		data.stamina = data.maxStamina;
+	}
 
 	public People(Data data, TribalInfoObject tribe, HouseDynamicInfoObject livedHouse, DinoDynamicInfoObject equipDino)
 	{
@@ -65,6 +80,8 @@ public class People
 		json["type"] = (int)data.type;
 		json["hp"] = data.hp;
 		json["dps"] = data.dps;
+		json["stamina"] = data.stamina;
+		json["maxStamina"] = data.maxStamina;
 		return json;
 	}
 }

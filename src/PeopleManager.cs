@@ -7,10 +7,12 @@ using UnityEngine;
 public class PeopleManager : MonoBehaviour
 {
 	public List<GameObject> villagers = new List<GameObject>();
+	public Dictionary<int, People> people = new Dictionary<int, People>();
 
 	public void initialize(TribalManager tribalManager)
 	{
 		foreach (People people in tribalManager.tribe.people) {
+			this.people[people.id] = people;
 			float x = people.livedHouse != null ? HouseManager.getPositionX(people.livedHouse.positionID) : 0f;
 			GameObject villager = (GameObject)Instantiate(Resources.Load<GameObject>("People/People"), new Vector3(x, tribalManager.ground), Quaternion.identity);
 			villager.name = people.nickname;

@@ -521,6 +521,14 @@ public class TribalInfoObject
         // The dictionary is stored directly, not copied, so whoever supplied it shares it with
         // this object.
         this.produceDataList = produceData;
+        // 집의 사람 목록으로 각 사람이 사는 집
+        foreach (HouseDynamicInfoObject house in houses)
+            foreach (int peopleId in house.peopleInHouse)
+            {
+                People dweller = this.people.Find(x => x.id == peopleId);
+                if (dweller != null)
+                    dweller.livedHouse = house;
+            }
 
         // This has to run after this.people is filled, because each equipped villager id is
         // resolved against that list. The dino objects are modified in place.

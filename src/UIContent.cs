@@ -5,8 +5,4 @@ using UnityEngine;
 /// </summary>
 public class UIContent : UIIcon
 {
-	public void addChild(UIIcon icon)
-	{
-		icon.transform.SetParent(transform, false);
-	}
 }

@@ -19,26 +19,27 @@ public class UIDisplayState : FSMState
     }
 
     /// <summary>
-    /// Only a key already in map stops the add; NullTransition and an id of -1 are logged but still
-    /// stored.
+    /// NullTransition, an id of -1 and a key already in map are logged and not stored.
     /// </summary>
     public void addTransition(UITransition trans, int id)
     {
         if (trans == UITransition.NullTransition)
         {
             Debug.LogError("FSMState ERROR: Null is not allowed for a real transition");
+            return;
         }
 
         if (id == -1)
         {
             Debug.LogError("FSMState ERROR: Null is not allowed for a real ID");
+            return;
         }
 
         // One target per transition: a second add for the same trans is logged and dropped, and
         // the first id stays.
         if (map.ContainsKey(trans))
         {
-            Debug.LogError("FSMState ERROR: State " + id.ToString() + " already has transition " + trans.ToString());
+            Debug.LogError("FSMState ERROR: State " + ID.ToString() + " already has transition " + trans.ToString());
             return;
         }
 

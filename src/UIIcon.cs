@@ -22,6 +22,11 @@ public class UIIcon : UIComponent
 		setRenderers(transform, false);
 	}
 
+	public void addChild(UIIcon icon)
+	{
+		icon.transform.SetParent(transform, false);
+	}
+
 	public bool isHiding()
 	{
 		return hiding;

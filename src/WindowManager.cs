@@ -15,7 +15,13 @@ public class WindowManager : MonoBehaviour
 
 	public MailboxDialog mailboxDialog;
 	public SellSoulBoneDialog sellSoulBoneDialog;
+	public NaviBars naviBars;
+	public PvpDialogs pvpDialogs;
+	public MenuDialogs menuDialogs;
+	public HouseDialogs houseDialogs;
+	public DinoDialogs dinoDialogs;
 	private Dictionary<string, UIIcon> dialogs;
+	private List<UIIcon> screens = new List<UIIcon>();
 
 	public static WindowManager getRuntime()
 	{
@@ -30,6 +36,78 @@ public class WindowManager : MonoBehaviour
 		mailboxDialog = createDialog<MailboxDialog>("UI/MailboxDialog");
 		sellSoulBoneDialog = createDialog<SellSoulBoneDialog>("UI/SellSoulBoneDialog");
 		dialogs = new Dictionary<string, UIIcon> { { "mailboxDialog", mailboxDialog }, { "sellSoulBoneDialog", sellSoulBoneDialog } };
+		screens.AddRange(dialogs.Values);
+
+		naviBars = Instantiate(Resources.Load<NaviBars>("UI/NaviBars"), transform);
+		pvpDialogs = new GameObject("PvpDialogs").AddComponent<PvpDialogs>();
+		// 랭크 상자는 "CombatModeSelectDialog(Clone)/RankBtn/..." 경로로 찾으므로 맨 위에 둠
+		pvpDialogs.combatModeSelectDialog = createScreen<CombatModeSelectDialog>("CombatModeSelectDialog", null);
+		pvpDialogs.combatRecordDialog = createScreen<CombatRecordDialog>("CombatRecordDialog", transform);
+		pvpDialogs.aernaDionSelctDialog = createScreen<AernaDionSelctDialog>("AernaDionSelctDialog", transform);
+		menuDialogs = new GameObject("MenuDialogs").AddComponent<MenuDialogs>();
+		menuDialogs.rankingDialog = createScreen<RankingDialog>("RankingDialog", transform);
+		menuDialogs.mainMenuDialog = createScreen<MainMenuDialog>("MainMenuDialog", transform);
+		menuDialogs.marketDialog = createScreen<MarketDialog>("MarketDialog", transform);
+		houseDialogs = new GameObject("HouseDialogs").AddComponent<HouseDialogs>();
+		houseDialogs.houseNaviBar = Instantiate(Resources.Load<UIIcon>("UI/HouseNaviBar"), transform);
+		houseDialogs.zooEditDlg = createScreen<ZooEditDialog>("ZooEditDialog", transform);
+		houseDialogs.produceHouseDialog = createScreen<ProduceHouseDialog>("ProduceHouseDialog", transform);
+		houseDialogs.barrackDialog = createScreen<BarrackDialog>("BarrackDialog", transform);
+		houseDialogs.towerRepairDialog = createScreen<TowerRepairDialog>("TowerRepairDialog", transform);
+		houseDialogs.arenaEditDlg = createScreen<ArenaEditDialog>("ArenaEditDialog", transform);
+		dinoDialogs = new GameObject("DinoDialogs").AddComponent<DinoDialogs>();
+		dinoDialogs.warriorSelectionDialog = createScreen<WarriorSelectionDialog>("WarriorSelectionDialog", transform);
+
+		// 각 화면은 그것을 여는 탭으로
+		CombatNaviBar combatBar = naviBars.slgSliderPanel.combatNaviBar;
+		opens(combatBar.combatBtn, pvpDialogs.combatModeSelectDialog);
+		opens(combatBar.recordBtn, pvpDialogs.combatRecordDialog);
+		opens(combatBar.rankingBtn, menuDialogs.rankingDialog);
+		opens(naviBars.slgSliderPanel.menuNaviBar.menuBtn, menuDialogs.mainMenuDialog);
+		opens(menuDialogs.mainMenuDialog.market, menuDialogs.marketDialog);
+		opens(pvpDialogs.combatModeSelectDialog.transform.Find("ArenaBtn"), pvpDialogs.aernaDionSelctDialog);
+		opens(houseDialogs.zooEditDlg.warriorEdit, dinoDialogs.warriorSelectionDialog);
+	}
+
+	// 닫힌 채로; ButtonCancel을 누르면 닫힘
+	private T createScreen<T>(string name, Transform parent) where T : UIIcon
+	{
+		T screen = Instantiate(Resources.Load<T>("UI/" + name), parent);
+		screen.transform.localPosition = Vector3.back;
+		screen.gameObject.SetActive(false);
+		UIEventListener.get(screen.transform.Find("ButtonCancel").gameObject).OnTapDelegateList += delegate { close(screen); };
+		screens.Add(screen);
+		return screen;
+	}
+
+	private void opens(Component button, UIIcon screen)
+	{
+		UIEventListener.get(button.gameObject).OnTapDelegateList += delegate { show(screen); };
+	}
+
+	public void show(UIIcon screen)
+	{
+		stack.Push(new object[] { screen });
+		screen.gameObject.SetActive(true);
+		screen.show();
+	}
+
+	public void close(UIIcon screen)
+	{
+		screen.hide();
+		screen.gameObject.SetActive(false);
+	}
+
+	// 열린 창이 있음
+	public bool isShowing()
+	{
+		return screens.Exists(x => x.gameObject.activeSelf && !x.isHiding());
+	}
+
+	public void hideNaviBars()
+	{
+		naviBars.hide();
+		houseDialogs.houseNaviBar.hide();
 	}
 
 	// 닫힌 창은 꺼 두어 눌리지 않음; 마을 앞에 뜸

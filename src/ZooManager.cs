@@ -18,6 +18,7 @@ public class ZooManager : MonoBehaviour
 	public DinoLab dinoLab;
 	private BuildZooSign buildZooSign;
 	private Zoo arena;
+	public Zoo ArenaZoo { get { return arena; } }
 	private Backdoor backdoor;
 
 	public static float getPositionX(int n)
@@ -37,8 +38,12 @@ public class ZooManager : MonoBehaviour
 
 		int n = tribalManager.tribe.dinoZoos.Count;
 		dinoLab = Instantiate(Resources.Load<DinoLab>("DinoZoo/DinoLab"), new Vector3(getPositionX(1) / 2, tribalManager.ground), Quaternion.identity);
-		for (int i = 1; i <= n; i++)
+		for (int i = 1; i <= n; i++) {
 			zoos.Add(createZoo(i));
+			DinoDynamicInfoObject dino = tribalManager.tribe.dinos.Find(x => x.id == tribalManager.tribe.dinoZoos[i - 1].dinoId);
+			if (dino != null)
+				zoos[i - 1].showDino(dino);
+		}
 
 		buildZooSign = Instantiate(Resources.Load<BuildZooSign>("DinoZoo/BuildZooSign"), getPosition(n + 1), Quaternion.identity);
 		UIEventListener.get(buildZooSign.gameObject);
@@ -46,13 +51,16 @@ public class ZooManager : MonoBehaviour
 
 		arena = createZoo(n + 2);
 		arena.name = "Arena";
+		arena.zooId = 0;
 		backdoor = Instantiate(Resources.Load<Backdoor>("DinoZoo/Backdoor"), getPosition(n + 2) + Vector3.right * 8f, Quaternion.identity);
 		yield break;
 	}
 
 	private Zoo createZoo(int n)
 	{
-		return Instantiate(Resources.Load<Zoo>("DinoZoo/DinoZoo"), getPosition(n), Quaternion.identity);
+		Zoo zoo = Instantiate(Resources.Load<Zoo>("DinoZoo/DinoZoo"), getPosition(n), Quaternion.identity);
+		zoo.zooId = n;
+		return zoo;
 	}
 
 	/// <summary>

@@ -29,7 +29,7 @@ public class InputTests
 			PlayerLoop.step();
 			Input.setMouse(center, false);
 			PlayerLoop.step();
-			Assert.Equal(CameraControl.TouchEvent.Tap, control.getLastEvent());
+			Assert.Equal("OnTap", control.getLastEvent());
 			Assert.Equal("Front", control.getLastObject().name);
 
 			Input.setMouse(center, true);

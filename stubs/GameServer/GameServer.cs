@@ -41,6 +41,7 @@ public partial class GameServer
 		registerBattles();
 		registerMail();
 		registerVillage();
+		registerMissions();
 	}
 
 	public static int settingsPort()
@@ -252,6 +253,8 @@ public partial class GameServer
 		data["settings"] = state["settings"];
 		data["tribal"] = member["tribal"];
 		data["friendList"] = friendList(member);
+		data["missions"] = member["missions"];
+		data["cutscenes"] = state["cutscenes"];
 		if (member.Contains("bandSummary"))
 			data["bandSummary"] = member["bandSummary"];
 		return data;

@@ -1,0 +1,6 @@
+/// <summary>
+/// The barrack (house type 10), home of the soldiers.
+/// </summary>
+public class Barrack : SLGhouse
+{
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// The battle records, with the record type tabs and the attacker and defender filters.
+/// </summary>
+public class CombatRecordDialog : UIIcon
+{
+	public UIScreenButton raidBtn;
+	public UIScreenButton rankBtn;
+	public UIScreenButton arenaBtn;
+	public UIScreenButton attackerBtn;
+	public UIScreenButton defenderBtn;
+	public PvpRecordPage pvpRecordPage;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Asks to spend soul gems.
+/// </summary>
+public class ConfirmSpendSoulgemDialog : UIIcon
+{
+}

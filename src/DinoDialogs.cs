@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The dino dialogs.
+/// </summary>
+public class DinoDialogs : MonoBehaviour
+{
+	public WarriorSelectionDialog warriorSelectionDialog;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The gathering camp (house type 12).
+/// </summary>
+public class GatheringCamp : SLGhouse
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The market, with its pages.
+/// </summary>
+public class MarketDialog : UIIcon
+{
+	public UIScreenButton marketPageBtn3;
+	public UIIcon marketPage;
+}

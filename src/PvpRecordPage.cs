@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The page of battle records.
+/// </summary>
+public class PvpRecordPage : MonoBehaviour
+{
+	public CombatRecordScrollAdder combatRecordScrollAdder;
+}

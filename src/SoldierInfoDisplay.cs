@@ -1,0 +1,6 @@
+/// <summary>
+/// A soldier's card in the barrack.
+/// </summary>
+public class SoldierInfoDisplay : UIIcon
+{
+}

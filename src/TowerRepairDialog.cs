@@ -1,0 +1,6 @@
+/// <summary>
+/// Repairs a defence tower.
+/// </summary>
+public class TowerRepairDialog : UIIcon
+{
+}
