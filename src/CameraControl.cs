@@ -24,6 +24,7 @@ public class CameraControl : MonoBehaviour
 	public Rect mouseBoundary;              // 카메라 중심이 갈 수 있는 영역
 	public Wind wind;
 	public Transform snapTo;                // 카메라가 따라갈 것 (없으면 null)
+	public bool mouseLock;	// 수업 중 카메라를 끌지 못함
 
 	private Coroutine moving;
 
@@ -123,14 +124,21 @@ public class CameraControl : MonoBehaviour
 		return cover.GetComponent<SpriteRenderer>();
 	}
 
-	public GameObject getLastObject()
+	public Transform getLastObject()
 	{
-		return lastObject;
+		return lastObject == null ? null : lastObject.transform;
 	}
 
-	public TouchEvent getLastEvent()
+	// "On" + 사건 이름 ("OnTap")
+	public string getLastEvent()
 	{
-		return lastEvent;
+		return "On" + lastEvent;
+	}
+
+	public static Vector3 convertMousePositionToWorld(Vector3 mousePosition, float z)
+	{
+		Vector3 world = Camera.main.ScreenToWorldPoint(mousePosition);
+		return new Vector3(world.x, world.y, z);
 	}
 
 	void Update()

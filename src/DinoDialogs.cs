@@ -1,7 +1,12 @@
+using UnityEngine;
+
 /// <summary>
-/// The dino dialog group; its screens are in no file, only the entries that others open.
+/// The dino dialogs; of their screens only the warrior selection is in a file, and the entries
+/// that others open.
 /// </summary>
-public class DinoDialogs
+public class DinoDialogs : MonoBehaviour
 {
 	public enum DinoDialogEntry { runeEdit, itemEdit, soulEquip, warriorEdit }
+
+	public WarriorSelectionDialog warriorSelectionDialog;
 }

@@ -12,6 +12,9 @@ public class DinoDynamicInfoObject
 	public int curSkin;
 	public int dinoZooID;
 	public int discoverId;
+	public int staticDataID;
+	public float stamina;
+	public int zooType;
 	public List<int> equipPeopleIds;
 	public List<int> battleItems;
 
@@ -23,6 +26,9 @@ public class DinoDynamicInfoObject
 		curSkin = JsonToValue.Int(json, "curSkin", 0);
 		dinoZooID = JsonToValue.Int(json, "dinoZooId", -1);
 		discoverId = JsonToValue.Int(json, "discoverId", -1);
+		staticDataID = JsonToValue.Int(json, "staticId", 0);
+		stamina = JsonToValue.Float(json, "stamina", 0);
+		zooType = JsonToValue.Int(json, "zooType", 0);
 		equipPeopleIds = new List<int>(JsonToValue.IntArray(json, "equipPeopleIds", new int[0]));
 		battleItems = new List<int>(JsonToValue.IntArray(json, "battleItems", new int[0]));
 	}
@@ -36,6 +42,9 @@ public class DinoDynamicInfoObject
 		json["curSkin"] = curSkin;
 		json["dinoZooId"] = dinoZooID;
 		json["discoverId"] = discoverId;
+		json["staticId"] = staticDataID;
+		json["stamina"] = (double)stamina;
+		json["zooType"] = zooType;
 		json["equipPeopleIds"] = JsonMapper.ToObject(JsonMapper.ToJson(equipPeopleIds));
 		json["battleItems"] = JsonMapper.ToObject(JsonMapper.ToJson(battleItems));
 		return json;
