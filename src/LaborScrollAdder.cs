@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,6 +8,8 @@ using UnityEngine;
 public class LaborScrollAdder : MonoBehaviour
 {
 	[NonSerialized] public ProduceEditPage editPage;
+	// 만든 카드 (빈 틀의 Find는 없는 자식도 만들므로 이름으로는 알 수 없음)
+	private HashSet<LaborInfoDisplay> initialized = new HashSet<LaborInfoDisplay>();
 
 	public LaborInfoDisplay getLaborItem(int index)
 	{
@@ -14,7 +17,7 @@ public class LaborScrollAdder : MonoBehaviour
 		People people = dbm.tribeInfo.people[index];
 		Transform card = transform.Find("Labor" + people.id);
 		LaborInfoDisplay labor = card.GetComponent<LaborInfoDisplay>();
-		if (card.Find("PeopleInfoDisplay(Clone)") == null) {
+		if (initialized.Add(labor)) {
 			labor.initialize(editPage);
 			int produceId = -1;
 			foreach (ProduceData data in dbm.tribeInfo.produceDataList.Values)

@@ -81,6 +81,7 @@ public class WindowManager : MonoBehaviour
 	{
 		T screen = Instantiate(Resources.Load<T>("UI/" + name), parent);
 		screen.transform.localPosition = Vector3.back;
+		screen.hide();
 		screen.gameObject.SetActive(false);
 		UIEventListener.get(screen.transform.Find("ButtonCancel").gameObject).OnTapDelegateList += delegate { close(screen); };
 		screens.Add(screen);

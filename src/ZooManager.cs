@@ -60,6 +60,13 @@ public class ZooManager : MonoBehaviour
 	{
 		Zoo zoo = Instantiate(Resources.Load<Zoo>("DinoZoo/DinoZoo"), getPosition(n), Quaternion.identity);
 		zoo.zooId = n;
+		// 우리 가운데 반 폭을 누르면 그 창 (경기장은 아님; 옆의 실험실과 겹치지 않음)
+		UIEventListener.get(zoo.gameObject);
+		zoo.GetComponent<BoxCollider2D>().size = new Vector2(zooWidth / 2, 1f);
+		zoo.GetComponent<UIEventListener>().OnTapDelegateList += delegate {
+			if (zoo.zooId > 0)
+				WindowManager.getRuntime().show(WindowManager.getRuntime().houseDialogs.zooEditDlg);
+		};
 		return zoo;
 	}
 

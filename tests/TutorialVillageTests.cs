@@ -1,0 +1,213 @@
+using System;
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+public class TutorialVillageTests
+{
+	// The lessons of the given tasks, with the new player's tribe changed before the boot.
+	static Play playWith(int[] open, Action<JsonData> change = null)
+	{
+		var play = new Play(false);
+		JsonData missions = play.server.state["newMember"]["missions"];
+		for (int i = 0; i < missions.Count; i++)
+			missions[i]["finished"] = !open.Contains((int)missions[i]["taskId"]);
+		change?.Invoke(play.server.state["newMember"]["tribal"]);
+		play.boot();
+		return play;
+	}
+
+	static MissionTutorialTutor tutor(Play play) { return play.dbm.tutor; }
+
+	static HouseManager houses(Play play) { return tutor(play).tribalManager.houseManager; }
+
+	static bool closed(Play play, int taskId)
+	{
+		foreach (JsonData mission in play.player["missions"])
+			if ((int)mission["taskId"] == taskId)
+				return (bool)mission["finished"];
+		return false;
+	}
+
+	static JsonData villager(Play play, int id)
+	{
+		foreach (JsonData people in play.player["tribal"]["people"])
+			if ((int)people["id"] == id)
+				return people;
+		return null;
+	}
+
+	// Taps anywhere (a hint or a cutscene line moves on) until done.
+	static void tapUntil(Play play, Func<bool> done, int most = 30)
+	{
+		for (int i = 0; i < most && !done(); i++) {
+			Host.tap(tutor(play).instructionPanel.gameObject);
+			play.run(0.3f);
+		}
+		Assert.True(done(), "the lesson stopped before its step");
+	}
+
+	// The apiary (house 13) with villager 1 in it; villager 2 idle in the camp.
+	static void apiaryStaffed(JsonData tribal)
+	{
+		var apiary = new JsonData();
+		apiary["id"] = 7;
+		apiary["type"] = 13;
+		apiary["positionId"] = 6;
+		apiary["level"] = 1;
+		apiary["livingAreaSize"] = 2;
+		apiary["peopleInHouse"] = new JsonData();
+		apiary["peopleInHouse"].Add(1);
+		tribal["houses"].Add(apiary);
+		var produce = new JsonData();
+		produce.SetJsonType(JsonType.Array);
+		foreach (JsonData p in tribal["produceResource"])
+			if ((int)p["peopleId"] != 2)
+				produce.Add(p);
+		tribal["produceResource"] = produce;
+	}
+
+	// A tap at a world point, beside what stands in its middle.
+	static void tapAt(Vector3 world)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(world);
+		Input.setMouse(screen, true);
+		PlayerLoop.step();
+		Input.setMouse(screen, false);
+		PlayerLoop.step();
+	}
+
+	static bool talking(Play play, string key)
+	{
+		return tutor(play).talkBubble.gameObject.activeSelf && tutor(play).talkBubble.line.text == "tutorial." + key;
+	}
+
+	[Fact]
+	public void theFeedLessonClosesTask528WhilePointingAtTheFeedButton()
+	{
+		using (var play = playWith(new[] { 528 })) {
+			Assert.Equal("tutorial.ins506-1", tutor(play).instructionText.text);
+			tapAt(tutor(play).tribalManager.zooManager.zoos[0].transform.position + Vector3.right * 2f);
+			play.run(0.5f);
+			Assert.Equal("tutorial.ins528-0", tutor(play).instructionText.text);
+			Assert.True(closed(play, 528));
+			DinoFeedPanel feed = WindowManager.getRuntime().houseDialogs.zooEditDlg.feedPanel;
+			Host.tap(feed.feedBtn.gameObject);
+			play.run(0.2f);
+			Assert.True(talking(play, "ins528-1"));
+			tapUntil(play, () => talking(play, "ins528-2"));
+			tapUntil(play, () => !tutor(play).blocker.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void withTheApiaryStaffedTask529OnlyCloses()
+	{
+		using (var play = playWith(new[] { 529 }, apiaryStaffed)) {
+			play.run(0.5f);
+			Assert.True(closed(play, 529));
+			Assert.False(tutor(play).blocker.gameObject.activeSelf);
+			Assert.False(tutor(play).talkBubble.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void task530GrantsTheRewardsOf531AndClosesBoth()
+	{
+		using (var play = playWith(new[] { 530, 531 }, tribal => {
+			apiaryStaffed(tribal);
+			var work = new JsonData();
+			work["produceId"] = 131;
+			work["peopleId"] = 1;
+			work["startTime"] = 0;
+			tribal["produceResource"].Add(work);
+		})) {
+			Apiary apiary = houses(play).apiary;
+			tapUntil(play, () => apiary.transform.position.z == -8f);
+			Host.tap(apiary.gameObject);
+			play.run(1f);
+			Transform exit = WindowManager.getRuntime().houseDialogs.produceHouseDialog.transform.Find("ButtonCancel");
+			tapUntil(play, () => exit.position.z == -8f);
+			Assert.True(closed(play, 530));
+			Assert.True(closed(play, 531));
+			Assert.Equal(50, play.dbm.tribeInfo.honey);
+			Assert.Equal(50, (int)play.player["tribal"]["honey"]);
+			Host.tap(exit.gameObject);
+			play.run(0.5f);
+			Assert.False(tutor(play).blocker.gameObject.activeSelf);
+		}
+	}
+
+	// Opens 532 from the camp, where villager 2 is hurt and idle, up to the stamina button.
+	static Transform toTheStaminaButton(Play play)
+	{
+		GatheringCamp camp = houses(play).gatheringCamp;
+		tapUntil(play, () => camp.transform.position.z == -8f);
+		Host.tap(camp.gameObject);
+		play.run(1f);
+		tapUntil(play, () => talking(play, "ins532-0"));
+		Host.tap(tutor(play).instructionPanel.gameObject);
+		play.run(0.5f);
+		Transform cards = WindowManager.getRuntime().houseDialogs.produceHouseDialog.editPage.scrollAdder.transform;
+		return cards.Find("Labor2/PeopleInfoDisplay(Clone)/SimpleVersion/Normal/AddStaminaBtn");
+	}
+
+	[Fact]
+	public void theStaminaButtonFillsTheVillagerAndClosesTask532()
+	{
+		using (var play = playWith(new[] { 532 }, apiaryStaffed)) {
+			Transform button = toTheStaminaButton(play);
+			Assert.False(closed(play, 532));
+			Host.tap(button.gameObject);
+			play.run(0.5f);
+			Assert.Equal(100, (int)villager(play, 2)["stamina"]);
+			Assert.Equal(10, (int)play.player["tribal"]["honey"]);
+			Assert.Equal(100, play.dbm.tribeInfo.people.Find(x => x.id == 2).stamina);
+			Assert.True(closed(play, 532));
+			tapUntil(play, () => !tutor(play).blocker.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void shortOfHoneyTheStaminaButtonShowsItsDialogAndSendsNothing()
+	{
+		using (var play = playWith(new[] { 532 }, tribal => { apiaryStaffed(tribal); tribal["honey"] = 5; })) {
+			Transform button = toTheStaminaButton(play);
+			Host.tap(button.gameObject);
+			play.run(0.5f);
+			Assert.NotNull(GameObject.Find("ConfirmDialog"));
+			Assert.Equal(60, (int)villager(play, 2)["stamina"]);
+			Assert.Equal(5, (int)play.player["tribal"]["honey"]);
+			Assert.Equal(60, play.dbm.tribeInfo.people.Find(x => x.id == 2).stamina);
+			Assert.False(closed(play, 532));
+		}
+	}
+
+	[Fact]
+	public void theRepairLessonClosesTask537OnceTheTowerDialogOpens()
+	{
+		using (var play = playWith(new[] { 537 })) {
+			Tower tower = houses(play).towers[0];
+			tapUntil(play, () => tower.transform.position.z == -8f);
+			Host.tap(tower.gameObject);
+			play.run(0.5f);
+			tapUntil(play, () => closed(play, 537));
+			Assert.False(tutor(play).blocker.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void aSoldierInTheBarrackOnADinoClosesTasks533And534()
+	{
+		using (var play = playWith(new[] { 533, 534 }, tribal => {
+			tribal["houses"][2]["peopleInHouse"] = new JsonData();
+			tribal["houses"][2]["peopleInHouse"].Add(1);
+			tribal["dinos"][0]["equipPeopleIds"][1] = 1;
+		})) {
+			play.run(0.5f);
+			Assert.True(closed(play, 533));
+			Assert.True(closed(play, 534));
+		}
+	}
+}
