@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -166,28 +168,31 @@ public class CameraControl : MonoBehaviour
 		}
 	}
 
-	// 화면 좌표 아래에서 카메라에 가장 가까운 콜라이더
-	private GameObject objectAt(Vector3 screenPosition)
+	// 화면 좌표 아래의 콜라이더들, 카메라에 가까운 것부터
+	private IEnumerable<GameObject> objectsAt(Vector3 screenPosition)
 	{
 		Vector3 world = GetComponent<Camera>().ScreenToWorldPoint(screenPosition);
-		Collider2D nearest = null;
-		foreach (Collider2D hit in Physics2D.OverlapPointAll(world)) {
-			if (nearest == null || hit.transform.position.z <= nearest.transform.position.z) {
-				nearest = hit;
-			}
-		}
-		return nearest == null ? null : nearest.gameObject;
+		return Physics2D.OverlapPointAll(world).Reverse().OrderBy(hit => hit.transform.position.z).Select(hit => hit.gameObject);
 	}
 
+	// 그 사건의 처리기가 없는 리스너는 사건을 뒤의 것에 넘김 (막는 것은 block 처리기를 가짐)
 	private void send(TouchEvent touchEvent, Vector3 screenPosition, Vector2 delta)
 	{
-		GameObject target = objectAt(screenPosition);
+		GameObject target = null;
+		UIEventListener listener = null;
+		foreach (GameObject hit in objectsAt(screenPosition)) {
+			UIEventListener[] listeners = hit.GetComponents<UIEventListener>();
+			target = hit;
+			listener = listeners.Length > 0 ? listeners[0] : null;
+			if (listener == null || listener.handles(touchEvent)) {
+				break;
+			}
+		}
 		if (target == null) {
 			return;
 		}
 		lastObject = target;
 		lastEvent = touchEvent;
-		UIEventListener listener = target.GetComponent<UIEventListener>();
 		if (listener == null) {
 			return;
 		}

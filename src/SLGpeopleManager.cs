@@ -1,8 +1,11 @@
+using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// The village's walking villagers and backpackers; none walk yet, so the space they keep to and
-/// the backdoor they start from change nothing.
+/// The village's walking villagers and backpackers: now and then a newcomer arrives at the stop
+/// sign and waits, with a speech bubble, to be dragged onto a house, where it moves in. None
+/// walk about yet, so the space they keep to and the backdoor they start from change nothing.
 /// </summary>
 public class SLGpeopleManager : MonoBehaviour
 {
@@ -12,6 +15,10 @@ public class SLGpeopleManager : MonoBehaviour
 	public Villager newPeople;
 	public bool moveInPaused { get; private set; }
 	public People.Profession moveInProfession { get; private set; }
+
+	public const float defaultMoveInDelay = 10f;
+	private float moveInDelay = defaultMoveInDelay;	// 다음 새 사람까지 (초)
+	private float moveInTimer;
 
 	public void pauseMoveInPeople()
 	{
@@ -26,12 +33,62 @@ public class SLGpeopleManager : MonoBehaviour
 	// 다음 새 사람이 오는 때와 직업
 	public void setMoveInPeopleParameters(float delay, float vipRate, float interval, People.Profession profession)
 	{
+		moveInDelay = delay;
+		moveInTimer = 0f;
 		moveInProfession = profession;
 	}
 
 	public void resetMoveInPeopleParameters()
 	{
+		moveInDelay = defaultMoveInDelay;
 		moveInProfession = People.Profession.valueHolder;
+	}
+
+	void Update()
+	{
+		if (tribalManager == null || newPeople != null || moveInPaused)
+			return;
+		moveInTimer += Time.deltaTime;
+		if (moveInTimer >= moveInDelay) {
+			moveInTimer = 0f;
+			newPeople = arrive();
+		}
+	}
+
+	// 정지 표지판에서 말풍선을 띄우고 기다림
+	private Villager arrive()
+	{
+		TribalInfoObject tribe = tribalManager.tribe;
+		int id = 1;
+		foreach (People p in tribe.people)
+			if (p.id >= id)
+				id = p.id + 1;
+		JsonData json = new JsonData();
+		json["id"] = id;
+		json["profession"] = (int)moveInProfession;
+		Villager villager = Instantiate(Resources.Load<Villager>("People/Newcomer"), tribalManager.houseManager.stopSign.transform.position, Quaternion.identity);
+		villager.data = new People(new People.Data(json), tribe, null, null);
+		villager.slgPeople.aiCtrl.setAI("AIenterTribe");
+		villager.slgPeople.slgTalker.currentDialogBubble = villager.transform.Find("DialogBubble");
+		UIEventListener.get(villager.gameObject).OnDragStartDelegateList += villager.startDrag;
+		return villager;
+	}
+
+	// 끌어다 놓은 곳의 집에 들어가 삶; 집이 없으면 표지판으로 돌아감
+	public void drop(Villager villager)
+	{
+		foreach (KeyValuePair<HouseDynamicInfoObject, GameObject> house in tribalManager.houseManager.houses) {
+			if (Mathf.Abs(house.Value.transform.position.x - villager.transform.position.x) > HouseManager.houseWidth / 2)
+				continue;
+			house.Key.peopleInHouse.Add(villager.data.id);
+			villager.data.livedHouse = house.Key;
+			tribalManager.tribe.people.Add(villager.data);
+			villager.transform.position = house.Value.transform.position;
+			villager.slgPeople.slgTalker.currentDialogBubble = null;
+			newPeople = null;
+			return;
+		}
+		villager.transform.position = tribalManager.houseManager.stopSign.transform.position;
 	}
 
 	public void removePeople(int id)

@@ -61,7 +61,13 @@ public static class SystemDialog
 		front.z += 5f;
 		dialog.transform.position = front;
 		dialog.AddComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
-		dialog.AddComponent<UIEventListener>();
+		// 창 뒤로는 아무것도 닿지 않음
+		UIEventListener blocker = dialog.AddComponent<UIEventListener>();
+		blocker.OnTouchStartDelegateList += UIEventListener.blockTouchStartEvent;
+		blocker.OnPressStartDelegateList += UIEventListener.blockPressStartEvent;
+		blocker.OnTapDelegateList += UIEventListener.blockTapEvent;
+		blocker.OnPressEndDelegateList += UIEventListener.blockPressEndEvent;
+		blocker.OnDragStartDelegateList += UIEventListener.blockDragEvent;
 
 		if (!string.IsNullOrEmpty(title))
 			addLabel(dialog, "Title", title, 1.5f);

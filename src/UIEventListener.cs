@@ -6,8 +6,9 @@ public delegate void VectorDelegate(GameObject go, Vector2 delta);
 public delegate void DeepPressDelegate(GameObject go, float pressure);
 
 /// <summary>
-/// The input events of one object, sent by CameraControl when the pointer acts on its collider.
-/// The static block handlers do nothing: a blocker that holds them swallows the event.
+/// The input events of one object, sent by CameraControl when the pointer acts on its collider;
+/// an event it has no handler for goes on to the object behind. The static block handlers do
+/// nothing: a blocker that holds them swallows the event.
 /// </summary>
 public class UIEventListener : MonoBehaviour
 {
@@ -34,6 +35,17 @@ public class UIEventListener : MonoBehaviour
 	{
 		Vector3 scale = collider.transform.lossyScale;
 		collider.size = new Vector2(CameraControl.screenBoundary.width / scale.x, CameraControl.screenBoundary.height / scale.y);
+	}
+
+	public bool handles(CameraControl.TouchEvent touchEvent)
+	{
+		switch (touchEvent) {
+		case CameraControl.TouchEvent.TouchStart: return OnTouchStartDelegateList.Count > 0;
+		case CameraControl.TouchEvent.PressStart: return OnPressStartDelegateList.Count > 0;
+		case CameraControl.TouchEvent.Tap: return OnTapDelegateList.Count > 0;
+		case CameraControl.TouchEvent.PressEnd: return OnPressEndDelegateList.Count > 0;
+		default: return OnDragStartDelegateList.Count > 0;
+		}
 	}
 
 	private void fire(DelegateList<VoidDelegate> handlers)

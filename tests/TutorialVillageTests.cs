@@ -68,6 +68,38 @@ public class TutorialVillageTests
 		tribal["produceResource"] = produce;
 	}
 
+	// Presses on the object, moves the pointer to the world point and lets go there.
+	static void drag(GameObject from, Vector3 to)
+	{
+		Input.setMouse(Camera.main.WorldToScreenPoint(from.transform.position), true);
+		PlayerLoop.step();
+		Input.setMouse(Camera.main.WorldToScreenPoint(to), true);
+		PlayerLoop.step();
+		PlayerLoop.step();
+		Input.setMouse(Camera.main.WorldToScreenPoint(to), false);
+		PlayerLoop.step();
+	}
+
+	[Fact]
+	public void aNewcomerDraggedIntoTheCampClosesTask535AndMakes536Continuous()
+	{
+		using (var play = playWith(new[] { 535, 536 }, tribal => tribal["houses"][4]["peopleInHouse"].Clear())) {
+			SLGpeopleManager newcomers = play.dbm.tribalManager.GetComponent<SLGpeopleManager>();
+			// 기본 새 사람(직업 없음)은 돌려보내고 나무꾼이나 광부를 부름
+			play.run(SLGpeopleManager.defaultMoveInDelay);
+			tapUntil(play, () => newcomers.newPeople != null && newcomers.newPeople.data.profession != People.Profession.valueHolder, 60);
+			Villager newcomer = newcomers.newPeople;
+			Assert.Contains(newcomer.data.profession, new[] { People.Profession.lumberjack, People.Profession.miner });
+			tapUntil(play, () => tutor(play).blocker.GetComponent<UIEventListener>().OnDragStartDelegateList.Count == 0);
+
+			drag(newcomer.gameObject, houses(play).gatheringCamp.transform.position);
+			play.run(2f);
+			Assert.Contains(newcomer.data.id, houses(play).gatheringCamp.peopleInHouse);
+			Assert.True(closed(play, 535));
+			Assert.True(((GatheringCampTutor)tutor(play).missionFSM.getMissionByTaskID(536)).isTutorContinuous);
+		}
+	}
+
 	// A tap at a world point, beside what stands in its middle.
 	static void tapAt(Vector3 world)
 	{
