@@ -76,13 +76,15 @@ public class WindowManager : MonoBehaviour
 		opens(houseDialogs.zooEditDlg.warriorEdit, dinoDialogs.warriorSelectionDialog);
 	}
 
-	// 닫힌 채로; ButtonCancel을 누르면 닫힘
+	// 닫힌 채로; 오른쪽 위 ButtonCancel을 누르면 닫힘 (창의 다른 버튼과 겹치지 않음)
 	private T createScreen<T>(string name, Transform parent) where T : UIIcon
 	{
 		T screen = Instantiate(Resources.Load<T>("UI/" + name), parent);
 		screen.transform.localPosition = Vector3.back;
 		screen.gameObject.SetActive(false);
-		UIEventListener.get(screen.transform.Find("ButtonCancel").gameObject).OnTapDelegateList += delegate { close(screen); };
+		Transform cancel = screen.transform.Find("ButtonCancel");
+		cancel.localPosition = new Vector3(4f, 3f, 0f);
+		UIEventListener.get(cancel.gameObject).OnTapDelegateList += delegate { close(screen); };
 		screens.Add(screen);
 		return screen;
 	}

@@ -52,6 +52,9 @@ public class ZooManager : MonoBehaviour
 		arena = createZoo(n + 2);
 		arena.name = "Arena";
 		arena.zooId = 0;
+		// 경기장(우리 너비)을 누르면 경기장 편집 창
+		UIEventListener.get(arena.gameObject).OnTapDelegateList += delegate { WindowManager.getRuntime().show(WindowManager.getRuntime().houseDialogs.arenaEditDlg); };
+		arena.GetComponent<BoxCollider2D>().size = new Vector2(zooWidth, 1f);
 		backdoor = Instantiate(Resources.Load<Backdoor>("DinoZoo/Backdoor"), getPosition(n + 2) + Vector3.right * 8f, Quaternion.identity);
 		yield break;
 	}
