@@ -249,4 +249,27 @@ public class TutorialArenaTests
 			Assert.False(WindowManager.getRuntime().isShowing());
 		}
 	}
+
+	[Fact]
+	public void theConstructionMissionMovesOnByOneStepPerMaterialDraggedIn()
+	{
+		using (var play = start(560)) {
+			var hoc = (HOCconstruction)play.dbm.tribalManager.houseManager.houseOfChiefs;
+			HOCbuildingPanel panel = hoc.buildingPanel;
+			Assert.True(panel.gameObject.activeSelf);
+			// The blank panel has no layout: its drop area goes above the material's place.
+			panel.dragEndArea.transform.localPosition = Vector3.up * 3f;
+			Vector3 material = panel.dragStartArea.transform.position;
+			Vector3 place = panel.dragEndArea.transform.position;
+			play.run(1f);
+			drag(play, material, place);
+			Assert.Equal(1, hoc.progress);
+			play.run(1f);
+			drag(play, material, place + Vector3.right * 3f);
+			Assert.Equal(1, hoc.progress);
+			drag(play, material, place);
+			Assert.Equal(2, hoc.progress);
+			Assert.False(panel.gameObject.activeSelf);
+		}
+	}
 }

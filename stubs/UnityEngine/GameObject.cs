@@ -99,8 +99,9 @@ namespace UnityEngine
 			return c;
 		}
 
-		// Null serialized references of a component on a placeholder become placeholder children; null
-		// arrays become empty, as in Unity.
+		// Null serialized references of a component on a placeholder become placeholder children (a
+		// reference to the very script type of an ancestor's component is to that component, as a
+		// part's reference to its owner is in a prefab); null arrays become empty, as in Unity.
 		void fillSerializedFields(Component c)
 		{
 			if (depth() > 6)
@@ -116,9 +117,20 @@ namespace UnityEngine
 					else if (f.FieldType == typeof(GameObject))
 						f.SetValue(c, transform.Find(f.Name).gameObject);
 					else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-						f.SetValue(c, transform.Find(f.Name).gameObject.GetComponent(f.FieldType));
+						f.SetValue(c, owner(f.FieldType) ?? transform.Find(f.Name).gameObject.GetComponent(f.FieldType));
 				}
 			}
+		}
+
+		Component owner(Type type)
+		{
+			if (!typeof(MonoBehaviour).IsAssignableFrom(type))
+				return null;
+			for (Transform t = transform.parent; t != null; t = t.parent)
+				foreach (Component c in t.gameObject.components)
+					if (c.GetType() == type)
+						return c;
+			return null;
 		}
 
 		int depth()
