@@ -53,17 +53,17 @@ public class MissionFSM
 		return null;
 	}
 
-	// 끝난(다른 수업이 닫은) 과제는 매번 빠짐
+	// 끝난(다른 수업이 닫은) 과제는 매번 빠짐; 새로 지은 마을이 시작된 다음 프레임부터
 	private IEnumerator run(MissionCenter center)
 	{
 		while (states.Count > 0) {
+			yield return null;
 			states.RemoveAll(x => center.isMissionTutorialFinished(x.taskId));
 			MissionState next = states.Find(x => x.checkExecutable);
 			if (next != null) {
 				yield return executor.StartCoroutine(next.tutorProcess);
 				states.Remove(next);
 			}
-			yield return null;
 		}
 	}
 }
