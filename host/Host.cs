@@ -52,7 +52,12 @@ public static class Host
 	public static void tap(GameObject target)
 	{
 		Collider2D collider = target.GetComponent<Collider2D>();
-		Vector3 world = collider != null ? collider.bounds.center : target.transform.position;
+		tapAt(collider != null ? collider.bounds.center : target.transform.position);
+	}
+
+	// Presses and releases the pointer over a world point.
+	public static void tapAt(Vector3 world)
+	{
 		Vector3 screen = Camera.main.WorldToScreenPoint(world);
 		Input.setMouse(screen, true);
 		PlayerLoop.step();

@@ -40,6 +40,20 @@ public class Play : IDisposable
 		Assert.True(Host.tap(path), "nothing to tap at " + path);
 	}
 
+	// Presses on one world point, moves the pointer away and onto another, and lets go there.
+	public void drag(Vector3 from, Vector3 to)
+	{
+		Camera cam = Camera.main;
+		Input.setMouse(cam.WorldToScreenPoint(from), true);
+		PlayerLoop.step();
+		Input.setMouse(cam.WorldToScreenPoint(from + Vector3.right), true);
+		PlayerLoop.step();
+		Input.setMouse(cam.WorldToScreenPoint(to), true);
+		run(0.2f);
+		Input.setMouse(cam.WorldToScreenPoint(to), false);
+		run(0.2f);
+	}
+
 	public string screen { get { return Host.dump(); } }
 
 	public string label(string path) { return GameObject.Find(path).GetComponent<TextMesh>().text; }

@@ -63,29 +63,6 @@ public class TutorialArenaTests
 		tribal["dinos"].Add(dino);
 	}
 
-	static void tapAt(Vector3 world)
-	{
-		Vector3 screen = Camera.main.WorldToScreenPoint(world);
-		Input.setMouse(screen, true);
-		PlayerLoop.step();
-		Input.setMouse(screen, false);
-		PlayerLoop.step();
-	}
-
-	// Presses on one world point, moves the pointer away and onto another, and lets go there.
-	static void drag(Play play, Vector3 from, Vector3 to)
-	{
-		Camera cam = Camera.main;
-		Input.setMouse(cam.WorldToScreenPoint(from), true);
-		PlayerLoop.step();
-		Input.setMouse(cam.WorldToScreenPoint(from + Vector3.right), true);
-		PlayerLoop.step();
-		Input.setMouse(cam.WorldToScreenPoint(to), true);
-		play.run(0.2f);
-		Input.setMouse(cam.WorldToScreenPoint(to), false);
-		play.run(0.2f);
-	}
-
 	[Fact]
 	public void task540GrantsItsRewardsAndCloses()
 	{
@@ -171,7 +148,7 @@ public class TutorialArenaTests
 			tapOn(play);
 			play.run(0.5f);
 			Zoo arena = play.dbm.tribalManager.zooManager.ArenaZoo;
-			tapAt(arena.transform.position + Vector3.right * 2f);
+			Host.tapAt(arena.transform.position + Vector3.right * 2f);
 			play.run(1f);
 			Assert.True(WindowManager.getRuntime().houseDialogs.arenaEditDlg.gameObject.activeSelf);
 			tapOn(play, 4);
@@ -262,12 +239,12 @@ public class TutorialArenaTests
 			Vector3 material = panel.dragStartArea.transform.position;
 			Vector3 place = panel.dragEndArea.transform.position;
 			play.run(1f);
-			drag(play, material, place);
+			play.drag(material, place);
 			Assert.Equal(1, hoc.progress);
 			play.run(1f);
-			drag(play, material, place + Vector3.right * 3f);
+			play.drag(material, place + Vector3.right * 3f);
 			Assert.Equal(1, hoc.progress);
-			drag(play, material, place);
+			play.drag(material, place);
 			Assert.Equal(2, hoc.progress);
 			Assert.False(panel.gameObject.activeSelf);
 		}

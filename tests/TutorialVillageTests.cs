@@ -68,18 +68,6 @@ public class TutorialVillageTests
 		tribal["produceResource"] = produce;
 	}
 
-	// Presses on the object, moves the pointer to the world point and lets go there.
-	static void drag(GameObject from, Vector3 to)
-	{
-		Input.setMouse(Camera.main.WorldToScreenPoint(from.transform.position), true);
-		PlayerLoop.step();
-		Input.setMouse(Camera.main.WorldToScreenPoint(to), true);
-		PlayerLoop.step();
-		PlayerLoop.step();
-		Input.setMouse(Camera.main.WorldToScreenPoint(to), false);
-		PlayerLoop.step();
-	}
-
 	[Fact]
 	public void aNewcomerDraggedIntoTheCampClosesTask535AndMakes536Continuous()
 	{
@@ -92,22 +80,12 @@ public class TutorialVillageTests
 			Assert.Contains(newcomer.data.profession, new[] { People.Profession.lumberjack, People.Profession.miner });
 			tapUntil(play, () => tutor(play).blocker.GetComponent<UIEventListener>().OnDragStartDelegateList.Count == 0);
 
-			drag(newcomer.gameObject, houses(play).gatheringCamp.transform.position);
+			play.drag(newcomer.transform.position, houses(play).gatheringCamp.transform.position);
 			play.run(2f);
 			Assert.Contains(newcomer.data.id, houses(play).gatheringCamp.peopleInHouse);
 			Assert.True(closed(play, 535));
 			Assert.True(((GatheringCampTutor)tutor(play).missionFSM.getMissionByTaskID(536)).isTutorContinuous);
 		}
-	}
-
-	// A tap at a world point, beside what stands in its middle.
-	static void tapAt(Vector3 world)
-	{
-		Vector3 screen = Camera.main.WorldToScreenPoint(world);
-		Input.setMouse(screen, true);
-		PlayerLoop.step();
-		Input.setMouse(screen, false);
-		PlayerLoop.step();
 	}
 
 	static bool talking(Play play, string key)
@@ -120,7 +98,7 @@ public class TutorialVillageTests
 	{
 		using (var play = playWith(new[] { 528 })) {
 			Assert.Equal("tutorial.ins506-1", tutor(play).instructionText.text);
-			tapAt(tutor(play).tribalManager.zooManager.zoos[0].transform.position + Vector3.right * 2f);
+			Host.tapAt(tutor(play).tribalManager.zooManager.zoos[0].transform.position + Vector3.right * 2f);
 			play.run(0.5f);
 			Assert.Equal("tutorial.ins528-0", tutor(play).instructionText.text);
 			Assert.True(closed(play, 528));
