@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using LitJson;
 
@@ -83,6 +84,7 @@ public class DatabaseManager : MonoBehaviour
 	public List<SoulBoneStaitcInfo> soulBoneStaticInfo = new List<SoulBoneStaitcInfo>();
 	public List<SoulBoneBonusStaticInfo> soulBoneBonusStaticInfo = new List<SoulBoneBonusStaticInfo>();
 	public Dictionary<int, BuildLimitInfoObject> buildLimit = new Dictionary<int, BuildLimitInfoObject>();
+	public BuildLimitInfoObject topBuildLimit { get { return buildLimit[buildLimit.Keys.Max()]; } }	// 가장 높은 레벨의 한도
 	public Dictionary<int, Dictionary<int, HouseStaticInfoObject>> houseSettings = new Dictionary<int, Dictionary<int, HouseStaticInfoObject>>();
 	public int dailyIncomeSoulgem;
 	public int[] eventExp = new int[0];

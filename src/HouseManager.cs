@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -74,7 +73,7 @@ public class HouseManager : MonoBehaviour
 	public bool isExpandable()
 	{
 		DatabaseManager dbManager = tribalManager.dbManager;
-		return TribalInfoObject.houseCount(tribalManager.tribe) < dbManager.buildLimit[dbManager.buildLimit.Keys.Max()].house;
+		return TribalInfoObject.houseCount(tribalManager.tribe) < dbManager.topBuildLimit.house;
 	}
 
 	public Vector3 getLastHousePosition()

@@ -36,9 +36,9 @@ public class WindowManager : MonoBehaviour
 
 	void Awake()
 	{
-		mailboxDialog = createDialog<MailboxDialog>("UI/MailboxDialog");
-		sellSoulBoneDialog = createDialog<SellSoulBoneDialog>("UI/SellSoulBoneDialog");
-		nationWarDialogs = createDialog<NationWarDialogs>("UI/NationWarDialogs");
+		mailboxDialog = createDialog<MailboxDialog>("UI/MailboxDialog", transform);
+		sellSoulBoneDialog = createDialog<SellSoulBoneDialog>("UI/SellSoulBoneDialog", transform);
+		nationWarDialogs = createDialog<NationWarDialogs>("UI/NationWarDialogs", transform);
 		dialogs = new Dictionary<string, MonoBehaviour> {
 			{ "mailboxDialog", mailboxDialog }, { "sellSoulBoneDialog", sellSoulBoneDialog }, { "nationWarDialogs", nationWarDialogs }
 		};
@@ -79,10 +79,8 @@ public class WindowManager : MonoBehaviour
 	// 닫힌 채로; 오른쪽 위 ButtonCancel을 누르면 닫힘 (창의 다른 버튼과 겹치지 않음)
 	private T createScreen<T>(string name, Transform parent) where T : UIIcon
 	{
-		T screen = Instantiate(Resources.Load<T>("UI/" + name), parent);
-		screen.transform.localPosition = Vector3.back;
+		T screen = createDialog<T>("UI/" + name, parent);
 		screen.hide();
-		screen.gameObject.SetActive(false);
 		Transform cancel = screen.transform.Find("ButtonCancel");
 		cancel.localPosition = new Vector3(4f, 3f, 0f);
 		UIEventListener.get(cancel.gameObject).OnTapDelegateList += delegate { close(screen); };
@@ -121,9 +119,9 @@ public class WindowManager : MonoBehaviour
 	}
 
 	// 닫힌 창은 꺼 두어 눌리지 않음; 마을 앞에 뜸
-	private T createDialog<T>(string path) where T : MonoBehaviour
+	private T createDialog<T>(string path, Transform parent) where T : MonoBehaviour
 	{
-		T dialog = Instantiate(Resources.Load<T>(path), transform);
+		T dialog = Instantiate(Resources.Load<T>(path), parent);
 		dialog.transform.localPosition = Vector3.back;
 		dialog.gameObject.SetActive(false);
 		return dialog;

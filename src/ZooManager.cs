@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -78,7 +77,7 @@ public class ZooManager : MonoBehaviour
 	/// </summary>
 	public bool isExpandable()
 	{
-		return zoos.Count < dbManager.buildLimit[dbManager.buildLimit.Keys.Max()].dinoZoo;
+		return zoos.Count < dbManager.topBuildLimit.dinoZoo;
 	}
 
 	// 서버에 짓고 간판 자리에 새 우리
