@@ -9,14 +9,7 @@ public static class DBCreceiveGiftExt
 	/// </summary>
 	public static IEnumerator receiveGift(this DatabaseManager dbm, int mailID)
 	{
-		DBCreceiveGift command = new DBCreceiveGift(dbm, mailID);
-		dbm.commandQueue.push(command);
-
-		while(command.executing != DBCommandBase.Status.completed)
-			yield return null;
-
-		if(!command.result.isSuccess)
-			yield return dbm.StartCoroutine(SystemDialog.confirmDialog(command.getErrorMessage(), string.Empty));
+		return dbm.commandQueue.pushAndWait(new DBCreceiveGift(dbm, mailID), isSuccess => { });
 	}
 }
 
