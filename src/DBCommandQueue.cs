@@ -27,8 +27,8 @@ public class DBCommandQueue
 	}
 
 	/// <summary>
-	/// Pushes a command and waits for it; a failure shows its dialog before isSuccess gets the
-	/// result.
+	/// Pushes a command and waits for it; a failure that send has not answered (one that is no
+	/// ResponseType.ErrorType, such as a refusal) shows its dialog before isSuccess gets the result.
 	/// </summary>
 	public IEnumerator pushAndWait(DBCommandBase command, Action<bool> isSuccess)
 	{
@@ -37,7 +37,7 @@ public class DBCommandQueue
 		while(command.executing != DBCommandBase.Status.completed)
 			yield return null;
 
-		if(!command.result.isSuccess)
+		if(!command.result.isSuccess && !Enum.IsDefined(typeof(ResponseType.ErrorType), command.result.type))
 			yield return dbm.StartCoroutine(SystemDialog.confirmDialog(command.getErrorMessage(), string.Empty));
 
 		isSuccess(command.result.isSuccess);

@@ -49,6 +49,21 @@ public class FoundationTests
 	}
 
 	[Fact]
+	public void aSystemErrorToACommandThatIsWaitedForShowsOneDialogAndOneLog()
+	{
+		using (var play = new Play()) {
+			bool? success = null;
+			play.start(play.dbm.commandQueue.pushAndWait(new UnknownCommand(play.dbm), ok => success = ok));
+			play.run(0.5f);
+			play.tap("ConfirmDialog/OkButton");
+			play.run(2f);
+			Assert.Null(GameObject.Find("ConfirmDialog"));
+			Assert.False(success);
+			Assert.Equal(1, play.server.state["errorLogs"].Count);
+		}
+	}
+
+	[Fact]
 	public void reloginLogsInAgainAndResends()
 	{
 		using (var play = new Play()) {
