@@ -63,6 +63,7 @@ public class HouseManager : MonoBehaviour
 	{
 		T building = house.GetComponent<T>();
 		building.dynamicData = info;
+		building.dialog = dialog;
 		building.initialize(delegate { WindowManager.getRuntime().show(dialog); });
 		return building;
 	}

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 public class SLGhouse : UIGeneralHouse
 {
 	[NonSerialized] public HouseDynamicInfoObject dynamicData;
+	[NonSerialized] public UIIcon dialog;	// 누르면 뜨는 창
 
 	public List<int> peopleInHouse { get { return dynamicData.peopleInHouse; } }
 }

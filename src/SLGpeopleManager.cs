@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The village's walking villagers and backpackers: now and then a newcomer arrives at the stop
-/// sign and waits, with a speech bubble, to be dragged onto a house, where it moves in. None
-/// walk about yet, so the space they keep to and the backdoor they start from change nothing.
+/// sign and waits, with a speech bubble, to be dragged onto a house with room, where it moves in.
+/// None walk about yet, so the space they keep to and the backdoor they start from change nothing.
 /// </summary>
 public class SLGpeopleManager : MonoBehaviour
 {
@@ -71,14 +71,16 @@ public class SLGpeopleManager : MonoBehaviour
 		villager.slgPeople.aiCtrl.setAI("AIenterTribe");
 		villager.slgPeople.slgTalker.currentDialogBubble = villager.transform.Find("DialogBubble");
 		UIEventListener.get(villager.gameObject).OnDragStartDelegateList += villager.startDrag;
+		tribalManager.peopleManager.villagers.Add(villager.gameObject);	// 마을과 함께 사라짐
 		return villager;
 	}
 
-	// 끌어다 놓은 곳의 집에 들어가 삶; 집이 없으면 표지판으로 돌아감
+	// 끌어다 놓은 곳의 집에 들어가 삶; 집이 없거나 꽉 찼으면 표지판으로 돌아감
 	public void drop(Villager villager)
 	{
 		foreach (KeyValuePair<HouseDynamicInfoObject, GameObject> house in tribalManager.houseManager.houses) {
-			if (Mathf.Abs(house.Value.transform.position.x - villager.transform.position.x) > HouseManager.houseWidth / 2)
+			if (Mathf.Abs(house.Value.transform.position.x - villager.transform.position.x) > HouseManager.houseWidth / 2
+				|| house.Key.peopleInHouse.Count >= house.Key.livingAreaSize)
 				continue;
 			house.Key.peopleInHouse.Add(villager.data.id);
 			villager.data.livedHouse = house.Key;

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Opens the game's windows: each entry (a dialog group with its arguments, or a portal) goes on
-/// the stack of open windows, and the top entry's group, when it is a dialog here, is opened.
+/// the stack of open windows, and the top entry's group, when it is a dialog here, is opened; a
+/// "houseDialogs" entry opens the dialog of the village building it hands in.
 /// </summary>
 public class WindowManager : MonoBehaviour
 {
@@ -96,12 +97,20 @@ public class WindowManager : MonoBehaviour
 	public void show(UIIcon screen)
 	{
 		stack.Push(new object[] { screen });
+		display(screen);
+	}
+
+	private void display(UIIcon screen)
+	{
 		screen.gameObject.SetActive(true);
 		screen.show();
 	}
 
+	// 맨 위 항목이 이 창을 열었으면 그 항목도 뺌
 	public void close(UIIcon screen)
 	{
+		if (stack.Count > 0 && screenOf(stack.Peek()) == screen)
+			stack.Pop();
 		screen.hide();
 		screen.gameObject.SetActive(false);
 	}
@@ -145,10 +154,20 @@ public class WindowManager : MonoBehaviour
 		stack.Push(entry.ToArray());
 	}
 
-	// 맨 위 항목을 그 그룹의 창으로 엶 (여기 있는 창이면)
+	// 항목이 여는 창: show의 창, 또는 "houseDialogs" 항목이 건넨 건물을 누르면 뜨는 창
+	private static UIIcon screenOf(object[] entry)
+	{
+		return entry is ["houseDialogs", SLGhouse house] ? house.dialog : entry[0] as UIIcon;
+	}
+
+	// 맨 위 항목을 그 그룹의 창으로 엶 (여기 있는 창이면; 창이 없는 건물과 포털은 스택에만)
 	public void openLastDialog()
 	{
 		MonoBehaviour dialog;
+		if (stack.Count > 0 && stack.Peek() is ["houseDialogs", SLGhouse house]) {
+			display(house.dialog);
+			return;
+		}
 		if (stack.Count == 0 || !(stack.Peek()[0] is string group) || !dialogs.TryGetValue(group, out dialog))
 			return;
 		object[] entry = stack.Peek();

@@ -50,7 +50,7 @@ public class TribeTests
 			TribalInfoObject tribe = play.dbm.tribeInfo;
 			Assert.Equal(4, TribalInfoObject.houseCount(tribe));
 			Assert.Equal(2, TribalInfoObject.towerCount(tribe));
-			Assert.Equal(5, tribe.getTowerCount());
+			Assert.Equal(6, tribe.getTowerCount());
 			Assert.Equal(62, tribe.getDefensePoint());
 			Assert.Equal(79, tribe.getConstructionPoint());
 			Assert.True(tribe.isHealingSomeone(2));

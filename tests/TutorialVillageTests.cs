@@ -54,7 +54,7 @@ public class TutorialVillageTests
 		var apiary = new JsonData();
 		apiary["id"] = 7;
 		apiary["type"] = 13;
-		apiary["positionId"] = 6;
+		apiary["positionId"] = 7;
 		apiary["level"] = 1;
 		apiary["livingAreaSize"] = 2;
 		apiary["peopleInHouse"] = new JsonData();

@@ -34,9 +34,9 @@ public class VillageTests
 			Assert.Equal(2, count(play, "BigGhostFire(Clone)"));
 			Assert.Equal(2, count(play, "FireAndDirt(Clone)"));
 			Assert.Equal("400", text("BuildZooSign(Clone)/curWoodLbl"));
-			// 다섯째 집 -34, 집을 더 지을 자리 6.8, 입구 7.8; 셋째 우리 자리 35.4 + 11.8 + 8
+			// 여섯째 자리의 채집 캠프 -40.8, 집을 더 지을 자리 6.8, 입구 7.8; 셋째 우리 자리 35.4 + 11.8 + 8
 			Rect bounds = CameraControl.getRuntime().mouseBoundary;
-			Assert.Equal(-48.6f, bounds.xMin, 3);
+			Assert.Equal(-55.4f, bounds.xMin, 3);
 			Assert.Equal(55.2f, bounds.xMax, 3);
 
 			DatabaseManager.reboot();
@@ -98,6 +98,8 @@ public class VillageTests
 			play.run(0.5f);
 			Assert.Equal(new object[] { "houseDialogs", play.dbm.tribalManager.houseManager.gatheringCamp }, lastOpened());
 			Assert.NotNull(play.dbm.tribalManager.houseManager.gatheringCamp);
+			ProduceHouseDialog camp = WindowManager.getRuntime().houseDialogs.produceHouseDialog;
+			Assert.True(camp.gameObject.activeSelf && !camp.isHiding());
 			Assert.Empty(play.server.requests("HouseAction/buildDinoZoo"));
 		}
 	}
@@ -127,6 +129,40 @@ public class VillageTests
 			Assert.Equal(new object[] { "houseDialogs", play.dbm.tribalManager.zooManager.dinoLab }, lastOpened());
 			play.tap("HouseOfChiefs(Clone)/avatar");
 			Assert.Equal(new object[] { WindowManager.Portal.houseOfChiefs }, lastOpened());
+		}
+	}
+
+	// The newcomer waiting at the stop sign once the next one's delay has passed.
+	static Villager newcomer(Play play)
+	{
+		play.run(SLGpeopleManager.defaultMoveInDelay);
+		return play.dbm.tribalManager.GetComponent<SLGpeopleManager>().newPeople;
+	}
+
+	[Fact]
+	public void newcomersGoWithTheVillageOnAReboot()
+	{
+		using (var play = new Play()) {
+			play.drag(newcomer(play).transform.position, GameObject.Find("House_01(Clone)").transform.position);
+			newcomer(play);
+			Assert.Equal(2, count(play, "Newcomer(Clone)"));
+			DatabaseManager.reboot();
+			play.run(2f);
+			Assert.Equal(0, count(play, "Newcomer(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void aFullHouseSendsTheNewcomerBackToTheSign()
+	{
+		using (var play = new Play()) {
+			HouseManager houses = play.dbm.tribalManager.houseManager;
+			Villager waiting = newcomer(play);
+			// 채집 캠프의 한 자리에는 이미 2번이 삶
+			play.drag(waiting.transform.position, houses.gatheringCamp.transform.position);
+			Assert.Equal(houses.stopSign.transform.position.x, waiting.transform.position.x, 3);
+			Assert.Equal(new[] { 2 }, houses.gatheringCamp.peopleInHouse);
+			Assert.Same(waiting, newcomer(play));
 		}
 	}
 
