@@ -1,5 +1,6 @@
 // Does the engine's part: creates what the first scene holds, steps the player loop, and reads
-// commands on standard input: tap <object path>, wait <seconds>, dump, quit.
+// commands on standard input: tap <object path>, drag <from path> <to path>, wait <seconds>,
+// dump, quit.
 using System;
 using System.Reflection;
 using System.Text;
@@ -16,6 +17,7 @@ public static class Host
 			string argument = words.Length > 1 ? words[1].Trim() : string.Empty;
 			switch (words[0]) {
 			case "tap": tap(argument); break;
+			case "drag": drag(argument.Split(' ')); break;
 			case "wait": PlayerLoop.run(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "dump": Console.Write(dump()); break;
 			case "quit": PlayerLoop.quit(); return;
@@ -40,19 +42,53 @@ public static class Host
 	// Presses and releases the pointer over the object, one frame each.
 	public static bool tap(string path)
 	{
-		GameObject target = GameObject.Find(path);
-		if (target == null) {
-			Console.WriteLine("no active object at " + path);
+		GameObject target = find(path);
+		if (target == null)
 			return false;
-		}
 		tap(target);
 		return true;
 	}
 
+	static GameObject find(string path)
+	{
+		GameObject target = GameObject.Find(path);
+		if (target == null)
+			Console.WriteLine("no active object at " + path);
+		return target;
+	}
+
 	public static void tap(GameObject target)
 	{
+		tapAt(point(target));
+	}
+
+	// Where a finger touches the object: its collider's middle, or its position.
+	static Vector3 point(GameObject target)
+	{
 		Collider2D collider = target.GetComponent<Collider2D>();
-		tapAt(collider != null ? collider.bounds.center : target.transform.position);
+		return collider != null ? collider.bounds.center : target.transform.position;
+	}
+
+	// Presses on the first object, moves onto the second and lets go there.
+	static void drag(string[] paths)
+	{
+		GameObject from = find(paths[0]), to = paths.Length > 1 ? find(paths[1]) : null;
+		if (from != null && to != null)
+			drag(point(from), point(to));
+	}
+
+	// Presses on one world point, moves the pointer away and onto another, and lets go there.
+	public static void drag(Vector3 from, Vector3 to)
+	{
+		Camera cam = Camera.main;
+		Input.setMouse(cam.WorldToScreenPoint(from), true);
+		PlayerLoop.step();
+		Input.setMouse(cam.WorldToScreenPoint(from + Vector3.right), true);
+		PlayerLoop.step();
+		Input.setMouse(cam.WorldToScreenPoint(to), true);
+		PlayerLoop.run(0.2f);
+		Input.setMouse(cam.WorldToScreenPoint(to), false);
+		PlayerLoop.run(0.2f);
 	}
 
 	// Presses and releases the pointer over a world point.

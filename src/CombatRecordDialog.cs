@@ -9,4 +9,12 @@ public class CombatRecordDialog : UIIcon
 	public UIScreenButton attackerBtn;
 	public UIScreenButton defenderBtn;
 	public PvpRecordPage pvpRecordPage;
+
+	// 열 때 기록을 다시 읽음
+	public override void show()
+	{
+		base.show();
+		DatabaseManager dbm = DatabaseManager.getRuntime();
+		dbm.StartCoroutine(dbm.readPvpLogList());
+	}
 }

@@ -11,12 +11,16 @@ public class Play : IDisposable
 {
 	public readonly GameServer server;
 
-	public Play(bool boot = true)
+	// Without the tutorial, the new player's teaching tasks are all finished.
+	public Play(bool boot = true, bool tutorial = false)
 	{
 		PlayerLoop.reset();
 		Application.persistentDataPath = System.IO.Directory.CreateTempSubdirectory().FullName;
 		server = new GameServer(GameServer.settingsPort());
 		server.start();
+		if (!tutorial)
+			foreach (LitJson.JsonData mission in server.state["newMember"]["missions"])
+				mission["finished"] = true;
 		if (boot)
 			this.boot();
 	}
@@ -40,19 +44,7 @@ public class Play : IDisposable
 		Assert.True(Host.tap(path), "nothing to tap at " + path);
 	}
 
-	// Presses on one world point, moves the pointer away and onto another, and lets go there.
-	public void drag(Vector3 from, Vector3 to)
-	{
-		Camera cam = Camera.main;
-		Input.setMouse(cam.WorldToScreenPoint(from), true);
-		PlayerLoop.step();
-		Input.setMouse(cam.WorldToScreenPoint(from + Vector3.right), true);
-		PlayerLoop.step();
-		Input.setMouse(cam.WorldToScreenPoint(to), true);
-		run(0.2f);
-		Input.setMouse(cam.WorldToScreenPoint(to), false);
-		run(0.2f);
-	}
+	public void drag(Vector3 from, Vector3 to) { Host.drag(from, to); }
 
 	public string screen { get { return Host.dump(); } }
 

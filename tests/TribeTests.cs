@@ -13,7 +13,7 @@ public class TribeTests
 			Assert.Equal(play.dbm.id, tribe.memberID);
 			TribalInfoObject again = new TribalInfoObject(tribe.ToObject());
 			Assert.Equal(new[] { "Oog", "Bok", "Ama" }, again.people.ConvertAll(p => p.nickname).ToArray());
-			Assert.Equal(6, again.houses.Count);
+			Assert.Equal(7, again.houses.Count);
 			Assert.Equal(new List<int> { 2, 9 }, again.houses[1].defendedAreaPeopleSequence);
 			Assert.Equal(new List<int> { 3101, -1 }, again.dinos[0].battleItems);
 			Assert.Equal(3, again.soulBoneBackPack[0].abilities.Count);
@@ -48,11 +48,11 @@ public class TribeTests
 	{
 		using (var play = new Play()) {
 			TribalInfoObject tribe = play.dbm.tribeInfo;
-			Assert.Equal(4, TribalInfoObject.houseCount(tribe));
+			Assert.Equal(5, TribalInfoObject.houseCount(tribe));
 			Assert.Equal(2, TribalInfoObject.towerCount(tribe));
-			Assert.Equal(6, tribe.getTowerCount());
+			Assert.Equal(7, tribe.getTowerCount());
 			Assert.Equal(62, tribe.getDefensePoint());
-			Assert.Equal(79, tribe.getConstructionPoint());
+			Assert.Equal(80, tribe.getConstructionPoint());
 			Assert.True(tribe.isHealingSomeone(2));
 			Assert.False(tribe.isHealingSomeone(3));
 		}

@@ -234,8 +234,6 @@ public class TutorialArenaTests
 			var hoc = (HOCconstruction)play.dbm.tribalManager.houseManager.houseOfChiefs;
 			HOCbuildingPanel panel = hoc.buildingPanel;
 			Assert.True(panel.gameObject.activeSelf);
-			// The blank panel has no layout: its drop area goes above the material's place.
-			panel.dragEndArea.transform.localPosition = Vector3.up * 3f;
 			Vector3 material = panel.dragStartArea.transform.position;
 			Vector3 place = panel.dragEndArea.transform.position;
 			play.run(1f);
@@ -247,6 +245,8 @@ public class TutorialArenaTests
 			play.drag(material, place);
 			Assert.Equal(2, hoc.progress);
 			Assert.False(panel.gameObject.activeSelf);
+			play.run(0.5f);
+			Assert.True(closed(play, 560));
 		}
 	}
 }

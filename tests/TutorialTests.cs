@@ -93,6 +93,7 @@ public class TutorialTests
 	public void theRecordLessonWithoutARaidLogEndsWithTheBlockerDown()
 	{
 		using (var play = playWith(new[] { 502 })) {
+			play.server.state["logs"].Clear();
 			tapThrough(play, "recordBtn");
 			tapOn(play);
 			play.tap("WindowManager/CombatRecordDialog(Clone)/raidBtn");
@@ -107,7 +108,6 @@ public class TutorialTests
 	public void theRecordLessonWithARaidLogWalksTheRowAndClosesTask502()
 	{
 		using (var play = playWith(new[] { 502 })) {
-			play.dbm.pvpDefenderRaidLogs.Add(null);
 			tapThrough(play, "recordBtn");
 			tapOn(play);
 			play.tap("WindowManager/CombatRecordDialog(Clone)/raidBtn");

@@ -48,18 +48,12 @@ public class TutorialVillageTests
 		Assert.True(done(), "the lesson stopped before its step");
 	}
 
-	// The apiary (house 13) with villager 1 in it; villager 2 idle in the camp.
+	// The seed's apiary (house 13) with villager 1 in it; villager 2 idle in the camp.
 	static void apiaryStaffed(JsonData tribal)
 	{
-		var apiary = new JsonData();
-		apiary["id"] = 7;
-		apiary["type"] = 13;
-		apiary["positionId"] = 7;
-		apiary["level"] = 1;
-		apiary["livingAreaSize"] = 2;
-		apiary["peopleInHouse"] = new JsonData();
-		apiary["peopleInHouse"].Add(1);
-		tribal["houses"].Add(apiary);
+		foreach (JsonData house in tribal["houses"])
+			if ((int)house["type"] == 13)
+				house["peopleInHouse"] = JsonMapper.ToObject("[1]");
 		var produce = new JsonData();
 		produce.SetJsonType(JsonType.Array);
 		foreach (JsonData p in tribal["produceResource"])

@@ -36,7 +36,7 @@ public class VillageTests
 			Assert.Equal("400", text("BuildZooSign(Clone)/curWoodLbl"));
 			// 여섯째 자리의 채집 캠프 -40.8, 집을 더 지을 자리 6.8, 입구 7.8; 셋째 우리 자리 35.4 + 11.8 + 8
 			Rect bounds = CameraControl.getRuntime().mouseBoundary;
-			Assert.Equal(-55.4f, bounds.xMin, 3);
+			Assert.Equal(-62.2f, bounds.xMin, 3);
 			Assert.Equal(55.2f, bounds.xMax, 3);
 
 			DatabaseManager.reboot();
