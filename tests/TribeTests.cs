@@ -46,7 +46,10 @@ public class TribeTests
 	[Fact]
 	public void countsAndScoresFollowTheBuildingTypes()
 	{
-		using (var play = new Play()) {
+		using (var play = new Play(false)) {
+			// Bok (villager 2) heals in the gathering camp.
+			play.server.state["newMember"]["tribal"]["produceResource"].Add(JsonMapper.ToObject("{\"produceId\": 143, \"peopleId\": 2, \"startTime\": 0}"));
+			play.boot();
 			TribalInfoObject tribe = play.dbm.tribeInfo;
 			Assert.Equal(5, TribalInfoObject.houseCount(tribe));
 			Assert.Equal(2, TribalInfoObject.towerCount(tribe));
