@@ -40,11 +40,16 @@ public class MailTests
 
 			// 다음 시작: 서버에 메일이 없어도 보관함에서 읽음
 			play.server.state["messages"].Clear();
-			PlayerLoop.quit();
-			PlayerLoop.reset();
-			play.boot();
+			restart(play);
 			Assert.Equal(6, play.dbm.mailbox.mails.Count);
 		}
+	}
+
+	static void restart(Play play)
+	{
+		PlayerLoop.quit();
+		PlayerLoop.reset();
+		play.boot();
 	}
 
 	[Fact]
@@ -106,6 +111,42 @@ public class MailTests
 	}
 
 	[Fact]
+	public void theServerKeepsTheEventPointsReceiveAllCollects()
+	{
+		using (var play = new Play(false)) {
+			play.server.state["newMember"]["tribal"]["receiveFriendlyPoint"] = 98;
+			play.boot();
+			WindowManager.getRuntime().open("mailboxDialog");
+			play.run(0.1f);
+			play.tap("WindowManager/MailboxDialog(Clone)/receiveAllBtn");
+			for (int i = 0; i < 3; i++) {
+				play.run(1f);
+				play.tap("ConfirmDialog/OkButton");
+			}
+			play.run(0.5f);
+
+			restart(play);
+			Assert.Equal(42, play.dbm.tribeInfo.friendlyPoint);
+			Assert.Equal(100, play.dbm.tribeInfo.receiveFriendlyPoint);
+		}
+	}
+
+	[Fact]
+	public void convertingCloverMailsTheServerHasNotGotIsRefused()
+	{
+		using (var play = new Play()) {
+			play.server.state["messages"].Clear();
+			restart(play);
+			WindowManager.getRuntime().open("mailboxDialog");
+			play.run(0.1f);
+			play.tap("WindowManager/MailboxDialog(Clone)/receiveAllBtn");
+			play.run(0.5f);
+			Assert.StartsWith("No such clover mail", play.label("ConfirmDialog/Message"));
+			Assert.Equal(5, (int)play.player["tribal"]["clover"]);
+		}
+	}
+
+	[Fact]
 	public void claimingAGiftAddsItsItemsShowsTheBoneAndDeletesTheMail()
 	{
 		using (var play = new Play()) {
@@ -152,6 +193,19 @@ public class MailTests
 			play.run(0.5f);
 			Assert.Equal(5, shown.Count);
 			Assert.Same(shown[0], shown[4]);
+		}
+	}
+
+	[Fact]
+	public void theBootPreloadsAFriendsPicture()
+	{
+		using (var play = new Play()) {
+			var shown = new List<Sprite>();
+			string url = play.dbm.socialHub.myFriendList[0].fbImageURL;
+			Assert.StartsWith("https://", url);
+			play.dbm.socialHub.getFBimage(url, shown.Add);
+			Assert.Equal(2, shown.Count);
+			Assert.Equal(4, shown[1].texture.width);
 		}
 	}
 

@@ -51,11 +51,11 @@ public partial class GameServer
 	}
 
 	// Each listed clover mail (asked or given) gives a clover and goes; with payback, its sender
-	// gets a clover back.
+	// gets a clover back. A list naming a mail the member has not got is refused.
 	JsonData convertClover(JsonData member, JsonData request)
 	{
 		JsonData kept = array();
-		var paybacks = new List<int>();
+		var senders = new List<int>();
 		foreach (JsonData message in list("messages")) {
 			bool converted = false;
 			foreach (JsonData id in request["messageIds"])
@@ -64,13 +64,15 @@ public partial class GameServer
 				kept.Add(message);
 				continue;
 			}
-			add(member["tribal"], "clover", 1);
-			if ((bool)request["payback"])
-				paybacks.Add(num(message, "senderShowId"));
+			senders.Add(num(message, "senderShowId"));
 		}
+		if (senders.Count != request["messageIds"].Count)
+			throw new Failure(REFUSED, "No such clover mail among " + request["messageIds"].ToJson());
 		state["messages"] = kept;
-		foreach (int showId in paybacks)
-			deliver(byShowId(showId), 9, num(member["userInfo"], "showId"), "A clover back");
+		add(member["tribal"], "clover", senders.Count);
+		if ((bool)request["payback"])
+			foreach (int showId in senders)
+				deliver(byShowId(showId), 9, num(member["userInfo"], "showId"), "A clover back");
 		return null;
 	}
 
@@ -102,17 +104,25 @@ public partial class GameServer
 		return found;
 	}
 
+	// Each deleted "finished your event" mail credits its friendly points, up to the day's limit.
 	JsonData delMessage(JsonData member, JsonData request)
 	{
 		JsonData kept = array();
+		int events = 0;
 		foreach (JsonData message in list("messages")) {
 			bool deleted = false;
 			foreach (JsonData id in request["delId"])
 				deleted |= (long)message["to"] == (long)member["id"] && num(message, "id") == (int)id;
 			if (!deleted)
 				kept.Add(message);
+			else if (num(message, "type") == 10)
+				events++;
 		}
 		state["messages"] = kept;
+		JsonData settings = state["settings"], tribal = member["tribal"];
+		int points = Math.Min(events * num(settings, "friendFinishYourEventFriendPoint"), Math.Max(0, num(settings, "receiveFriendlyPointLimitPerDay") - num(tribal, "receiveFriendlyPoint")));
+		add(tribal, "receiveFriendlyPoint", points);
+		add(tribal, "friendlyPoint", points);
 		var data = new JsonData();
 		data["delId"] = request["delId"];
 		return data;

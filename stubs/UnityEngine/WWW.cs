@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW and WWWForm: real HTTP, to this machine (127.0.0.1) only.
+// Stand-in for UnityEngine.WWW and WWWForm: real HTTP, to this machine (127.0.0.1) only. It has
+// no TLS: an https URL is sent as plain HTTP to the same host and port.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -33,6 +34,8 @@ namespace UnityEngine
 				failure = "Cannot connect to destination host";
 				return;
 			}
+			if (uri.Scheme == "https")
+				uri = new UriBuilder(uri) { Scheme = "http" }.Uri;
 			request = form == null ? client.GetAsync(uri) : client.PostAsync(uri, new FormUrlEncodedContent(form.fields));
 			lock (pending)
 				pending.Add(this);
