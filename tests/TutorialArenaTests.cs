@@ -247,6 +247,9 @@ public class TutorialArenaTests
 			Assert.False(panel.gameObject.activeSelf);
 			play.run(0.5f);
 			Assert.True(closed(play, 560));
+			DatabaseManager.reboot();
+			play.run(1f);
+			Assert.IsNotType<HOCconstruction>(play.dbm.tribalManager.houseManager.houseOfChiefs);
 		}
 	}
 }

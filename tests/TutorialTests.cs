@@ -52,9 +52,9 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void anOpenRaidTaskShowsItsLessonAfterLogin()
+	public void aNewPlayerSeesTheFirstRaidLessonAfterLogin()
 	{
-		using (var play = playWith(new[] { 501 })) {
+		using (var play = new Play(tutorial: true)) {
 			Assert.Equal("tutorial.ins501-0", instruction(play));
 			Assert.Contains("instructionText \"tutorial.ins501-0\"", play.screen);
 		}

@@ -65,7 +65,7 @@ public class TutorialVillageTests
 	[Fact]
 	public void aNewcomerDraggedIntoTheCampClosesTask535AndMakes536Continuous()
 	{
-		using (var play = playWith(new[] { 535, 536 }, tribal => tribal["houses"][4]["peopleInHouse"].Clear())) {
+		using (var play = playWith(new[] { 535, 536 }, tribal => { tribal["houses"][4]["peopleInHouse"].Clear(); tribal["produceResource"].Clear(); })) {
 			SLGpeopleManager newcomers = play.dbm.tribalManager.GetComponent<SLGpeopleManager>();
 			// 기본 새 사람(직업 없음)은 돌려보내고 나무꾼이나 광부를 부름
 			play.run(SLGpeopleManager.defaultMoveInDelay);
