@@ -2,6 +2,7 @@
 // first scene, for each test.
 using System;
 using System.Collections;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -19,10 +20,20 @@ public class Play : IDisposable
 		server = new GameServer(GameServer.settingsPort());
 		server.start();
 		if (!tutorial)
-			foreach (LitJson.JsonData mission in server.state["newMember"]["missions"])
+			foreach (JsonData mission in server.state["newMember"]["missions"])
 				mission["finished"] = true;
 		if (boot)
 			this.boot();
+	}
+
+	// Boots with only the given teaching tasks of the new player open, and its tribe changed first.
+	public Play(int[] open, Action<JsonData> change = null) : this(false)
+	{
+		JsonData member = server.state["newMember"];
+		foreach (JsonData mission in member["missions"])
+			mission["finished"] = Array.IndexOf(open, (int)mission["taskId"]) < 0;
+		change?.Invoke(member["tribal"]);
+		boot();
 	}
 
 	// The host's first scene, booted: login and the player's village.
@@ -35,7 +46,7 @@ public class Play : IDisposable
 	public DatabaseManager dbm { get { return DatabaseManager.getRuntime(); } }
 
 	// The server's record of the player: the member made at the first login.
-	public LitJson.JsonData player { get { LitJson.JsonData members = server.state["members"]; return members[members.Count - 1]; } }
+	public JsonData player { get { JsonData members = server.state["members"]; return members[members.Count - 1]; } }
 
 	public void run(float seconds) { PlayerLoop.run(seconds); }
 
@@ -45,6 +56,24 @@ public class Play : IDisposable
 	}
 
 	public void drag(Vector3 from, Vector3 to) { Host.drag(from, to); }
+
+	// Whether the server holds the player's teaching task as finished.
+	public bool closed(int taskId)
+	{
+		foreach (JsonData mission in player["missions"])
+			if ((int)mission["taskId"] == taskId)
+				return (bool)mission["finished"];
+		return false;
+	}
+
+	// Any tap moves the tutor's hint or talk line on.
+	public void tapOn(int times = 1)
+	{
+		for (int i = 0; i < times; i++) {
+			Host.tap(dbm.tutor.instructionPanel.gameObject);
+			run(0.1f);
+		}
+	}
 
 	public string screen { get { return Host.dump(); } }
 

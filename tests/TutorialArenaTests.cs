@@ -7,35 +7,7 @@ using Xunit;
 // The arena lessons (540-545) and the chief's house construction (560), from the start.
 public class TutorialArenaTests
 {
-	static JsonData task(JsonData member, int id)
-	{
-		foreach (JsonData mission in member["missions"])
-			if ((int)mission["taskId"] == id)
-				return mission;
-		return null;
-	}
-
-	// Boots with one of the new player's teaching tasks open, and the tribe changed first.
-	static Play start(int id, Action<JsonData> change = null)
-	{
-		var play = new Play(false);
-		JsonData member = play.server.state["newMember"];
-		task(member, id)["finished"] = false;
-		change?.Invoke(member["tribal"]);
-		play.boot();
-		return play;
-	}
-
-	static bool closed(Play play, int id) { return (bool)task(play.player, id)["finished"]; }
-
 	static MissionTutorialTutor tutor(Play play) { return play.dbm.tutor; }
-
-	// Any tap moves a cutscene line or a hint on.
-	static void tapOn(Play play, int times = 1)
-	{
-		for (int i = 0; i < times; i++, play.run(0.1f))
-			Host.tap(tutor(play).instructionPanel.gameObject);
-	}
 
 	static JsonData item(int type, int amount)
 	{
@@ -66,11 +38,11 @@ public class TutorialArenaTests
 	[Fact]
 	public void task540GrantsItsRewardsAndCloses()
 	{
-		using (var play = start(540)) {
+		using (var play = new Play(new[] { 540 })) {
 			play.run(1f);
-			tapOn(play);
+			play.tapOn();
 			play.run(0.5f);
-			Assert.True(closed(play, 540));
+			Assert.True(play.closed(540));
 			Assert.Equal(1, play.dbm.tribeInfo.backpack.Find(x => x.type == 6012).amount);
 			Assert.Equal(1, amountOf(play.player["tribal"]["backpack"], 6012));
 			Assert.False(tutor(play).blocker.gameObject.activeSelf);
@@ -86,7 +58,7 @@ public class TutorialArenaTests
 			if ((int)d["staticId"] == staticId)
 				dino = d;
 		Assert.NotNull(dino);
-		Assert.True(closed(play, 541));
+		Assert.True(play.closed(541));
 		Assert.Equal((int)dino["id"], (int)tribal["arenaAttackerDinoId"]);
 		Assert.Equal((int)dino["id"], (int)tribal["arenaDefenderDinoId"]);
 		Assert.Equal((int)dino["id"], (int)tribal["arenaZooDinoId"]);
@@ -97,16 +69,16 @@ public class TutorialArenaTests
 	static void runTask541(Play play)
 	{
 		play.run(1f);
-		tapOn(play);
+		play.tapOn();
 		play.run(3f);
-		tapOn(play);
+		play.tapOn();
 		play.run(0.5f);
 	}
 
 	[Fact]
 	public void task541DrawsTheVoucherOf540ForTheArenaDino()
 	{
-		using (var play = start(541, tribal => tribal["backpack"].Add(item(6012, 1)))) {
+		using (var play = new Play(new[] { 541 }, tribal => tribal["backpack"].Add(item(6012, 1)))) {
 			runTask541(play);
 			Assert.Equal(0, amountOf(play.player["tribal"]["backpack"], 6012));
 			Assert.Null(play.dbm.tribeInfo.backpack.Find(x => x.type == 6012));
@@ -119,11 +91,11 @@ public class TutorialArenaTests
 	[Fact]
 	public void task541HatchesAnArenaEgg()
 	{
-		using (var play = start(541, tribal => tribal["backpack"].Add(item(2650, 1)))) {
+		using (var play = new Play(new[] { 541 }, tribal => tribal["backpack"].Add(item(2650, 1)))) {
 			play.run(1f);
-			tapOn(play);
+			play.tapOn();
 			play.run(13f);
-			tapOn(play);
+			play.tapOn();
 			play.run(0.5f);
 			Assert.Null(play.dbm.tribeInfo.backpack.Find(x => x.type == 2650));
 			assertArenaDino(play, 650);
@@ -133,7 +105,7 @@ public class TutorialArenaTests
 	[Fact]
 	public void task541SendsAnOwnedArenaDinoIn()
 	{
-		using (var play = start(541, withArenaDino)) {
+		using (var play = new Play(new[] { 541 }, withArenaDino)) {
 			runTask541(play);
 			Assert.Equal(3, play.dbm.tribeInfo.dinos.Count);
 			assertArenaDino(play, 620);
@@ -143,19 +115,19 @@ public class TutorialArenaTests
 	[Fact]
 	public void task542WalksTheArenaEditDialogAndCloses()
 	{
-		using (var play = start(542, withArenaDino)) {
+		using (var play = new Play(new[] { 542 }, withArenaDino)) {
 			play.run(1f);
-			tapOn(play);
+			play.tapOn();
 			play.run(0.5f);
 			Zoo arena = play.dbm.tribalManager.zooManager.ArenaZoo;
 			Host.tapAt(arena.transform.position + Vector3.right * 2f);
 			play.run(1f);
 			Assert.True(WindowManager.getRuntime().houseDialogs.arenaEditDlg.gameObject.activeSelf);
-			tapOn(play, 4);
-			tapOn(play);
+			play.tapOn(4);
+			play.tapOn();
 			play.tap("WindowManager/ArenaEditDialog(Clone)/ButtonCancel");
 			play.run(0.5f);
-			Assert.True(closed(play, 542));
+			Assert.True(play.closed(542));
 			Assert.False(WindowManager.getRuntime().houseDialogs.arenaEditDlg.gameObject.activeSelf);
 			Assert.False(tutor(play).blocker.gameObject.activeSelf);
 		}
@@ -166,18 +138,18 @@ public class TutorialArenaTests
 	[Fact]
 	public void task543LeadsToTheArenaDinoSelectionAndCloses()
 	{
-		using (var play = start(543)) {
-			tapOn(play);
+		using (var play = new Play(new[] { 543 })) {
+			play.tapOn();
 			play.run(1f);
 			play.tap(bar + "combatNaviBar/combatBtn");
 			play.run(0.5f);
-			tapOn(play);
+			play.tapOn();
 			play.tap("CombatModeSelectDialog(Clone)/ArenaBtn");
 			play.run(0.5f);
 			Assert.True(WindowManager.getRuntime().pvpDialogs.aernaDionSelctDialog.gameObject.activeSelf);
-			tapOn(play, 3);
+			play.tapOn(3);
 			play.run(0.5f);
-			Assert.True(closed(play, 543));
+			Assert.True(play.closed(543));
 			Transform feed = WindowManager.getRuntime().pvpDialogs.aernaDionSelctDialog.transform.Find("DinoCombatInfoPannel/FeedPanel");
 			Assert.True(feed.Find("FoodFeedButton").GetComponent<BoxCollider2D>().enabled);
 		}
@@ -186,9 +158,9 @@ public class TutorialArenaTests
 	[Fact]
 	public void task544ConvertsOneSoulBonePerRewardUnit()
 	{
-		using (var play = start(544)) {
+		using (var play = new Play(new[] { 544 })) {
 			play.run(1f);
-			Assert.True(closed(play, 544));
+			Assert.True(play.closed(544));
 			Assert.Equal(play.server.state["newMember"]["tribal"]["soulBones"].Count + 2, play.player["tribal"]["soulBones"].Count);
 			Assert.Null(play.dbm.tribeInfo.backpack.Find(x => x.type == 2101));
 		}
@@ -197,8 +169,8 @@ public class TutorialArenaTests
 	[Fact]
 	public void task545LeadsToTheMarketsArenaPageAndCloses()
 	{
-		using (var play = start(545)) {
-			tapOn(play, 2);
+		using (var play = new Play(new[] { 545 })) {
+			play.tapOn(2);
 			play.run(1f);
 			play.tap(bar + "menuNaviBar/menuBtn");
 			play.run(0.5f);
@@ -206,11 +178,11 @@ public class TutorialArenaTests
 			play.run(0.5f);
 			Host.tap(WindowManager.getRuntime().menuDialogs.marketDialog.marketPageBtn3.gameObject);
 			play.run(0.5f);
-			tapOn(play);
+			play.tapOn();
 			play.run(1f);
-			tapOn(play);
+			play.tapOn();
 			play.run(0.5f);
-			Assert.True(closed(play, 545));
+			Assert.True(play.closed(545));
 			Assert.True(WindowManager.getRuntime().menuDialogs.marketDialog.marketPage.transform.Find("RefreshBtn").GetComponent<BoxCollider2D>().enabled);
 			Assert.False(tutor(play).blocker.gameObject.activeSelf);
 		}
@@ -230,7 +202,7 @@ public class TutorialArenaTests
 	[Fact]
 	public void theConstructionMissionMovesOnByOneStepPerMaterialDraggedIn()
 	{
-		using (var play = start(560)) {
+		using (var play = new Play(new[] { 560 })) {
 			var hoc = (HOCconstruction)play.dbm.tribalManager.houseManager.houseOfChiefs;
 			HOCbuildingPanel panel = hoc.buildingPanel;
 			Assert.True(panel.gameObject.activeSelf);
@@ -246,7 +218,7 @@ public class TutorialArenaTests
 			Assert.Equal(2, hoc.progress);
 			Assert.False(panel.gameObject.activeSelf);
 			play.run(0.5f);
-			Assert.True(closed(play, 560));
+			Assert.True(play.closed(560));
 			DatabaseManager.reboot();
 			play.run(1f);
 			Assert.IsNotType<HOCconstruction>(play.dbm.tribalManager.houseManager.houseOfChiefs);

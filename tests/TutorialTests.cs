@@ -6,46 +6,16 @@ using Xunit;
 
 public class TutorialTests
 {
-	// Boots with the new player's teaching tasks open, and the tribe changed first.
-	static Play playWith(int[] open, Action<JsonData> change = null)
-	{
-		var play = new Play(false);
-		JsonData member = play.server.state["newMember"];
-		foreach (JsonData mission in member["missions"])
-			if (open.Contains((int)mission["taskId"]))
-				mission["finished"] = false;
-		change?.Invoke(member["tribal"]);
-		play.boot();
-		return play;
-	}
-
 	static MissionTutorialTutor tutor(Play play) { return play.dbm.tutor; }
 
 	static string instruction(Play play) { return tutor(play).instructionText.text; }
-
-	// Any tap moves a hint on.
-	static void tapOn(Play play, int times = 1)
-	{
-		for (int i = 0; i < times; i++) {
-			Host.tap(tutor(play).instructionPanel.gameObject);
-			play.run(0.1f);
-		}
-	}
-
-	static bool closed(Play play, int taskId)
-	{
-		foreach (JsonData mission in play.player["missions"])
-			if ((int)mission["taskId"] == taskId)
-				return (bool)mission["finished"];
-		return false;
-	}
 
 	const string bar = "WindowManager/NaviBars(Clone)/slgSliderPanel/combatNaviBar/";
 
 	// Past the opening hint, then the bar button the lesson points at.
 	static void tapThrough(Play play, string button)
 	{
-		tapOn(play);
+		play.tapOn();
 		play.run(1f);
 		play.tap(bar + button);
 		play.run(0.5f);
@@ -73,17 +43,17 @@ public class TutorialTests
 	[Fact]
 	public void theRaidLessonLeadsToTheCombatDialogAndClosesTask501()
 	{
-		using (var play = playWith(new[] { 501 })) {
-			tapOn(play);
+		using (var play = new Play(new[] { 501 })) {
+			play.tapOn();
 			play.run(1f);
 			Assert.Equal("tutorial.ins501-1", instruction(play));
 			play.tap(bar + "combatBtn");
 			play.run(0.5f);
 			Assert.True(play.dbm.tutor.missionFSM.getMissionByTaskID(501) != null);
 			Assert.True(WindowManager.getRuntime().pvpDialogs.combatModeSelectDialog.gameObject.activeSelf);
-			tapOn(play, 4);
+			play.tapOn(4);
 			play.run(1f);
-			Assert.True(closed(play, 501));
+			Assert.True(play.closed(501));
 			Assert.True(WindowManager.getRuntime().pvpDialogs.combatModeSelectDialog.raidBtn.collider2D.enabled);
 			Assert.False(tutor(play).blocker.gameObject.activeSelf);
 		}
@@ -92,13 +62,13 @@ public class TutorialTests
 	[Fact]
 	public void theRecordLessonWithoutARaidLogEndsWithTheBlockerDown()
 	{
-		using (var play = playWith(new[] { 502 })) {
+		using (var play = new Play(new[] { 502 })) {
 			play.server.state["logs"].Clear();
 			tapThrough(play, "recordBtn");
-			tapOn(play);
+			play.tapOn();
 			play.tap("WindowManager/CombatRecordDialog(Clone)/raidBtn");
 			play.run(1f);
-			Assert.True(closed(play, 502));
+			Assert.True(play.closed(502));
 			Assert.False(tutor(play).blocker.gameObject.activeSelf);
 			Assert.False(CameraControl.getRuntime().transform.Find("Filter").position.z < -5f);
 		}
@@ -107,15 +77,15 @@ public class TutorialTests
 	[Fact]
 	public void theRecordLessonWithARaidLogWalksTheRowAndClosesTask502()
 	{
-		using (var play = playWith(new[] { 502 })) {
+		using (var play = new Play(new[] { 502 })) {
 			tapThrough(play, "recordBtn");
-			tapOn(play);
+			play.tapOn();
 			play.tap("WindowManager/CombatRecordDialog(Clone)/raidBtn");
 			play.run(0.5f);
 			Assert.True(tutor(play).blocker.gameObject.activeSelf);
-			tapOn(play, 5);
+			play.tapOn(5);
 			play.run(1f);
-			Assert.True(closed(play, 502));
+			Assert.True(play.closed(502));
 			Assert.False(tutor(play).blocker.gameObject.activeSelf);
 		}
 	}
@@ -123,20 +93,20 @@ public class TutorialTests
 	[Fact]
 	public void theRankLessonsTurnEveryColliderBackOnAndCloseTasks503And504()
 	{
-		using (var play = playWith(new[] { 503, 504 })) {
+		using (var play = new Play(new[] { 503, 504 })) {
 			tapThrough(play, "combatBtn");
-			tapOn(play, 4);
+			play.tapOn(4);
 			play.run(1f);
-			Assert.True(closed(play, 503));
+			Assert.True(play.closed(503));
 			Assert.True(GameObject.Find("CombatModeSelectDialog(Clone)/RankBtn/RankRewardProgress/Chest").GetComponent<UIScreenButton>().collider2D.enabled);
 
 			WindowManager.getRuntime().close(WindowManager.getRuntime().pvpDialogs.combatModeSelectDialog);
 			play.run(0.5f);
 			Assert.Equal("tutorial.ins504-0", instruction(play));
 			tapThrough(play, "rankingBtn");
-			tapOn(play, 3);
+			play.tapOn(3);
 			play.run(1f);
-			Assert.True(closed(play, 504));
+			Assert.True(play.closed(504));
 			Transform page = WindowManager.getRuntime().menuDialogs.rankingDialog.pages[0].transform;
 			Assert.True(page.Find("HarvestSpBtn").GetComponent<UIButton>().collider2D.enabled);
 			Assert.True(page.Find("GotoMarketBtn").GetComponent<UIButton>().collider2D.enabled);
@@ -146,9 +116,9 @@ public class TutorialTests
 	[Fact]
 	public void aClosedTaskIsFinishedAtTheNextLogin()
 	{
-		using (var play = playWith(new[] { 501, 502 })) {
+		using (var play = new Play(new[] { 501, 502 })) {
 			tapThrough(play, "combatBtn");
-			tapOn(play, 4);
+			play.tapOn(4);
 			play.run(1f);
 			WindowManager.getRuntime().close(WindowManager.getRuntime().pvpDialogs.combatModeSelectDialog);
 			DatabaseManager.reboot();

@@ -6,29 +6,9 @@ using Xunit;
 
 public class TutorialVillageTests
 {
-	// The lessons of the given tasks, with the new player's tribe changed before the boot.
-	static Play playWith(int[] open, Action<JsonData> change = null)
-	{
-		var play = new Play(false);
-		JsonData missions = play.server.state["newMember"]["missions"];
-		for (int i = 0; i < missions.Count; i++)
-			missions[i]["finished"] = !open.Contains((int)missions[i]["taskId"]);
-		change?.Invoke(play.server.state["newMember"]["tribal"]);
-		play.boot();
-		return play;
-	}
-
 	static MissionTutorialTutor tutor(Play play) { return play.dbm.tutor; }
 
 	static HouseManager houses(Play play) { return tutor(play).tribalManager.houseManager; }
-
-	static bool closed(Play play, int taskId)
-	{
-		foreach (JsonData mission in play.player["missions"])
-			if ((int)mission["taskId"] == taskId)
-				return (bool)mission["finished"];
-		return false;
-	}
 
 	static JsonData villager(Play play, int id)
 	{
@@ -65,7 +45,7 @@ public class TutorialVillageTests
 	[Fact]
 	public void aNewcomerDraggedIntoTheCampClosesTask535AndMakes536Continuous()
 	{
-		using (var play = playWith(new[] { 535, 536 }, tribal => { tribal["houses"][4]["peopleInHouse"].Clear(); tribal["produceResource"].Clear(); })) {
+		using (var play = new Play(new[] { 535, 536 }, tribal => { tribal["houses"][4]["peopleInHouse"].Clear(); tribal["produceResource"].Clear(); })) {
 			SLGpeopleManager newcomers = play.dbm.tribalManager.GetComponent<SLGpeopleManager>();
 			// 기본 새 사람(직업 없음)은 돌려보내고 나무꾼이나 광부를 부름
 			play.run(SLGpeopleManager.defaultMoveInDelay);
@@ -77,7 +57,7 @@ public class TutorialVillageTests
 			play.drag(newcomer.transform.position, houses(play).gatheringCamp.transform.position);
 			play.run(2f);
 			Assert.Contains(newcomer.data.id, houses(play).gatheringCamp.peopleInHouse);
-			Assert.True(closed(play, 535));
+			Assert.True(play.closed(535));
 			Assert.True(((GatheringCampTutor)tutor(play).missionFSM.getMissionByTaskID(536)).isTutorContinuous);
 		}
 	}
@@ -90,12 +70,12 @@ public class TutorialVillageTests
 	[Fact]
 	public void theFeedLessonClosesTask528WhilePointingAtTheFeedButton()
 	{
-		using (var play = playWith(new[] { 528 })) {
+		using (var play = new Play(new[] { 528 })) {
 			Assert.Equal("tutorial.ins506-1", tutor(play).instructionText.text);
 			Host.tapAt(tutor(play).tribalManager.zooManager.zoos[0].transform.position + Vector3.right * 2f);
 			play.run(0.5f);
 			Assert.Equal("tutorial.ins528-0", tutor(play).instructionText.text);
-			Assert.True(closed(play, 528));
+			Assert.True(play.closed(528));
 			DinoFeedPanel feed = WindowManager.getRuntime().houseDialogs.zooEditDlg.feedPanel;
 			Host.tap(feed.feedBtn.gameObject);
 			play.run(0.2f);
@@ -108,9 +88,9 @@ public class TutorialVillageTests
 	[Fact]
 	public void withTheApiaryStaffedTask529OnlyCloses()
 	{
-		using (var play = playWith(new[] { 529 }, apiaryStaffed)) {
+		using (var play = new Play(new[] { 529 }, apiaryStaffed)) {
 			play.run(0.5f);
-			Assert.True(closed(play, 529));
+			Assert.True(play.closed(529));
 			Assert.False(tutor(play).blocker.gameObject.activeSelf);
 			Assert.False(tutor(play).talkBubble.gameObject.activeSelf);
 		}
@@ -119,7 +99,7 @@ public class TutorialVillageTests
 	[Fact]
 	public void task530GrantsTheRewardsOf531AndClosesBoth()
 	{
-		using (var play = playWith(new[] { 530, 531 }, tribal => {
+		using (var play = new Play(new[] { 530, 531 }, tribal => {
 			apiaryStaffed(tribal);
 			var work = new JsonData();
 			work["produceId"] = 131;
@@ -133,8 +113,8 @@ public class TutorialVillageTests
 			play.run(1f);
 			Transform exit = WindowManager.getRuntime().houseDialogs.produceHouseDialog.transform.Find("ButtonCancel");
 			tapUntil(play, () => exit.position.z == -8f);
-			Assert.True(closed(play, 530));
-			Assert.True(closed(play, 531));
+			Assert.True(play.closed(530));
+			Assert.True(play.closed(531));
 			Assert.Equal(50, play.dbm.tribeInfo.honey);
 			Assert.Equal(50, (int)play.player["tribal"]["honey"]);
 			Host.tap(exit.gameObject);
@@ -160,15 +140,15 @@ public class TutorialVillageTests
 	[Fact]
 	public void theStaminaButtonFillsTheVillagerAndClosesTask532()
 	{
-		using (var play = playWith(new[] { 532 }, apiaryStaffed)) {
+		using (var play = new Play(new[] { 532 }, apiaryStaffed)) {
 			Transform button = toTheStaminaButton(play);
-			Assert.False(closed(play, 532));
+			Assert.False(play.closed(532));
 			Host.tap(button.gameObject);
 			play.run(0.5f);
 			Assert.Equal(100, (int)villager(play, 2)["stamina"]);
 			Assert.Equal(10, (int)play.player["tribal"]["honey"]);
 			Assert.Equal(100, play.dbm.tribeInfo.people.Find(x => x.id == 2).stamina);
-			Assert.True(closed(play, 532));
+			Assert.True(play.closed(532));
 			tapUntil(play, () => !tutor(play).blocker.gameObject.activeSelf);
 		}
 	}
@@ -176,7 +156,7 @@ public class TutorialVillageTests
 	[Fact]
 	public void shortOfHoneyTheStaminaButtonShowsItsDialogAndSendsNothing()
 	{
-		using (var play = playWith(new[] { 532 }, tribal => { apiaryStaffed(tribal); tribal["honey"] = 5; })) {
+		using (var play = new Play(new[] { 532 }, tribal => { apiaryStaffed(tribal); tribal["honey"] = 5; })) {
 			Transform button = toTheStaminaButton(play);
 			Host.tap(button.gameObject);
 			play.run(0.5f);
@@ -184,19 +164,19 @@ public class TutorialVillageTests
 			Assert.Equal(60, (int)villager(play, 2)["stamina"]);
 			Assert.Equal(5, (int)play.player["tribal"]["honey"]);
 			Assert.Equal(60, play.dbm.tribeInfo.people.Find(x => x.id == 2).stamina);
-			Assert.False(closed(play, 532));
+			Assert.False(play.closed(532));
 		}
 	}
 
 	[Fact]
 	public void theRepairLessonClosesTask537OnceTheTowerDialogOpens()
 	{
-		using (var play = playWith(new[] { 537 })) {
+		using (var play = new Play(new[] { 537 })) {
 			Tower tower = houses(play).towers[0];
 			tapUntil(play, () => tower.transform.position.z == -8f);
 			Host.tap(tower.gameObject);
 			play.run(0.5f);
-			tapUntil(play, () => closed(play, 537));
+			tapUntil(play, () => play.closed(537));
 			Assert.False(tutor(play).blocker.gameObject.activeSelf);
 		}
 	}
@@ -204,14 +184,14 @@ public class TutorialVillageTests
 	[Fact]
 	public void aSoldierInTheBarrackOnADinoClosesTasks533And534()
 	{
-		using (var play = playWith(new[] { 533, 534 }, tribal => {
+		using (var play = new Play(new[] { 533, 534 }, tribal => {
 			tribal["houses"][2]["peopleInHouse"] = new JsonData();
 			tribal["houses"][2]["peopleInHouse"].Add(1);
 			tribal["dinos"][0]["equipPeopleIds"][1] = 1;
 		})) {
 			play.run(0.5f);
-			Assert.True(closed(play, 533));
-			Assert.True(closed(play, 534));
+			Assert.True(play.closed(533));
+			Assert.True(play.closed(534));
 		}
 	}
 }
