@@ -35,8 +35,8 @@ public class AdvertisingId : MonoBehaviour {
 	public static string generate() {
 		// Seconds-since-start with the dot removed, then ticks padded to 20 digits; e.g. "12.5"
 		// plus ticks becomes "125000…", left-padded to at least 32 chars.
-		val = Time.realtimeSinceStartup.ToString() + DateTime.UtcNow.Ticks.ToString().PadLeft(20, '0');
-		val = val.Remove(val.IndexOf('.'), 1);
+		val = Time.realtimeSinceStartup.ToString(System.Globalization.CultureInfo.InvariantCulture) + DateTime.UtcNow.Ticks.ToString().PadLeft(20, '0');
+		val = val.Replace(".", String.Empty);
 		val = val.PadLeft(32, '0');
 
 		return val;

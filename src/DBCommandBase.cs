@@ -157,6 +157,7 @@ public class DBCommandBase
 		} else {
 			result = new ResponseType(dbm, www.text) ;
 		}
+		www.Dispose ();
 	}
 
 	// 전송 실패 메세지 가져오기

@@ -50,9 +50,12 @@ public class HUDFPS : MonoBehaviour
 			factor = 1;
 		}
 
+		// A paused frame (zero deltaTime) gives no rate.
+		if (deltaTime == 0)
+			return;
 		timeleft -= deltaTime;
 		// Dividing by timeScale-scaled deltaTime and multiplying by timeScale gives the real
-		// per-frame rate. A zero deltaTime would add infinity here.
+		// per-frame rate.
 		accum += factor/deltaTime;
 		++frames;
 		

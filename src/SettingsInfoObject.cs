@@ -54,9 +54,7 @@ public class SettingsInfoObject {
 	}
 	
 	public override int GetHashCode () {
-		// The hash ignores bgm and sfx, so equal objects can hash differently in a dictionary or
-		// set.
-		return base.GetHashCode ();
+		return bgm.GetHashCode () ^ (sfx.GetHashCode () << 1);
 	}
 
 	public static bool operator == (SettingsInfoObject a, SettingsInfoObject b) {

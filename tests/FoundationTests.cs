@@ -190,4 +190,22 @@ public class FoundationTests
 			Assert.Matches("^[0-9]{32}$", AdvertisingId.val);
 		}
 	}
+
+	[Fact]
+	public void advertisingIdIsGeneratedWhereTheDecimalSeparatorIsAComma()
+	{
+		var culture = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		culture.NumberFormat.NumberDecimalSeparator = ",";
+		var before = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = culture;
+		try {
+			using (var play = new Play()) {
+				play.start(AdvertisingId.fetch());
+				play.run(0.1f);
+				Assert.Matches("^[0-9]{32}$", AdvertisingId.val);
+			}
+		} finally {
+			System.Globalization.CultureInfo.CurrentCulture = before;
+		}
+	}
 }
