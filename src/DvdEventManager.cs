@@ -26,9 +26,10 @@ public class DvdEventManager {
 	public void excuteEvents() {
 		if (eventList.Count > 0) {
 			latests.Clear();
-			// Works on a snapshot; events queued while this loop runs are added to eventList and
-			// then removed by the Clear at the end, so they never execute.
+			// Works on a snapshot and empties the queue first, so events queued while this loop runs
+			// stay for the next run.
 			DvdEvent[] caches = eventList.ToArray();
+			eventList.Clear();
 			for (int i = 0; i < caches.Length; i++) {
 				if (caches[i].sender == null) {
 					continue;
@@ -61,7 +62,6 @@ public class DvdEventManager {
 				}
 				latests.Add(caches[i]);
 			}
-			eventList.Clear();
 		}
 	}
 	private void excuteEvent(DvdEvent eventCache, DvdBuffKeeper.IActor target) {
@@ -685,14 +685,15 @@ public class DvdEventManager {
 					shareInfo.mainTartget = target;
 					shareInfo.mainRate = DvdConst.ToFloat(abilities[j].arg02, 0f);
 					shareInfo.mainRate += buffs[i].getAddition(DvdBuffLevel.ability_arg_02);
-					if (shareTarget != DvdTarget.None || (shareTarget == DvdTarget.EnchantRoot && buffs[i].enchantRoot != null)) {
+					if (shareTarget != DvdTarget.None && (shareTarget != DvdTarget.EnchantRoot || buffs[i].enchantRoot != null)) {
 						shareInfo.shartTartgets = (shareTarget == DvdTarget.EnchantRoot) ? new DvdBuffKeeper.IActor[]{buffs[i].enchantRoot.master.actor} : DvdConst.FindTargets(eventCache, shareTarget, target).ToArray();
 						shareInfo.shareRate = DvdConst.ToFloat(abilities[j].arg03, 0f);
 						shareInfo.shareRate += buffs[i].getAddition(DvdBuffLevel.ability_arg_03);
 					}
 					if (shareInfo.shartTartgets == null || shareInfo.shartTartgets.Length <= 0) {
-						// With nobody to share to, mainRate is raised to at least 1 so the main
-						// target still takes the full amount.
+						// With nobody to share to, the entry shares to an empty list and mainRate is
+						// raised to at least 1 so the main target still takes the full amount.
+						shareInfo.shartTartgets = new DvdBuffKeeper.IActor[0];
 						if (shareInfo.mainRate < 1) {
 							shareInfo.mainRate = 1;
 						}

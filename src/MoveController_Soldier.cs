@@ -22,7 +22,7 @@ public class MoveController_Soldier : MonoBehaviour, IMoveController {
 	public void move()
 	{
 		Vector3 pos = transform.position;
-		// move only ever steps left (-x); a target within one step is snapped to.
+		// move steps toward the target along x; a target within one step is snapped to.
 		if (Mathf.Abs(moveTargetPostion.x - transform.position.x) < everyFramSpeed ())
 		{
 			pos = transform.position;
@@ -33,7 +33,7 @@ public class MoveController_Soldier : MonoBehaviour, IMoveController {
 		{
 			// decimal arithmetic keeps the scaled step free of float rounding before it is cast
 			// back to float.
-			pos = transform.position + new Vector3((float)((decimal)everyFramSpeed () * moveSpeedPercentage * -1), 0);
+			pos = transform.position + new Vector3((float)((decimal)everyFramSpeed () * moveSpeedPercentage * (moveTargetPostion.x > transform.position.x ? 1 : -1)), 0);
 			transform.position = pos;
 		}
 	}

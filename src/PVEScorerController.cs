@@ -58,7 +58,7 @@ public class PVEScorerController : MonoBehaviour {
 		}
 
 		ChallengeInfoObject challengeObj;
-		if (startType < 1) {
+		if (startType != 1 && startType != 3) {
 			challengeObj = new ChallengeInfoObject (0, 0, 0, true);
 			challengeList.Add ((int)ChallengeType.PassLevelChallenge, challengeObj);
 		}

@@ -46,19 +46,14 @@ public class PVPAngryPointButton : MonoBehaviour {
             isAddInList = true;
         }
 		
-		// Nothing below runs without an active touch, so the disappear timer only advances while
-		// the screen is being touched.
-		if(touchPointer.getIsTouching() == false){
-			return;
-		}
-		
 		if(inUse == true){
 			return;
 		}
 		
 		Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		Vector3 piontPos = new Vector3(pos.x,pos.y,transform.position.z);
-	    bool contain = GetComponent<Collider2D>().bounds.Contains(piontPos);
+	    // Only a touch takes the pickup; the disappear timer below advances without one.
+	    bool contain = touchPointer.getIsTouching() && GetComponent<Collider2D>().bounds.Contains(piontPos);
 		if(contain == true){
 			useCharm();
 		}

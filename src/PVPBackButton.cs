@@ -23,10 +23,10 @@ public class PVPBackButton : MonoBehaviour
 				resultDialog.closeResult();
 		}
 
-		// Ranked and dummy practice matches show the reward chest; every other mode returns
-		// straight to the main map.
-		if (dbManager.pvpSetInfoObject.isRankMode () ||
-		    dbManager.pvpSetInfoObject.pvpMode == PvpModeSet.dummyPVP) {
+		// Ranked and dummy practice matches show the reward chest on the result dialog; every
+		// other mode, or a button with no result dialog, returns straight to the main map.
+		if (resultDialog != null && (dbManager.pvpSetInfoObject.isRankMode () ||
+		    dbManager.pvpSetInfoObject.pvpMode == PvpModeSet.dummyPVP)) {
 			resultDialog.setChestData ();
 		} else {
 				gameManager.backToSLG (gameObj);

@@ -42,11 +42,6 @@ public class PVPCharmButton : MonoBehaviour {
             isAddInList = true;
         }
 		
-		// Without a touch the disappear timer below does not advance.
-		if(touchPointer.getIsTouching() == false){
-			return;
-		}
-		
 		if(inUse == true){
 			return;
 		}
@@ -54,7 +49,8 @@ public class PVPCharmButton : MonoBehaviour {
 		Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		Bounds objectBounds = GetComponent<Collider2D>().bounds;
 		Vector3 piontPos = new Vector3(pos.x,pos.y,transform.position.z);
-	    bool contain = objectBounds.Contains(piontPos);
+	    // Only a touch takes the pickup; the disappear timer below advances without one.
+	    bool contain = touchPointer.getIsTouching() && objectBounds.Contains(piontPos);
 		if(contain == true){
 			useCharm();
 		}

@@ -162,6 +162,20 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void anUntouchedCharmBlinksAwayAfterItsTime()
+	{
+		using (var play = new Play()) {
+			openFriendBattle(play);
+			PVPCharmButton cp = spawn<PVPCharmButton>("PVP/CharmPoint");
+			play.run(3f);
+			Assert.True(cp != null);
+			play.run(3f);
+			Assert.True(cp == null);
+			Assert.Equal(0, battle.dinoCP);
+		}
+	}
+
+	[Fact]
 	public void aRuleFiresWhenItsConditionHoldsAndAtMostOnceACooldown()
 	{
 		using (var play = new Play()) {
@@ -257,6 +271,7 @@ public class BattleTests
 			Assert.Equal(0, stars(0, 0, 59, 3));
 			Assert.Equal(4, stars(1, 0, 59, 3));
 			Assert.Equal(4, stars(2, 1, 60, 3));
+			Assert.Equal(0, stars(2, 0, 59, 3));
 			Assert.Equal(3, stars(3, 0, 60, 9));
 			Assert.Equal(4, stars(4, 0, 60, 9));
 		}
@@ -285,7 +300,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void aSoldierWalksToATargetOnItsLeftStepByStep()
+	public void aSoldierWalksToATargetOnEitherSideStepByStep()
 	{
 		using (var play = new Play()) {
 			openFriendBattle(play);
@@ -297,6 +312,10 @@ public class BattleTests
 			for (int i = 0; i < 9; i++)
 				soldier.move();
 			Assert.Equal(-1f, soldier.transform.position.x, 4);
+			soldier.moveTargetPostion = new Vector3(1, 0);
+			for (int i = 0; i < 20; i++)
+				soldier.move();
+			Assert.Equal(1f, soldier.transform.position.x, 4);
 		}
 	}
 
@@ -357,6 +376,22 @@ public class BattleTests
 			play.run(0.5f);
 			Assert.Empty(play.server.requests("PvpAction/endFriendPvp"));
 			Assert.Null(GameObject.Find("PVPManagers"));
+		}
+	}
+
+	[Fact]
+	public void backWithNoResultDialogInADummyPracticeGoesBack()
+	{
+		using (var play = new Play()) {
+			openFriendBattle(play, true);
+			play.dbm.pvpSetInfoObject.pvpMode = PvPuiManager.PvpModeSet.dummyPVP;
+			battle.gameOver(1);
+			Object.Destroy(GameObject.Find(result).GetComponent<BattleResultDialog>());
+			play.run(0.1f);
+			play.tap(result + "/BackButton");
+			play.run(0.1f);
+			Assert.Null(GameObject.Find("PVPManagers"));
+			Assert.NotNull(GameObject.Find("Managers"));
 		}
 	}
 

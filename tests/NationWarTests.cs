@@ -188,10 +188,12 @@ public class NationWarTests
 	[Fact]
 	public void scoutingShowsTheStationsOwnOpponentAndBackReturns()
 	{
-		using (var play = new Play(false)) {
-			play.boot();
-			play.dbm.StartCoroutine(play.dbm.readNationWarStatus());
-			play.run(0.5f);
+		using (var play = new Play()) {
+			// The first station's opponents are read too, so a slot without the station's offset
+			// would name one of them.
+			enter(play);
+			play.tap(dialogs);
+			play.run(0.2f);
 			WindowManager.getRuntime().open("nationWarDialogs", NationWarDialogs.NationWarDialogEntry.selectOpponent, 2, new[] { -1, -1, -1 });
 			play.run(1f);
 			play.tap(select + "/Opponent2/Scouting");
