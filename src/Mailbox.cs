@@ -105,9 +105,9 @@ public class Mailbox : MonoBehaviour
 				exchangeSoulBoneIDList.Add(target.item[i].type);
 			}
 		}
-		// Soul bone gifts are refused while the backpack count is already over the limit, before
+		// Soul bone gifts are refused when the backpack would go over the limit with them, before
 		// any server call is made.
-		if(exchangeSoulBoneIDList.Count != 0 && dbManager.tribeInfo.soulBoneBackPack.Count > dbManager.soulBoneLimit )
+		if(exchangeSoulBoneIDList.Count != 0 && dbManager.tribeInfo.soulBoneBackPack.Count + exchangeSoulBoneIDList.Count > dbManager.soulBoneLimit )
 		{
 			yield return StartCoroutine(SystemDialog.confirmDialog(dbManager.localeString("dialogs", "market", "outOfSoulBoneBackPackSpace"), string.Empty));
 			yield break;

@@ -129,7 +129,8 @@ public class SocialHub : MonoBehaviour {
 		// Only the first queued image starts a loader; each load starts the next one when done, so
 		// downloads run one at a time.
 		if (waiteToLoadImageList.Count == 1) {
-			StartCoroutine(fbImageObjectLoadingImage(fbImg));
+			fbImageLoader = fbImageObjectLoadingImage(fbImg);
+			StartCoroutine(fbImageLoader);
 		}
 	}
 
@@ -184,15 +185,18 @@ public class SocialHub : MonoBehaviour {
 		}
 
 		fbImg.isGetImage = true;
-		if (fbImageLoaderWWWObj.error == null && fbImageLoaderWWWObj.texture != null) {
-			Texture2D fbImageTexture2D = new Texture2D(fbImageLoaderWWWObj.texture.width, fbImageLoaderWWWObj.texture.height, TextureFormat.RGB24, false);
-			fbImageTexture2D.SetPixels(fbImageLoaderWWWObj.texture.GetPixels());
+		// Each read of texture makes a new texture, so it is read once.
+		Texture2D wwwTexture = fbImageLoaderWWWObj.error == null ? fbImageLoaderWWWObj.texture : null;
+		if (wwwTexture != null) {
+			Texture2D fbImageTexture2D = new Texture2D(wwwTexture.width, wwwTexture.height, TextureFormat.RGB24, false);
+			fbImageTexture2D.SetPixels(wwwTexture.GetPixels());
 			fbImageTexture2D.Apply();
 
-			fbImg.img = Sprite.Create(fbImageLoaderWWWObj.texture, new Rect(0.0f, 0.0f, fbImageTexture2D.width, fbImageTexture2D.height), new Vector2(0.5f, 0.5f), 32);
+			fbImg.img = Sprite.Create(wwwTexture, new Rect(0.0f, 0.0f, fbImageTexture2D.width, fbImageTexture2D.height), new Vector2(0.5f, 0.5f), 32);
 			fbImg.img.texture.filterMode = FilterMode.Point;
 			fbImg.getSprite(fbImg.img);
 
+			Destroy(fbImageTexture2D);
 			fbImageTexture2D = null;
 		}
 
@@ -202,7 +206,8 @@ public class SocialHub : MonoBehaviour {
 		// Removes before checking the queue so the next head is a different entry.
 		waiteToLoadImageList.Remove(fbImg);
 		if (waiteToLoadImageList.Count != 0) {
-			StartCoroutine(fbImageObjectLoadingImage(waiteToLoadImageList[0]));
+			fbImageLoader = fbImageObjectLoadingImage(waiteToLoadImageList[0]);
+			StartCoroutine(fbImageLoader);
 		}
 	}
 

@@ -197,6 +197,34 @@ public class MailTests
 	}
 
 	[Fact]
+	public void stoppingThePictureLoaderStopsTheLoadUnderWay()
+	{
+		using (var play = new Play()) {
+			SocialHub hub = play.dbm.socialHub;
+			string pictures = DBCommandBase.serverURL + "pictures/";
+			var stopped = new List<Sprite>();
+			var shown = new List<Sprite>();
+			hub.getFBimage(pictures + "a.png", stopped.Add);
+			hub.stopFBImageLoader();
+			hub.getFBimage(pictures + "b.png", shown.Add);
+			play.run(0.5f);
+			Assert.Single(stopped);
+			Assert.Equal(2, shown.Count);
+
+			// 앞의 그림이 끝나고 이어서 시작된 로드도 멈춤
+			hub.getFBimage(pictures + "c.png", shown.Add);
+			hub.getFBimage(pictures + "d.png", stopped.Add);
+			while (shown.Count < 4)
+				PlayerLoop.step();
+			hub.stopFBImageLoader();
+			hub.getFBimage(pictures + "e.png", shown.Add);
+			play.run(0.5f);
+			Assert.Equal(2, stopped.Count);
+			Assert.Equal(6, shown.Count);
+		}
+	}
+
+	[Fact]
 	public void theBootPreloadsAFriendsPicture()
 	{
 		using (var play = new Play()) {
