@@ -64,9 +64,9 @@ public class GrowingTutor : MissionState
 					}
 				}
 
-				// targetZoo keeps its last value across checks, so an earlier pick is reused
-				// before falling back to the first candidate.
-				if(targetZoo == null)
+				// targetZoo keeps its last value across checks, so an earlier pick is reused while
+				// it is still a candidate, before falling back to the first candidate.
+				if(targetZoo == null || !zooList.Contains(targetZoo))
 					targetZoo = zooList[0];
 
 				return true;

@@ -66,7 +66,9 @@ public class HealVillagerTutor : MissionState
 				return false;
 			}
 			// Picks the lowest-stamina villager who is hurt, not at zero, idle and living in house
-			// type 10, 11 or 12. The pick persists across polls.
+			// type 10, 11 or 12. Each poll picks afresh.
+			targetPeople = null;
+			targetHouse = null;
 			foreach(People people in dbManager.tribeInfo.people)
 			{
 				if(people.stamina < people.maxStamina && people.stamina > 0 && !people.isWorking)
@@ -112,6 +114,11 @@ public class HealVillagerTutor : MissionState
 				return false;
 			}
 			HouseDynamicInfoObject sterileBar = dbManager.tribeInfo.houses.Find(x => x.type == 13);
+			// Without house type 13 there is nowhere to guide the player to.
+			if(sterileBar == null)
+			{
+				return false;
+			}
 			// Someone already in house type 13 means the healing step can start. Zero stamina
 			// there flags a needed heal, and working there counts as produce experience.
 			if(sterileBar.peopleInHouse.Count > 0)

@@ -11,7 +11,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
     public IEnumerator feedDinoTutor(FarmhouseTutor tutor) {
 
         // Pushes the Watchtower Maya object 50 units along local z, out of the way of the cutscene
-        // Maya. Every tutor here does this on each run, so the offset adds up over repeated runs.
+        // Maya. Every tutor here does this on each run and puts her back when it ends.
         tribalManager.zooManager.dinoLab.transform.Find("Watchtower/Maya").localPosition += Vector3.forward*50;
 
         var targetZoo = tutor.targetZoo;
@@ -113,6 +113,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
         yield return StartCoroutine(showTalkBubble(new CutsceneLine("Maya", dbManager.localeString("tutorial", "ins528-1"), "MayaHead"))); 
             
         yield return StartCoroutine(showTalkBubble(new CutsceneLine("Maya", dbManager.localeString("tutorial", "ins528-2"), "MayaHead")));
+        tribalManager.zooManager.dinoLab.transform.Find("Watchtower/Maya").localPosition -= Vector3.forward * 50;
         disableBlocker();
     }
 
@@ -226,6 +227,9 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         yield return new WaitForSeconds(0.5f);
 
+        // Puts the arrival settings back after the beekeeper ones.
+        tutor.slgPeopleManager.resetMoveInPeopleParameters();
+
         //tutor to heal
         yield return cutscenePlayer.play(dbManager.cutscenes["HealVillagerTutor1-3"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4));
 
@@ -235,6 +239,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         cameraCtrl.mouseLock = true;
 
+        tribalManager.zooManager.dinoLab.transform.Find("Watchtower/Maya").localPosition -= Vector3.forward * 50;
         disableBlocker();
 
         yield return null;
@@ -398,6 +403,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
         hideItems(clickPointer, instructionPanel);
         windowManager.hideNaviBars();
 
+        tribalManager.zooManager.dinoLab.transform.Find("Watchtower/Maya").localPosition -= Vector3.forward * 50;
         disableBlocker();
 
         yield return null;
@@ -645,8 +651,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         yield return new WaitForSeconds(0.5f);
 
-        // Puts the arrival settings back after the tutorial ones; part one of healing leaves its
-        // beekeeper settings in place.
+        // Puts the arrival settings back after the tutorial ones, as part one of healing does.
         tutor.slgPeopleManager.resetMoveInPeopleParameters();
 
         yield return StartCoroutine(moveCameraTo(originPos));

@@ -24,7 +24,8 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
 			CutscenePlayer cutscenePlayer = getCutscenePlayer ();
 			// Pushes Maya at the watchtower 50 units forward along z, behind the cutscene layer,
-			// so she does not appear twice while her cutscene actor is shown.
+			// so she does not appear twice while her cutscene actor is shown; she is put back at
+			// the end.
 			tribalManager.zooManager.dinoLab.transform.Find ("Watchtower/Maya").localPosition += Vector3.forward * 50;
 
 			// Camera dragging is locked for the whole sequence and only released just before the
@@ -192,6 +193,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 			// Closing the task is started without waiting, so the camera and input are freed at
 			// once.
 			StartCoroutine (DBCcloseTeachingTaskExt.closeTeachingTask (dbManager, tutor.taskId));
+			tribalManager.zooManager.dinoLab.transform.Find ("Watchtower/Maya").localPosition -= Vector3.forward * 50;
 			cameraCtrl.mouseLock = false;
 			disableBlocker ();
 		}
@@ -319,6 +321,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 		yield return new WaitForSeconds (1);
 		// Move-in settings go back to their defaults before the task closes.
 		slgPeopleManager.resetMoveInPeopleParameters ();
+		disableBlocker ();
 		StartCoroutine (DBCcloseTeachingTaskExt.closeTeachingTask (dbManager, tutor.taskId));
 
 		// Marks the task 536 tutorial as continuous, so it skips its opening cutscene and plays
@@ -365,7 +368,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 				}
 
 				cameraCtrl.hideFilter ();
-				unHighlight (tribalManager.houseManager.gatheringCamp.transform);
+				unHighlight (tribalManager.houseManager.gatheringCamp.transform, keen.transform);
 				hideItems (clickPointer, instructionPanel);
 
 				yield return cutscenePlayer.play (dbManager.cutscenes ["GatheringCampTutor2"], new Vector3 (cameraCtrl.transform.position.x, 2.1f, -4));

@@ -116,14 +116,13 @@ public partial class MissionTutorialTutor : MonoBehaviour
         yield return new WaitForSeconds(secondsForClick);
         combat.GetComponent<BoxCollider2D>().enabled = true;
 
-        // Polls each frame until the last event recorded by the camera is a tap on the combat
-        // button itself; taps elsewhere are ignored. This loop accepts only "OnTap", unlike the
-        // other tutorials, which also accept "OnPressEnd".
+        // Polls each frame until the last event recorded by the camera is a tap or press-end on
+        // the combat button itself; taps elsewhere are ignored.
         while (true)
         {
             if (cameraCtrl.getLastObject() == combat)
             {
-                if (cameraCtrl.getLastEvent() == "OnTap")
+                if (cameraCtrl.getLastEvent() == "OnTap" || cameraCtrl.getLastEvent() == "OnPressEnd")
                 {
                     break;
                 }
@@ -192,9 +191,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
     {
         harvestAllGhostfire();
         cameraCtrl.showFilter(-6);
-        // Unlike the other tutorials, the opening hint uses a fixed world position, not one
-        // relative to the camera.
-        setInstructionText(dbManager.localeString("tutorial", "ins502-0"), new Vector3(0, 2f, -7f));
+        setInstructionText(dbManager.localeString("tutorial", "ins502-0"), cameraCtrl.transform.position + new Vector3(0, 0, -7));
         yield return StartCoroutine(waitForClick());
         hideItems(instructionPanel, instructionPanelBig);
 
@@ -475,6 +472,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
         setInstructionText(dbManager.localeString("tutorial", "ins504-4"), spPanel.position + new Vector3(-3f, -0.5f, -1f));
         yield return StartCoroutine(waitForClick());
+        unHighlight(harvestBtn, gotoMarketBtn);
         harvestBtn.GetComponent<UIButton>().collider2D.enabled = true;
         gotoMarketBtn.GetComponent<UIButton>().collider2D.enabled = true;
 

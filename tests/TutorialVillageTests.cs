@@ -28,37 +28,96 @@ public class TutorialVillageTests
 		Assert.True(done(), "the lesson stopped before its step");
 	}
 
+	// The entries of a list that keep passes.
+	static JsonData kept(JsonData list, Func<JsonData, bool> keep)
+	{
+		var kept = new JsonData();
+		kept.SetJsonType(JsonType.Array);
+		foreach (JsonData entry in list)
+			if (keep(entry))
+				kept.Add(entry);
+		return kept;
+	}
+
 	// The seed's apiary (house 13) with villager 1 in it; villager 2 idle in the camp.
 	static void apiaryStaffed(JsonData tribal)
 	{
 		foreach (JsonData house in tribal["houses"])
 			if ((int)house["type"] == 13)
 				house["peopleInHouse"] = JsonMapper.ToObject("[1]");
-		var produce = new JsonData();
-		produce.SetJsonType(JsonType.Array);
-		foreach (JsonData p in tribal["produceResource"])
-			if ((int)p["peopleId"] != 2)
-				produce.Add(p);
-		tribal["produceResource"] = produce;
+		tribal["produceResource"] = kept(tribal["produceResource"], p => (int)p["peopleId"] != 2);
+	}
+
+	// 535 from an empty camp: the newcomer sent home, a lumberjack or miner called and dragged in.
+	static Play campLesson(int[] open)
+	{
+		var play = new Play(open, tribal => { tribal["houses"][4]["peopleInHouse"].Clear(); tribal["produceResource"].Clear(); });
+		SLGpeopleManager newcomers = play.dbm.tribalManager.GetComponent<SLGpeopleManager>();
+		// 기본 새 사람(직업 없음)은 돌려보내고 나무꾼이나 광부를 부름
+		play.run(SLGpeopleManager.defaultMoveInDelay);
+		tapUntil(play, () => newcomers.newPeople != null && newcomers.newPeople.data.profession != People.Profession.valueHolder, 60);
+		Villager newcomer = newcomers.newPeople;
+		Assert.Contains(newcomer.data.profession, new[] { People.Profession.lumberjack, People.Profession.miner });
+		tapUntil(play, () => tutor(play).blocker.GetComponent<UIEventListener>().OnDragStartDelegateList.Count == 0);
+
+		play.drag(newcomer.transform.position, houses(play).gatheringCamp.transform.position);
+		play.run(2f);
+		Assert.Contains(newcomer.data.id, houses(play).gatheringCamp.peopleInHouse);
+		Assert.True(play.closed(535));
+		return play;
 	}
 
 	[Fact]
 	public void aNewcomerDraggedIntoTheCampClosesTask535AndMakes536Continuous()
 	{
-		using (var play = new Play(new[] { 535, 536 }, tribal => { tribal["houses"][4]["peopleInHouse"].Clear(); tribal["produceResource"].Clear(); })) {
-			SLGpeopleManager newcomers = play.dbm.tribalManager.GetComponent<SLGpeopleManager>();
-			// 기본 새 사람(직업 없음)은 돌려보내고 나무꾼이나 광부를 부름
-			play.run(SLGpeopleManager.defaultMoveInDelay);
-			tapUntil(play, () => newcomers.newPeople != null && newcomers.newPeople.data.profession != People.Profession.valueHolder, 60);
-			Villager newcomer = newcomers.newPeople;
-			Assert.Contains(newcomer.data.profession, new[] { People.Profession.lumberjack, People.Profession.miner });
-			tapUntil(play, () => tutor(play).blocker.GetComponent<UIEventListener>().OnDragStartDelegateList.Count == 0);
-
-			play.drag(newcomer.transform.position, houses(play).gatheringCamp.transform.position);
-			play.run(2f);
-			Assert.Contains(newcomer.data.id, houses(play).gatheringCamp.peopleInHouse);
-			Assert.True(play.closed(535));
+		using (var play = campLesson(new[] { 535, 536 }))
 			Assert.True(((GatheringCampTutor)tutor(play).missionFSM.getMissionByTaskID(536)).isTutorContinuous);
+	}
+
+	[Fact]
+	public void afterTask535TheCampTakesATapAgain()
+	{
+		using (var play = campLesson(new[] { 535 })) {
+			Assert.False(tutor(play).blocker.gameObject.activeSelf);
+			Host.tap(houses(play).gatheringCamp.gameObject);
+			play.run(0.5f);
+			Assert.True(WindowManager.getRuntime().houseDialogs.produceHouseDialog.gameObject.activeSelf);
+		}
+	}
+
+	// 529 from the start: a newcomer waits, a window opens and closes, and the lesson calls a
+	// beekeeper, who is dragged into the apiary.
+	[Fact]
+	public void afterTask529NewcomersArriveAsBeforeTheLesson()
+	{
+		using (var play = new Play(new[] { 529 })) {
+			SLGpeopleManager newcomers = play.dbm.tribalManager.GetComponent<SLGpeopleManager>();
+			play.run(SLGpeopleManager.defaultMoveInDelay);
+			play.tap("Arena");
+			play.run(0.5f);
+			play.tap("WindowManager/ArenaEditDialog(Clone)/ButtonCancel");
+			play.run(0.5f);
+			tapUntil(play, () => newcomers.newPeople != null && newcomers.newPeople.data.profession == People.Profession.beekeeper, 60);
+			Villager beekeeper = newcomers.newPeople;
+			tapUntil(play, () => tutor(play).blocker.GetComponent<UIEventListener>().OnDragStartDelegateList.Count == 0);
+			play.drag(beekeeper.transform.position, houses(play).apiary.transform.position);
+			tapUntil(play, () => play.closed(529));
+			play.run(SLGpeopleManager.defaultMoveInDelay + 1f);
+			Assert.Equal(People.Profession.valueHolder, newcomers.newPeople.data.profession);
+		}
+	}
+
+	// With no apiary (house 13) the heal lessons wait, and the lessons after them still run.
+	[Fact]
+	public void withoutAnApiaryTheLessonsAfterTheHealOnesStillRun()
+	{
+		using (var play = new Play(new[] { 529, 537 }, tribal => {
+			tribal["houses"] = kept(tribal["houses"], house => (int)house["type"] != 13);
+			tribal["produceResource"].Clear();
+		})) {
+			Tower tower = houses(play).towers[0];
+			tapUntil(play, () => tower.transform.position.z == -8f);
+			Assert.False(play.closed(529));
 		}
 	}
 
