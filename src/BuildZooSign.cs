@@ -142,7 +142,8 @@ public class BuildZooSign : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Tap and press-end are both hooked to this, so one gesture can start buildZoo twice.
+	/// Tap and press-end are both hooked to this; CameraControl sends one of them per gesture, so a
+	/// tap or a long press starts buildZoo once.
 	/// </summary>
 	public void build(GameObject go) {
 		if (isAvailable) {

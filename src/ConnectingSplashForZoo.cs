@@ -19,8 +19,10 @@ public class ConnectingSplashForZoo : MonoBehaviour {
 	}
 
 	private void Update() {
-		if (!isHiding)
+		if (!isHiding) {
 			sAnim.Update(Time.deltaTime);
+			trackCamera();
+		}
 	}
 
 	private void trackCamera() {

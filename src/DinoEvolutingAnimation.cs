@@ -82,8 +82,8 @@ public class DinoEvolutingAnimation : MonoBehaviour {
 
 		List<EvoItemAnimation> evoItems = new List<EvoItemAnimation>();
 		List<float> startAngles = new List<float>();
-		// With no required relics this divides by zero and evoItems stays empty, which makes
-		// evoItems[0] below throw.
+		// With no required relics no item orbits, the step goes unused and the light below keeps
+		// its original intensity.
 		float step = 360f / itemTypes.Count;
 		for (int i = 0; i < itemTypes.Count; i++) {
 			evoItems.Add(((Transform) Instantiate(evoItemPrefab, new Vector3(0, 0, 50), Quaternion.identity)).GetComponent<EvoItemAnimation>());
@@ -116,7 +116,7 @@ public class DinoEvolutingAnimation : MonoBehaviour {
 		// Light follows the first item's blinker alpha in 0..1, moving intensity by -0.1 to +0.1
 		// around its original value.
 		for (float timer = 0; timer < 2.5f; ) {
-			float alpha = evoItems[0].blinker.color.a * 0.2f - 0.1f + originIntensity;
+			float alpha = evoItems.Count == 0 ? originIntensity : evoItems[0].blinker.color.a * 0.2f - 0.1f + originIntensity;
 			mainLight.intensity = alpha;
 			timer += Time.deltaTime;
 			yield return null;
@@ -129,8 +129,8 @@ public class DinoEvolutingAnimation : MonoBehaviour {
 
 		for (int i = 0; i < evoItems.Count; ++i) {
 			evoItems[i].transform.position = new Vector3(0, 0, 50);
-			targetDino.transform.position = new Vector3(0, 0, 50);
 		}
+		targetDino.transform.position = new Vector3(0, 0, 50);
 
 		yield return StartCoroutine(animManager.gachaponAnim.dinoHighlightReel (targetDino.evoID, dino, cameraCtrl.transform.position, newCollected));
 

@@ -11,4 +11,11 @@ public class Discovery
 	{
 		id = JsonToValue.Int(json, "id", -1);
 	}
+
+	public JsonData ToObject()
+	{
+		JsonData json = new JsonData();
+		json["id"] = id;
+		return json;
+	}
 }

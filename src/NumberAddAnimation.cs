@@ -52,7 +52,7 @@ public class NumberAddAnimation : MonoBehaviour {
 		}
 		
 		if(sizeChangeAnimationTarget != null){
-			startLoalSize = new Vector3(sizeChangeAnimationTarget.localScale.x,sizeChangeAnimationTarget.localScale.y);
+			startLoalSize = sizeChangeAnimationTarget.localScale;
 		}
 	}
 	
@@ -127,7 +127,9 @@ public class NumberAddAnimation : MonoBehaviour {
 			numberReduceAnimationnFloatText = Resources.Load<Transform>("UI/PVPItem/FloatText/NumberReduceAnimation");
 		}
 		
-		textCreatPoint = transform.Find("TextCreatPoint");
+		if(textCreatPoint == null){
+			textCreatPoint = transform.Find("TextCreatPoint");
+		}
 	}
 	
 	/// <summary>
@@ -244,7 +246,7 @@ public class NumberAddAnimation : MonoBehaviour {
 	protected void changeSize(){
 		if(useSizeChangeAnimation == true && sizeChangeAnimationTarget != null){
 			if(setSizeBig == false){
-				sizeChangeAnimationTarget.localScale = new Vector3(startLoalSize.x * 1.2f,startLoalSize.y * 1.2f);
+				sizeChangeAnimationTarget.localScale = new Vector3(startLoalSize.x * 1.2f,startLoalSize.y * 1.2f,startLoalSize.z);
 			} else {
 				sizeChangeAnimationTarget.localScale = startLoalSize;
 			}

@@ -15,4 +15,13 @@ public class ProduceData
 		peopleID = JsonToValue.Int(json, "peopleId", -1);
 		startTime = JsonToValue.Long(json, "startTime", 0);
 	}
+
+	public JsonData ToObject()
+	{
+		JsonData json = new JsonData();
+		json["produceId"] = produceId;
+		json["peopleId"] = peopleID;
+		json["startTime"] = startTime;
+		return json;
+	}
 }

@@ -150,9 +150,8 @@ public class TribalInfoObject
             evoInfos[evoIndex] = pair.Value;
             evoIndex++;
         }
-        // The lists are copied into new arrays, so adding or removing entries on this copy leaves
-        // the other object's lists unchanged. produceDataList is different: init stores the
-        // dictionary it is given, so both objects share the same instance.
+        // The lists and produceDataList are copied into new ones, so adding or removing entries on
+        // this copy leaves the other object's collections unchanged.
         init(other.memberID, other.plus,
              other.country, other.receiveFriendlyPoint, other.devoteBandSkillByCoin, 
              other.coin, other.vaultLimitLv, other.friendlyPoint,
@@ -173,7 +172,7 @@ public class TribalInfoObject
              other.backpack.ToArray(), other.soulBoneBackPack.ToArray(), 
              other.soulBoneSetList.ToArray(), other.blessings.ToArray(),
              evoInfos, other.pveProgress.ToArray(),
-             other.lastRaidDefTime,other.lastRankDefTime,other.produceDataList,
+             other.lastRaidDefTime,other.lastRankDefTime,new Dictionary<int, ProduceData>(other.produceDataList),
              other.arenaPoint, other.arenaRank,other.arenaRankTime,
              other.arenaAttackerDinoId, other.arenaDefenderDinoId);
     }
@@ -667,6 +666,19 @@ public class TribalInfoObject
                 data["dinos"].Add(i.ToObject());
             }
         }
+
+        if (discovery.Count == 0)
+        {
+            data["discovery"] = JsonMapper.ToObject(new JsonReader(emptyJson));
+        }
+        else
+        {
+            data["discovery"] = new JsonData();
+            foreach (Discovery i in discovery)
+            {
+                data["discovery"].Add(i.ToObject());
+            }
+        }
         
         if (backpack.Count == 0)
         {
@@ -742,11 +754,28 @@ public class TribalInfoObject
         data["lastRaidDefTime"] = lastRaidDefTime;
         data["lastRankDefTime"] = lastRankDefTime;
 
+        if (produceDataList.Count == 0)
+        {
+            data["produceResource"] = JsonMapper.ToObject(new JsonReader(emptyJson));
+        }
+        else
+        {
+            data["produceResource"] = new JsonData();
+            foreach (KeyValuePair<int, ProduceData> pair in produceDataList)
+            {
+                data["produceResource"].Add(pair.Value.ToObject());
+            }
+        }
+
         data["arenaPoint"] = arenaPoint;
         data["arenaRank"] = arenaRank;
         data["arenaRankTime"] = arenaRankTime;
         data["arenaAttackerDinoId"] = arenaAttackerDinoId;
         data["arenaDefenderDinoId"] = arenaDefenderDinoId;
+
+        data["ghostfires"] = JsonMapper.ToObject(new JsonReader(JsonMapper.ToJson(ghostfires)));
+        data["hocMemberInfo"] = new JsonData();
+        data["hocMemberInfo"]["isReceived"] = hocMemberInfo.isReceived;
         return data;
     }
 

@@ -47,7 +47,7 @@ public class TribalManager : MonoBehaviour {
 		// Grows the area 3.4 units to the left: xMin drops by 3.4 and width rises by 3.4, so the
 		// right edge stays put. For example, xMin -20 with width 30 becomes xMin -23.4 with width
 		// 33.4.
-		tribalBoundary = new Rect(tribalBoundary.xMin - 3.4f, tribalBoundary.yMax, tribalBoundary.width + 3.4f, tribalBoundary.height);
+		tribalBoundary = new Rect(tribalBoundary.xMin - 3.4f, tribalBoundary.yMin, tribalBoundary.width + 3.4f, tribalBoundary.height);
 		background.tribeLeftBound -= 3.4f;
 		// The camera clamps to mouseBoundary, so it must be given the new rect or the widened area
 		// stays unreachable.
@@ -98,7 +98,7 @@ public class TribalManager : MonoBehaviour {
 
 		// A full step of 11.8 when more pens can follow, otherwise half (5.9), which closes off
 		// the right end.
-		tribalBoundary = new Rect(tribalBoundary.xMin, tribalBoundary.yMax, tribalBoundary.width + 11.8f * (isExpandable ? 1 : 0.5f), tribalBoundary.height);
+		tribalBoundary = new Rect(tribalBoundary.xMin, tribalBoundary.yMin, tribalBoundary.width + 11.8f * (isExpandable ? 1 : 0.5f), tribalBoundary.height);
 		background.tribeRightBound += 11.8f * (isExpandable ? 1 : 0.5f);
 		cameraCtrl.mouseBoundary = tribalBoundary;
 

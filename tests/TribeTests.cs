@@ -11,6 +11,7 @@ public class TribeTests
 		using (var play = new Play()) {
 			TribalInfoObject tribe = play.dbm.tribeInfo;
 			Assert.Equal(play.dbm.id, tribe.memberID);
+			tribe.hocMemberInfo.isReceived = true;
 			TribalInfoObject again = new TribalInfoObject(tribe.ToObject());
 			Assert.Equal(new[] { "Oog", "Bok", "Ama" }, again.people.ConvertAll(p => p.nickname).ToArray());
 			Assert.Equal(7, again.houses.Count);
@@ -21,6 +22,10 @@ public class TribeTests
 			Assert.Same(again.soulBoneBackPack[1], again.soulBoneSetList[0].soulBones[1]);
 			Assert.Equal(new List<int> { 1 }, again.pveProgress);
 			Assert.Equal(2, again.evoItemProductionInfos[11].amount);
+			Assert.Equal(1, again.discovery[0].id);
+			Assert.Equal(2, again.produceDataList[121].peopleID);
+			Assert.Equal(new List<float> { -3.4f, -10.2f }, again.ghostfires);
+			Assert.True(again.hocMemberInfo.isReceived);
 			Assert.Equal("ROC", play.dbm.guildSummary.initials);
 		}
 	}

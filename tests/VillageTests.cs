@@ -80,6 +80,25 @@ public class VillageTests
 	}
 
 	[Fact]
+	public void aPenOrMoreSpaceWidensTheBoundaryAndKeepsItsHeight()
+	{
+		using (var play = new Play()) {
+			TribalManager tribal = play.dbm.tribalManager;
+			tribal.tribalBoundary = new Rect(-60f, -2f, 110f, 4f);
+			play.tap("BuildZooSign(Clone)");
+			play.run(1f);
+			play.tap("YesNoDialog/YesButton");
+			play.run(1f);
+			tribal.expandSpace();
+			Rect bounds = CameraControl.getRuntime().mouseBoundary;
+			Assert.Equal(-63.4f, bounds.xMin, 3);
+			Assert.Equal(61.8f, bounds.xMax, 3);
+			Assert.Equal(-2f, bounds.yMin, 3);
+			Assert.Equal(2f, bounds.yMax, 3);
+		}
+	}
+
+	[Fact]
 	public void theSignAsksFirstAndSendsTheShortToTheGatheringCamp()
 	{
 		using (var play = new Play()) {
