@@ -31,7 +31,7 @@ public class DBCassignPvpList : DBCommandBase
 
 	public DBCassignPvpList( DatabaseManager dbm, long friendID) : base( dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PvpAction/assignPvpList";
 		apiDebugCode = "PAPL";
 

@@ -19,7 +19,7 @@ public class DBCbuyNationWar : DBCommandBase
     public DBCbuyNationWar(DatabaseManager dbm)
         : base(dbm)
     {
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PvpAction/buyNationWar";
 		apiDebugCode = "BNWM";
 	}

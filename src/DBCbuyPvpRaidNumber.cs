@@ -20,7 +20,7 @@ public class DBCbuyPvpRaidNumber : DBCommandBase
     public DBCbuyPvpRaidNumber(DatabaseManager dbm)
         : base(dbm)
     {
-		priority = 100;
+		priority = tribalOptPriority;
         targetAPI = "PvpAction/buyPvpRaidNum";
         apiDebugCode = "BPRD";
     }

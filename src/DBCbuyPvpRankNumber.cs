@@ -18,7 +18,7 @@ public class DBCbuyPvpRankNumber : DBCommandBase
 {
 	public DBCbuyPvpRankNumber( DatabaseManager dbm) : base( dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PvpAction/buyPvpRankNum";
 		apiDebugCode = "BPRK";
 	}

@@ -35,7 +35,7 @@ public class DBCconvertSoulBone : DBCommandBase
 {
 	public DBCconvertSoulBone(DatabaseManager dbm, int[] itemTypes) : base(dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "SoulBoneAction/convertSoulBone";
 		apiDebugCode = "CVSB";
 		data["itemTypes"] = JsonMapper.ToObject(JsonMapper.ToJson(itemTypes));

@@ -17,7 +17,7 @@ public class DBCdelMessage : DBCommandBase
 {
 	public DBCdelMessage(DatabaseManager dbm, int[] mailIDs) : base(dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "MessageAction/delMessage";
 		apiDebugCode = "DLMS";
 		data["delId"] = JsonMapper.ToObject(JsonMapper.ToJson(mailIDs));

@@ -20,7 +20,7 @@ public class DBCendFriendPVP : DBCommandBase
     public DBCendFriendPVP(DatabaseManager dbm, long pvpID, int result)
         : base(dbm)
     {
-		priority = 100;
+		priority = tribalOptPriority;
 
 		targetAPI = "PvpAction/endFriendPvp";
         apiDebugCode = "PEFP";

@@ -33,7 +33,7 @@ public class DBCendNationWar : DBCommandBase
 {
 	public DBCendNationWar( DatabaseManager dbm, int station, bool skip, long[] memberIDs, int[] dinoIDs, int[] results, List<List<int>> battleItems) : base( dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PvpAction/endNationWar";
 		apiDebugCode = "NWED";
 		

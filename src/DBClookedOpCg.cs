@@ -19,7 +19,7 @@ public class DBClookedOpCg : DBCommandBase
     public DBClookedOpCg(DatabaseManager dbm)
         : base(dbm)
     {
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PveAction/lookedOpCg";
         apiDebugCode = "LOPC";
 	}

@@ -66,7 +66,7 @@ public class DBCommandBase
 				|| result.type == ResponseType.TRIBAL_LOGIN_REQUEST 
 				|| result.type == ResponseType.RELOGIN 
 				|| result.type == ResponseType.NOT_ALLOWED 
-				|| result.type == 1000 
+				|| result.type == ResponseType.UNREADABLE 
 			) 
 			{
 				yield return dbm.StartCoroutine(SystemDialog.confirmDialog(getErrorMessage()));				

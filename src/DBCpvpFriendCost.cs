@@ -18,7 +18,7 @@ public class DBCpvpFriendCost : DBCommandBase
 {
     public DBCpvpFriendCost(DatabaseManager dbm) : base(dbm)
     {
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PvpAction/pvpFriendCost";
 		apiDebugCode = "PCFC";
 	}

@@ -18,7 +18,7 @@ public class DBCquitFriendList : DBCommandBase
 {
     public DBCquitFriendList(DatabaseManager dbm) : base(dbm)
     {
-		priority = 100;
+		priority = tribalOptPriority;
 
 		targetAPI = "PvpAction/quitFriendList";
         apiDebugCode = "PQFL";

@@ -19,7 +19,7 @@ public class DBCquitFriendPVP : DBCommandBase
     public DBCquitFriendPVP(DatabaseManager dbm)
         : base(dbm)
     {
-		priority = 100;
+		priority = tribalOptPriority;
 
 		targetAPI = "PvpAction/quitFriendPvp";
         apiDebugCode = "PQFP";

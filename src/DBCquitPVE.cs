@@ -19,7 +19,7 @@ public class DBCquitPVE : DBCommandBase
 {
 	public DBCquitPVE(DatabaseManager dbm, int dinoID, float attDinoFinishHp) : base(dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PveAction/quitPve";
 		apiDebugCode = "QPVE";
 	}

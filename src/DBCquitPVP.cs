@@ -29,7 +29,7 @@ public class DBCquitPVP : DBCommandBase
 {
 	public DBCquitPVP(DatabaseManager dbm, int dinoID, float attDinoFinishHp) : base(dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PvpAction/quitPvp";
 		apiDebugCode = "PQUP";
 	}

@@ -18,7 +18,7 @@ public class DBCquitPvpCandidate : DBCommandBase
 {
     public DBCquitPvpCandidate(DatabaseManager dbm) : base(dbm)
     {
-		priority = 100;
+		priority = tribalOptPriority;
 
 		targetAPI = "PvpAction/quitCandidate";
 		apiDebugCode = "PQCD";

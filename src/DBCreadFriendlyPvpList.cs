@@ -34,7 +34,7 @@ public class DBCreadFriendlyPvpList : DBCommandBase
 
 	public DBCreadFriendlyPvpList( DatabaseManager dbm, long friendID) : base( dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PvpAction/readFriendlyPvpList";
 		apiDebugCode = "RDFP";
 

@@ -20,7 +20,7 @@ public class DBCreadGift : DBCommandBase
 
 	public DBCreadGift(DatabaseManager dbm, Mailbox mailbox) : base(dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "MessageAction/readGift";
 		apiDebugCode = "RDGF";
 		this.mailbox = mailbox;

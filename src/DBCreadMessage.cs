@@ -20,7 +20,7 @@ public class DBCreadMessage : DBCommandBase
 
 	public DBCreadMessage(DatabaseManager dbm, Mailbox mailbox) : base(dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "MessageAction/readMessage";
 		apiDebugCode = "RDMS";
 		this.mailbox = mailbox;

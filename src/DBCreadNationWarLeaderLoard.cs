@@ -28,7 +28,7 @@ public class DBCreadNationWarLeaderLoard : DBCommandBase
 	
 	public DBCreadNationWarLeaderLoard( DatabaseManager dbm) : base( dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PvpAction/readNationWarLeaderLoard";
 		apiDebugCode = "NWRB";
 	}

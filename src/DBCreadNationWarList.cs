@@ -27,7 +27,7 @@ public class DBCreadNationWarList : DBCommandBase
 	/// </summary>
 	public DBCreadNationWarList( DatabaseManager dbm, int station, bool refresh) : base( dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		
 		if( refresh)
 			targetAPI = "PvpAction/resetNationWarList";

@@ -23,7 +23,7 @@ public class DBCreadNationWarStatus : DBCommandBase
 	
 	public DBCreadNationWarStatus( DatabaseManager dbm) : base( dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PvpAction/readNationWar";
 		apiDebugCode = "RDNW";
 	}

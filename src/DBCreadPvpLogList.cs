@@ -21,7 +21,7 @@ public class DBCreadPvpLogList : DBCommandBase
 {
     public DBCreadPvpLogList(DatabaseManager dbm) : base(dbm)
     {
-		priority = 100;
+		priority = tribalOptPriority;
         targetAPI = "PvpAction/readPvpLog";
         apiDebugCode = "RDPL";
 	}

@@ -17,7 +17,7 @@ public class DBCreceiveGift : DBCommandBase
 {
 	public DBCreceiveGift(DatabaseManager dbm, int mailID) : base(dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "MessageAction/receiveGift";
 		apiDebugCode = "RCGF";
 		data["messageId"] = mailID;

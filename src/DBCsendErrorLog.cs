@@ -4,8 +4,7 @@ public class DBCsendErrorLog : DBCommandBase
 {
 	public DBCsendErrorLog(DatabaseManager dbm, string errorLogString) : base(dbm)
 	{
-		// Priority 100 queues this error log upload ahead of ordinary requests.
-		priority = 100;
+		priority = tribalOptPriority;
 
 		targetAPI = "MessageAction/sendErrorLog";
 		apiDebugCode = "SEROL";

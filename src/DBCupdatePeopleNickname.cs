@@ -21,7 +21,7 @@ public class DBCupdatePeopleNickname : DBCommandBase
 {
 	public DBCupdatePeopleNickname( DatabaseManager dbm, People pio) : base( dbm)
 	{
-		priority = 100;
+		priority = tribalOptPriority;
 		targetAPI = "PeopleAction/updatePeopleNickname";
 		apiDebugCode = "PUPN";
 		
