@@ -16,9 +16,9 @@ public class AdvertisementInfoObject
 	
 	public AdvertisementInfoObject () {}
 
-	public AdvertisementInfoObject (int id, int advertisementPoral, string advertisementURL, long advertisementStartTime, long advertisementEndTime)
+	public AdvertisementInfoObject (int id, int advertisementPortal, string advertisementURL, long advertisementStartTime, long advertisementEndTime)
 	{
-		init(id, advertisementPoral, advertisementURL, advertisementStartTime, advertisementEndTime);
+		init(id, advertisementPortal, advertisementURL, advertisementStartTime, advertisementEndTime);
 	}
 
 	public AdvertisementInfoObject (JsonData json)

@@ -27,7 +27,7 @@ public static class DBCassignPvpListExt
 
 public class DBCassignPvpList : DBCommandBase
 {
-	private long fridendMemberId;
+	private long friendMemberId;
 
 	public DBCassignPvpList( DatabaseManager dbm, long friendID) : base( dbm)
 	{
@@ -37,7 +37,7 @@ public class DBCassignPvpList : DBCommandBase
 
 		data["memberId"] = friendID;
 		// The ID is kept so the friend can be looked up again when the reply arrives.
-		fridendMemberId = friendID;
+		friendMemberId = friendID;
 	}
 
 	public override IEnumerator execute()
@@ -53,7 +53,7 @@ public class DBCassignPvpList : DBCommandBase
 				dbm.pvpSetInfoObject.pvpMode = PvPuiManager.PvpModeSet.vsfriend;
 				// The ID is narrowed to int for this lookup; friendInfo is used straight away, so
 				// the friend has to be in the social hub.
-				FriendInfoObject friendInfo = dbm.socialHub.useShowIdGetFriend((int)fridendMemberId);
+				FriendInfoObject friendInfo = dbm.socialHub.useShowIdGetFriend((int)friendMemberId);
 				dbm.pvpSetInfoObject.fbId = friendInfo.fbId;
 				dbm.pvpSetInfoObject.isFbFriend = friendInfo.isFbFriend;
 			}

@@ -29,7 +29,7 @@ public static class DBCendPveExt
 
 public class DBCendPvE : DBCommandBase
 {
-	public DBCendPvE(DatabaseManager dbm, long pveID, int result, int starLevel, int tCoin, int dinoID, float attDinoFinishHp, List<PvPHouseCoinInfoObject> houseCoin, List<int> battleItem) : base(dbm)
+	public DBCendPvE(DatabaseManager dbm, long pveID, int result, int starLevel, int totemCoin, int dinoID, float attDinoFinishHp, List<PvPHouseCoinInfoObject> houseCoin, List<int> battleItem) : base(dbm)
 	{
 		priority = 101;
 		targetAPI = "PveAction/endPve";
@@ -44,7 +44,7 @@ public class DBCendPvE : DBCommandBase
         data["pveSet"]["dinoHp"] = (double)attDinoFinishHp; // LitJson앞으로 float이 제대로 인식못함.
         // This placeholder of 1 is always overwritten by starLevel further down.
         data["pveSet"]["star"] = 1;
-		data["pveSet"]["totemCoin"] = tCoin;
+		data["pveSet"]["totemCoin"] = totemCoin;
 		// Lists are serialised to text and parsed back so that they sit in the request as JSON
 		// arrays.
 		data["pveSet"]["houseCoin"] = JsonMapper.ToObject(JsonMapper.ToJson(houseCoin));

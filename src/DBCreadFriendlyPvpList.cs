@@ -30,7 +30,7 @@ public static class DBCreadFriendlyPvpListExt
 
 public class DBCreadFriendlyPvpList : DBCommandBase
 {
-	private long fridendMemberId;
+	private long friendMemberId;
 
 	public DBCreadFriendlyPvpList( DatabaseManager dbm, long friendID) : base( dbm)
 	{
@@ -39,7 +39,7 @@ public class DBCreadFriendlyPvpList : DBCommandBase
 		apiDebugCode = "RDFP";
 
 		data["memberId"] = friendID;
-		fridendMemberId = friendID;
+		friendMemberId = friendID;
 	}
 
 	public override IEnumerator execute()
@@ -53,14 +53,14 @@ public class DBCreadFriendlyPvpList : DBCommandBase
 			if(result.data.Contains("pvpSet")) {
 				dbm.pvpSetInfoObject = new PvPSetInfoObject(result.data["pvpSet"]);
 				dbm.pvpSetInfoObject.pvpMode = PvPuiManager.PvpModeSet.practice;
-				FriendInfoObject friendInfo = dbm.socialHub.useShowIdGetFriend((int)fridendMemberId);
-				string figthing		= friendInfo.fbImageURL;
+				FriendInfoObject friendInfo = dbm.socialHub.useShowIdGetFriend((int)friendMemberId);
+				string friendImageURL		= friendInfo.fbImageURL;
 				dbm.pvpSetInfoObject.fbId = friendInfo.fbId;
 				dbm.pvpSetInfoObject.isFbFriend = friendInfo.isFbFriend;
 				// The friend's image is used only when its URL contains an https scheme; otherwise
 				// the default stays.
-				if(figthing.Contains("https://")){
-					dbm.pvpSetInfoObject.img = figthing;
+				if(friendImageURL.Contains("https://")){
+					dbm.pvpSetInfoObject.img = friendImageURL;
 				}
 			}
 			else

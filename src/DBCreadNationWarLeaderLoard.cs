@@ -45,13 +45,13 @@ public class DBCreadNationWarLeaderLoard : DBCommandBase
 				// A placeholder entry for the local user goes at index 0 of every station, ahead
 				// of the server entries.
 				dbm.nationWarRankingList[station].Add( new RankingInfoObject(0,0,new FriendInfoObject(dbm.userInfo)));
-				dbm.nationWarRankingList[station].AddRange(parserCashItemList(result.data["leaderboards"][station]));
+				dbm.nationWarRankingList[station].AddRange(parseRankingList(result.data["leaderboards"][station]));
 			}
 		}
 		executing = Status.completed;
 	}
 
-	private List<RankingInfoObject> parserCashItemList(LitJson.JsonData json)
+	private List<RankingInfoObject> parseRankingList(LitJson.JsonData json)
 	{
 		List<RankingInfoObject> ret = new List<RankingInfoObject>();
 		

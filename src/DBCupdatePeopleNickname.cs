@@ -9,9 +9,9 @@ public static class DBCupdatePeopleNicknameExt
     /// Queues the rename and returns after one frame without waiting for the server, so the caller
     /// never sees success or failure.
     /// </summary>
-    public static IEnumerator updatePeopleNickname( this DatabaseManager dbm, People pio)
+    public static IEnumerator updatePeopleNickname( this DatabaseManager dbm, People people)
 	{
-		DBCupdatePeopleNickname command = new DBCupdatePeopleNickname( dbm, pio);
+		DBCupdatePeopleNickname command = new DBCupdatePeopleNickname( dbm, people);
 		dbm.commandQueue.push( command);
 		yield return null;
 	}
@@ -19,7 +19,7 @@ public static class DBCupdatePeopleNicknameExt
 
 public class DBCupdatePeopleNickname : DBCommandBase
 {
-	public DBCupdatePeopleNickname( DatabaseManager dbm, People pio) : base( dbm)
+	public DBCupdatePeopleNickname( DatabaseManager dbm, People people) : base( dbm)
 	{
 		priority = tribalOptPriority;
 		targetAPI = "PeopleAction/updatePeopleNickname";
@@ -27,7 +27,7 @@ public class DBCupdatePeopleNickname : DBCommandBase
 		
 		// Both values are read from the object when the command is built, so a later change to the
 		// nickname is not sent.
-		data["peopleId"	]			= pio.id;
-		data["nickname"	]	= pio.nickname;
+		data["peopleId"	]			= people.id;
+		data["nickname"	]	= people.nickname;
 	}
 }
