@@ -23,9 +23,6 @@ public static class DBCreadNationWarLeaderLoardExt
 
 public class DBCreadNationWarLeaderLoard : DBCommandBase
 {
-	private static Comparison<RankingInfoObject> dss;
-	
-	
 	public DBCreadNationWarLeaderLoard( DatabaseManager dbm) : base( dbm)
 	{
 		priority = tribalOptPriority;

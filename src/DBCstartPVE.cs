@@ -41,7 +41,7 @@ public class DBCstartPvE : DBCommandBase
 		if(result.isSuccess) {
 			// The new PvE id goes into the shared PvP set object, which is reused for this mode;
 			// it becomes -1 when the reply has no id.
-			dbm.pvpSetInfoObject.id = (long)LitJson.JsonToValue.Long( result.data, "pveId", -1L);
+			dbm.pvpSetInfoObject.id = LitJson.JsonToValue.Long( result.data, "pveId", -1L);
 			// Both reward lists are replaced before they are filled, so an absent gift key leaves
 			// an empty list rather than the previous stage's rewards.
 			dbm.pvpSetInfoObject.extraWinRewards = new List<ItemInfoObject>();

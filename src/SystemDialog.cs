@@ -97,7 +97,7 @@ public static class SystemDialog
 	public static void showConnectingSplash(float delay = 0.1f)
 	{
 		if (connectingSplash == null) {
-			GameObject splash = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/ConnectingSplashForZoo"));
+			GameObject splash = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/ConnectingSplashForZoo"));
 			connectingSplash = splash.GetComponent<ConnectingSplashForZoo>();
 			connectingSplash.initialize();
 		}
