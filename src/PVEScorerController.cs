@@ -59,12 +59,12 @@ public class PVEScorerController : MonoBehaviour {
 
 		ChallengeInfoObject challengeObj;
 		if (startType != 1 && startType != 3) {
-			challengeObj = new ChallengeInfoObject (0, 0, 0, true);
+			challengeObj = new ChallengeInfoObject ((int)ChallengeType.PassLevelChallenge, 0, 0, true);
 			challengeList.Add ((int)ChallengeType.PassLevelChallenge, challengeObj);
 		}
 
 		if (startType != 2) {
-			challengeObj = new ChallengeInfoObject (1, timerTarget, 0, true);
+			challengeObj = new ChallengeInfoObject ((int)ChallengeType.TimerChallenge, timerTarget, 0, true);
 			challengeList.Add ((int)ChallengeType.TimerChallenge, challengeObj);
 		}
 
