@@ -29,8 +29,8 @@ public class BattleItemEffectStartMaker : MonoBehaviour {
     public void makeEvent()
     {
         // The glow sits 0.03 units nearer the camera on z so it draws in front of the button.
-        Transform glow = (Transform)Instantiate(clickGlow, this.transform.position + new Vector3(0, 0, -0.03f), Quaternion.identity);
-        Transform effect = (Transform)Instantiate(battleItemEffect, this.transform.position, Quaternion.identity);
+        Transform glow = Instantiate(clickGlow, this.transform.position + new Vector3(0, 0, -0.03f), Quaternion.identity);
+        Transform effect = Instantiate(battleItemEffect, this.transform.position, Quaternion.identity);
         effect.GetComponent<BattleItemCreatEffect>().setHitTarget(hitTarget);
         glow.parent = this.transform;
         // Parenting after Instantiate keeps the world positions just set while the effects follow

@@ -24,7 +24,7 @@ public class NationWarSceneManager : MonoBehaviour
 	{
 		if (tower != null)
 			Destroy(tower);
-		tower = (GameObject)Instantiate(Resources.Load<GameObject>("NationWarTower"), GameObject.Find("Backdoor(Clone)").transform.position + Vector3.right * 7f, Quaternion.identity);
+		tower = Instantiate(Resources.Load<GameObject>("NationWarTower"), GameObject.Find("Backdoor(Clone)").transform.position + Vector3.right * 7f, Quaternion.identity);
 		UIEventListener.get(tower).OnTapDelegateList += enter;
 	}
 

@@ -178,7 +178,7 @@ public class PVPAICondition
 			result = comparisonCalculation(comparison, checkValue, conditionFloatValue);
 			break;
 		case ConditionType.SoldierInRetreatCD:
-			checkValue = Mathf.Ceil((float)PVPEnvironment.getRetreatCDTimer());
+			checkValue = Mathf.Ceil(PVPEnvironment.getRetreatCDTimer());
 			result = comparisonCalculation(comparison, checkValue, conditionFloatValue);
 			break;
 		case ConditionType.AngerPointOnGround:

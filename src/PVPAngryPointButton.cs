@@ -103,7 +103,7 @@ public class PVPAngryPointButton : MonoBehaviour {
 	    
 	    // Placed just behind the target's z so the flying copy sits at the tally's depth.
 	    Vector3 createPoint = new Vector3(transform.position.x,transform.position.y,moveTarget.position.z + 0.01f);
-		Transform newMoveObject = Instantiate(smailCharmPoint,createPoint,Quaternion.identity) as Transform;
+		Transform newMoveObject = Instantiate(smailCharmPoint,createPoint,Quaternion.identity);
 		newMoveObject.GetComponent<MoveToIteamEffect>().target = moveTarget;
 		newMoveObject.GetComponent<MoveToIteamEffect>().startMove = true;
 	}

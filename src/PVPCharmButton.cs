@@ -115,7 +115,7 @@ public class PVPCharmButton : MonoBehaviour {
 	    Destroy(GetComponent<BounceWithGroundEffect>());
 	    
 	    Vector3 createPoint = new Vector3(transform.position.x,transform.position.y,moveTarget.position.z + 0.01f);
-		Transform newMoveObject = Instantiate(smailCharmPoint,createPoint,Quaternion.identity) as Transform;
+		Transform newMoveObject = Instantiate(smailCharmPoint,createPoint,Quaternion.identity);
 		newMoveObject.GetComponent<MoveToIteamEffect>().target = moveTarget;
 		newMoveObject.GetComponent<MoveToIteamEffect>().startMove = true;
 	}
