@@ -273,7 +273,7 @@ public class DvdBuffDebugger : MonoBehaviour
   private float onDrawActorData(DvdBuffKeeper keeper, Rect areaSize, int actorIndex)
   {
     DVDActor actor = (DVDActor) keeper.actor;
-    float with = 0;
+    float width = 0;
     GUILayout.BeginArea(areaSize);
     {
       // 初始化所需容器
@@ -293,7 +293,7 @@ public class DvdBuffDebugger : MonoBehaviour
         {
           foldingList[actorIndex] = !foldingList[actorIndex];
         }
-        with = 30;
+        width = 30;
       }
       else
       {
@@ -498,12 +498,12 @@ public class DvdBuffDebugger : MonoBehaviour
 
         GUILayout.EndVertical();
 
-        with = 200;
+        width = 200;
       }
     }
     GUILayout.EndArea();
 
-    return with;
+    return width;
   }
 
   /// <summary>

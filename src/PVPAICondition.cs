@@ -239,9 +239,9 @@ public class PVPAICondition
 			}
 			break;
 		case ConditionType.SoldierSummonAmount:
-			bool amount = PVPEnvironment.soldierAmount((int)conditionFloatValue) == 0 ? false : true;
+			bool summoned = PVPEnvironment.soldierAmount((int)conditionFloatValue) == 0 ? false : true;
 			// Only Equal keeps the raw result; every other comparison inverts it.
-			result = comparison == enumComparison.Equal ? amount : !amount;
+			result = comparison == enumComparison.Equal ? summoned : !summoned;
 			break;
 		case ConditionType.FirstHouseSkills:
 			result = PVPEnvironment.checkSkillIsInFirstHouse((SpecialAttackType)conditionFloatValue);
