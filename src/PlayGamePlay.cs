@@ -71,11 +71,9 @@ public class PlayGamePlay : MonoBehaviour {
         // Expects "seed" and "gameplay" as strings, the latter itself a JSON array; a non-numeric
         // value makes int.Parse throw.
         JsonData data = JsonMapper.ToObject(listString);
-        string  t = (string)data["seed"];
-        int seed = int.Parse(t);
+        int seed = int.Parse((string)data["seed"]);
         Random.InitState(seed);
-        string g = (string)data["gameplay"];
-        JsonData gData = JsonMapper.ToObject(g);
+        JsonData gData = JsonMapper.ToObject((string)data["gameplay"]);
         
         for (int i = 0; i < gData.Count; i++ )
         {
@@ -85,8 +83,7 @@ public class PlayGamePlay : MonoBehaviour {
             string pt = d["buttonPressTime"].ToString();
             string value = d["buttonValueCount"].ToString();
 
-            ButtonSaveInfo inf = new ButtonSaveInfo((ButtonSaveInfo.ButtonSaveType)int.Parse(type), int.Parse(pt), int.Parse(value));
-            actionList.Add(inf);
+            actionList.Add(new ButtonSaveInfo((ButtonSaveInfo.ButtonSaveType)int.Parse(type), int.Parse(pt), int.Parse(value)));
         }
     }
 
