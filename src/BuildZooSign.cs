@@ -39,8 +39,8 @@ public class BuildZooSign : MonoBehaviour {
 		// set titleLbl
 		titleLbl.setText(dbManager.localeString("dialogs", "tribel", "expansionZoo"));
 
-		((TextMeshEx)resourcePanel.transform.Find("HaveRes/HaveResText").GetComponent<TextMeshEx>()).setText(dbManager.localeString("dialogs", "peopleInfo", "haveRes"));
-		((TextMeshEx)resourcePanel.transform.Find("NeedRes/NeedResText").GetComponent<TextMeshEx>()).setText(dbManager.localeString("dialogs", "peopleInfo", "costRes"));
+		resourcePanel.transform.Find("HaveRes/HaveResText").GetComponent<TextMeshEx>().setText(dbManager.localeString("dialogs", "peopleInfo", "haveRes"));
+		resourcePanel.transform.Find("NeedRes/NeedResText").GetComponent<TextMeshEx>().setText(dbManager.localeString("dialogs", "peopleInfo", "costRes"));
 		GetComponent<HouseBumper>().initialize(transform);
 
 		var eventListener = GetComponent<UIEventListener>();

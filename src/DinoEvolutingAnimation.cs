@@ -86,7 +86,7 @@ public class DinoEvolutingAnimation : MonoBehaviour {
 		// its original intensity.
 		float step = 360f / itemTypes.Count;
 		for (int i = 0; i < itemTypes.Count; i++) {
-			evoItems.Add(((Transform) Instantiate(evoItemPrefab, new Vector3(0, 0, 50), Quaternion.identity)).GetComponent<EvoItemAnimation>());
+			evoItems.Add(Instantiate(evoItemPrefab, new Vector3(0, 0, 50), Quaternion.identity).GetComponent<EvoItemAnimation>());
 			evoItems[i].initialize();
 			// Items start evenly spaced from the top, e.g. three items sit at 90, 210 and 330
 			// degrees.

@@ -58,7 +58,7 @@ public class DinoGrowingAnimation : MonoBehaviour {
 		StartCoroutine(cameraCtrl.fadeTo(new Color(0, 0, 0, 0.7f)));
 		yield return StartCoroutine(AnimationManager.smoothMove(targetDino.transform, new Vector3(targetDinoOriginPos.x, 0.3f, -9.65f), targetDino.transform.localScale, 0.8f, 0.3f));
 
-		GrowingItemAnimation growingItem = ((Transform) Instantiate (growingItemPrefab, new Vector3(cameraCtrl.transform.position.x, cameraCtrl.transform.position.y, -9.67f), Quaternion.identity)).GetComponent<GrowingItemAnimation>();
+		GrowingItemAnimation growingItem = Instantiate (growingItemPrefab, new Vector3(cameraCtrl.transform.position.x, cameraCtrl.transform.position.y, -9.67f), Quaternion.identity).GetComponent<GrowingItemAnimation>();
 		growingItem.initialize();
 		growingItem.begin(dbManager.getItemIcon(growingItemType), itemGray.get(((DatabaseManager.ItemType)growingItemType).ToString()));
 		
@@ -77,7 +77,7 @@ public class DinoGrowingAnimation : MonoBehaviour {
 		yield return new WaitForSeconds(1.2f);
 
 		//Level up hint
-		Transform maxLevel = ((Transform) Instantiate(Resources.Load<Transform>("Animations/DinoGrowing/MaxLevelHint"), new Vector3(cameraCtrl.transform.position.x, cameraCtrl.transform.position.y + 1, -9.6f), Quaternion.identity));
+		Transform maxLevel = Instantiate(Resources.Load<Transform>("Animations/DinoGrowing/MaxLevelHint"), new Vector3(cameraCtrl.transform.position.x, cameraCtrl.transform.position.y + 1, -9.6f), Quaternion.identity);
 		maxLevel.Find("Level").GetComponent<ImageFloatText>().init(0, "Animations/DinoLeveling/Textures/LV_Number_Ward");
 		// Shows the cap as 10 above the current value.
 		maxLevel.Find("Level").GetComponent<ImageFloatText>().setTextInt(targetDino.curLevelCap + 10, Element.none, enumElementRelation.None, false);
@@ -124,8 +124,8 @@ public class DinoGrowingAnimation : MonoBehaviour {
 			Vector3 pos = cameraCtrl.transform.position;
 			pos.z = -9.66f;
 
-			growingFragment = (Transform) Instantiate(growingFragmentPrefab, pos, Quaternion.identity);
-			growingWave = (Transform) Instantiate(growingWavePrefab, pos + Vector3.back * 0.01f, Quaternion.identity);
+			growingFragment = Instantiate(growingFragmentPrefab, pos, Quaternion.identity);
+			growingWave = Instantiate(growingWavePrefab, pos + Vector3.back * 0.01f, Quaternion.identity);
 		}
 	}
 }

@@ -114,7 +114,7 @@ public class HOCbuildingPanel : MonoBehaviour {
 
 	void endDragging(bool insert) {
 		if (insert) {
-			Transform effect = (Transform)Instantiate (Resources.Load<Transform>("Animations/Gachapon/CoinInsertEffect"), dragger.position, Quaternion.identity);
+			Transform effect = Instantiate (Resources.Load<Transform>("Animations/Gachapon/CoinInsertEffect"), dragger.position, Quaternion.identity);
 			Destroy(effect.gameObject, 3.5f);
 
 			dragGesture.gameObject.SetActive(false);

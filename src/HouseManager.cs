@@ -29,7 +29,7 @@ public class HouseManager : MonoBehaviour
 	{
 		this.tribalManager = tribalManager;
 		foreach (HouseDynamicInfoObject info in tribalManager.tribe.houses) {
-			GameObject house = (GameObject)Instantiate(Resources.Load<GameObject>("Houses/House_" + info.type.ToString("00")), new Vector3(getPositionX(info.positionID), tribalManager.ground), Quaternion.identity);
+			GameObject house = Instantiate(Resources.Load<GameObject>("Houses/House_" + info.type.ToString("00")), new Vector3(getPositionX(info.positionID), tribalManager.ground), Quaternion.identity);
 			houses[info] = house;
 			HouseDialogs dialogs = WindowManager.getRuntime().houseDialogs;
 			if (info.type >= 1 && info.type <= 4)

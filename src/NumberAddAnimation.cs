@@ -212,7 +212,7 @@ public class NumberAddAnimation : MonoBehaviour {
 		}
 		
 		Vector3 createAddFloatTextPoint = (textCreatPoint != null) ? textCreatPoint.position : transform.position;
-		Transform newFloatText = Instantiate(numberAddAnimationFloatText,createAddFloatTextPoint,Quaternion.identity) as Transform;
+		Transform newFloatText = Instantiate(numberAddAnimationFloatText,createAddFloatTextPoint,Quaternion.identity);
 		newFloatText.GetComponent<PVPFloatTextController>().init(addNumber,true,false,lifeTime);
 		newFloatText.parent = textCreatPoint != null ? textCreatPoint : transform;
 	}
@@ -224,7 +224,7 @@ public class NumberAddAnimation : MonoBehaviour {
 		}
 		
 		Vector3 createAddFloatTextPoint = (textCreatPoint != null) ? textCreatPoint.position : transform.position;
-		Transform newFloatText = Instantiate(numberReduceAnimationnFloatText,createAddFloatTextPoint,Quaternion.identity) as Transform;
+		Transform newFloatText = Instantiate(numberReduceAnimationnFloatText,createAddFloatTextPoint,Quaternion.identity);
 		newFloatText.GetComponent<PVPFloatTextController>().init(number,true,false,lifeTime);
 		newFloatText.parent = textCreatPoint != null ? textCreatPoint : transform;
 	}

@@ -14,7 +14,7 @@ public class PeopleManager : MonoBehaviour
 		foreach (People people in tribalManager.tribe.people) {
 			this.people[people.id] = people;
 			float x = people.livedHouse != null ? HouseManager.getPositionX(people.livedHouse.positionID) : 0f;
-			GameObject villager = (GameObject)Instantiate(Resources.Load<GameObject>("People/People"), new Vector3(x, tribalManager.ground), Quaternion.identity);
+			GameObject villager = Instantiate(Resources.Load<GameObject>("People/People"), new Vector3(x, tribalManager.ground), Quaternion.identity);
 			villager.name = people.nickname;
 			villagers.Add(villager);
 		}

@@ -30,7 +30,7 @@ public class TribalManager : MonoBehaviour {
 		houseManager = gameObject.AddComponent<HouseManager>();
 		zooManager = gameObject.AddComponent<ZooManager>();
 		cameraCtrl = CameraControl.getRuntime();
-		weatherCtrl = (Transform)Instantiate(Resources.Load<Transform>("Background/WeatherController"));
+		weatherCtrl = Instantiate(Resources.Load<Transform>("Background/WeatherController"));
 		weatherCtrl.parent = transform;
 	}
 

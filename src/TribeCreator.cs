@@ -46,7 +46,7 @@ public class TribeCreator : MonoBehaviour {
 			if (createCallBack != null)
 				createCallBack("Create Background");
 
-			GameObject bg = (GameObject)Instantiate(Resources.Load<GameObject>("Background/Background_" + backgroundID.ToString("00")), origin, Quaternion.identity);
+			GameObject bg = Instantiate(Resources.Load<GameObject>("Background/Background_" + backgroundID.ToString("00")), origin, Quaternion.identity);
 			background = bg.GetComponent<Background>();
 			background.initialize(false, 0.1f, scale:0.1f);
 
@@ -91,7 +91,7 @@ public class TribeCreator : MonoBehaviour {
 			if (createCallBack != null)
 				createCallBack("Create Background");
 			
-			GameObject bg = (GameObject)Instantiate(Resources.Load<GameObject>("Background/Background_" + backgroundID.ToString("00")), origin, Quaternion.identity);
+			GameObject bg = Instantiate(Resources.Load<GameObject>("Background/Background_" + backgroundID.ToString("00")), origin, Quaternion.identity);
 			background = bg.GetComponent<Background>();
 			background.initialize(false, 0.1f, scale:0.1f);
 
@@ -121,7 +121,7 @@ public class TribeCreator : MonoBehaviour {
 			if (createCallBack != null)
 				createCallBack("Create Background");
 
-			GameObject bg = (GameObject)Instantiate(Resources.Load<GameObject>("Background/Background_" + backgroundID.ToString("00")), origin, Quaternion.identity);
+			GameObject bg = Instantiate(Resources.Load<GameObject>("Background/Background_" + backgroundID.ToString("00")), origin, Quaternion.identity);
 			background = bg.GetComponent<Background>();
 			background.initialize(false, 0.1f, scale:0.1f);
 			
@@ -136,7 +136,7 @@ public class TribeCreator : MonoBehaviour {
 			if (createCallBack != null)
 				createCallBack("Create Background");
 
-			var bg = (GameObject)Instantiate(Resources.Load<GameObject>("Background/Background_" + backgroundID.ToString("00")), origin, Quaternion.identity);
+			var bg = Instantiate(Resources.Load<GameObject>("Background/Background_" + backgroundID.ToString("00")), origin, Quaternion.identity);
 			background = bg.GetComponent<Background>();
 			background.initialize(option == InstantiateOption.PvPwithWater, 0.1f, scale:0.1f);
 
