@@ -89,20 +89,20 @@ public class EvoItemAnimation : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 
 		float speed = 0;
-		float timer1 = 0;
+		float spiralTimer = 0;
 		// The angle is mirrored so the spiral begins from the opposite side.
 		angle *= -1;
 		radius = defaultRadius;
 
 		// Speed rises by 630 degrees per second each second while the radius shrinks by 0.6 per
 		// second, 2.7 in total, so it ends just past the centre.
-		while (timer1 < 4.5f) {	
+		while (spiralTimer < 4.5f) {	
 			angle += speed * Time.deltaTime;
 			moveToPosition(angle, radius, Vector3.up);
 
 			speed += 360 * 1.75f * Time.deltaTime;
 			radius -= 0.6f * Time.deltaTime;
-			timer1 += Time.deltaTime;
+			spiralTimer += Time.deltaTime;
 
 			yield return null;
 		}
