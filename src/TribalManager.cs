@@ -98,15 +98,15 @@ public class TribalManager : MonoBehaviour {
 
 		// A full step of 11.8 when more pens can follow, otherwise half (5.9), which closes off
 		// the right end.
-		tribalBoundary = new Rect(tribalBoundary.xMin, tribalBoundary.yMin, tribalBoundary.width + 11.8f * (isExpandable ? 1 : 0.5f), tribalBoundary.height);
-		background.tribeRightBound += 11.8f * (isExpandable ? 1 : 0.5f);
+		tribalBoundary = new Rect(tribalBoundary.xMin, tribalBoundary.yMin, tribalBoundary.width + ZooManager.zooWidth * (isExpandable ? 1 : 0.5f), tribalBoundary.height);
+		background.tribeRightBound += ZooManager.zooWidth * (isExpandable ? 1 : 0.5f);
 		cameraCtrl.mouseBoundary = tribalBoundary;
 
 		// buildzoo sign
 		var buildZooSignObj = GameObject.Find("BuildZooSign(Clone)");
 		if (buildZooSignObj != null) {
 			if (isExpandable) {
-				buildZooSignObj.transform.position += Vector3.right * 11.8f;
+				buildZooSignObj.transform.position += Vector3.right * ZooManager.zooWidth;
 			} else {
 				// No further pen can be built, so the build sign is removed instead of moved.
 				Destroy(buildZooSignObj);
@@ -120,11 +120,11 @@ public class TribalManager : MonoBehaviour {
 			var zoo = zooArenaObj.GetComponent<Zoo>();
 
 			if (isExpandable) {
-				zooArenaObj.transform.position += Vector3.right * 11.8f;
+				zooArenaObj.transform.position += Vector3.right * ZooManager.zooWidth;
 
 				if (zoo.dino != null) {
-					zoo.dino.transform.position += Vector3.right * 11.8f;
-					zoo.defendDino.transform.position += Vector3.right * 11.8f;
+					zoo.dino.transform.position += Vector3.right * ZooManager.zooWidth;
+					zoo.defendDino.transform.position += Vector3.right * ZooManager.zooWidth;
 				}
 			} else {
 				// In the final half step the arena and backdoor move 5 units, not the 5.9 the
@@ -142,7 +142,7 @@ public class TribalManager : MonoBehaviour {
 		var backdoorObj = GameObject.Find("Backdoor(Clone)");
 		if (backdoorObj != null) {
 			if (isExpandable) {
-				backdoorObj.transform.position += Vector3.right * 11.8f;
+				backdoorObj.transform.position += Vector3.right * ZooManager.zooWidth;
 			} else {
 				backdoorObj.transform.position += Vector3.right * 5f;
 			}

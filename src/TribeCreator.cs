@@ -83,7 +83,7 @@ public class TribeCreator : MonoBehaviour {
 			// house at x -30 with expansion gives -30 - 6.8 - 7.8 = -44.6.
 			leftBoundary = tribalManager.houseManager.getLastHousePosition().x - 3.4f * (isHouseExpandable ? 2 : 1) - entrance;
 			// Leaves room for the next pen slot plus a full or half step of 11.8, then 8 more.
-			rightBoundary = ZooManager.getPositionX(tribe.dinoZoos.Count + 1) + 11.8f * (isZooExpandable ? 1 : 0.5f) + 8f;
+			rightBoundary = ZooManager.getPositionX(tribe.dinoZoos.Count + 1) + ZooManager.zooWidth * (isZooExpandable ? 1 : 0.5f) + 8f;
 		} else if (option == InstantiateOption.Scouting) {
 			// Scouting is built 100 units above the home village so both can exist at once.
 			origin = new Vector3(0f, 103.5f, 10f);
@@ -128,7 +128,7 @@ public class TribeCreator : MonoBehaviour {
 			tribalManager.ground = origin.y - 3.5f;
 			tribalManager.background = background;
 			
-			leftBoundary = -6.8f - entrance;
+			leftBoundary = -HouseManager.houseWidth - entrance;
 			rightBoundary = 0f;
 		} else {
 			origin = new Vector3(0f, 3.5f, 10f);
@@ -153,7 +153,7 @@ public class TribeCreator : MonoBehaviour {
 				createCallBack("Create House");
 			
 			tribalManager.houseManager.initialize(tribalManager, option);
-			leftBoundary = tribalManager.houseManager.getLastHousePosition().x - 6.8f - entrance;
+			leftBoundary = tribalManager.houseManager.getLastHousePosition().x - HouseManager.houseWidth - entrance;
 			rightBoundary = 0f;
 		}
 
