@@ -116,8 +116,7 @@ public class DinoEvolutingAnimation : MonoBehaviour {
 		// Light follows the first item's blinker alpha in 0..1, moving intensity by -0.1 to +0.1
 		// around its original value.
 		for (float timer = 0; timer < 2.5f; ) {
-			float alpha = evoItems.Count == 0 ? originIntensity : evoItems[0].blinker.color.a * 0.2f - 0.1f + originIntensity;
-			mainLight.intensity = alpha;
+			mainLight.intensity = evoItems.Count == 0 ? originIntensity : evoItems[0].blinker.color.a * 0.2f - 0.1f + originIntensity;
 			timer += Time.deltaTime;
 			yield return null;
 		}
