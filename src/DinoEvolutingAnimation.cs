@@ -86,7 +86,7 @@ public class DinoEvolutingAnimation : MonoBehaviour {
 		// its original intensity.
 		float step = 360f / itemTypes.Count;
 		for (int i = 0; i < itemTypes.Count; i++) {
-			evoItems.Add(((Transform) Instantiate(evoItemPrefab, new Vector3(0, 0, 50), Quaternion.identity)).GetComponent<EvoItemAnimation>());
+			evoItems.Add(Instantiate(evoItemPrefab, new Vector3(0, 0, 50), Quaternion.identity).GetComponent<EvoItemAnimation>());
 			evoItems[i].initialize();
 			// Items start evenly spaced from the top, e.g. three items sit at 90, 210 and 330
 			// degrees.
@@ -116,8 +116,7 @@ public class DinoEvolutingAnimation : MonoBehaviour {
 		// Light follows the first item's blinker alpha in 0..1, moving intensity by -0.1 to +0.1
 		// around its original value.
 		for (float timer = 0; timer < 2.5f; ) {
-			float alpha = evoItems.Count == 0 ? originIntensity : evoItems[0].blinker.color.a * 0.2f - 0.1f + originIntensity;
-			mainLight.intensity = alpha;
+			mainLight.intensity = evoItems.Count == 0 ? originIntensity : evoItems[0].blinker.color.a * 0.2f - 0.1f + originIntensity;
 			timer += Time.deltaTime;
 			yield return null;
 		}
