@@ -193,8 +193,8 @@ public partial class MissionTutorialTutor : MonoBehaviour
     cameraCtrl.hideFilter();
     // Highlight, pointer and egg are cleared only after the highlight reel, so the reel plays over
     // the filtered scene.
-    unHighlight(new Transform[1] { egg });
-    hideItems(new Transform[1] { clickPointer });
+    unHighlight(egg);
+    hideItems(clickPointer);
     UnityEngine.Object.Destroy(egg.gameObject);
     enableBlocker(-7.9f);
 
@@ -253,9 +253,9 @@ public partial class MissionTutorialTutor : MonoBehaviour
       yield return null;
     }
     cameraCtrl.hideFilter();
-    unHighlight(new Transform[1] { target.transform });
-    unHighlight(new Transform[1] { target.dino.transform });
-    hideItems(new Transform[1] { clickPointer });
+    unHighlight(target.transform);
+    unHighlight(target.dino.transform);
+    hideItems(clickPointer);
     
     // Short pause so the dialog can settle before its child transforms are read for highlighting.
     yield return new WaitForSeconds(0.5f);
@@ -270,8 +270,8 @@ public partial class MissionTutorialTutor : MonoBehaviour
     stillPointer.position = new Vector3(btn.position.x - 0.6f, btn.position.y + 0.8f, -9.5f);
     stillPointer.localRotation = Quaternion.Euler(0f, 0f, 180f);
     yield return cutscenePlayer.play(dbManager.cutscenes["ArenaDinoTutor2-2-2"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4f));
-    unHighlight(new Transform[1] { arenaEditDialog.transform.Find("AttackDinoInfoArea") });
-    unHighlight(new Transform[1] { arenaEditDialog.transform.Find("DefendDinoInfoArea") });
+    unHighlight(arenaEditDialog.transform.Find("AttackDinoInfoArea"));
+    unHighlight(arenaEditDialog.transform.Find("DefendDinoInfoArea"));
 
     btn = arenaEditDialog.transform.Find("Leveling");
     stillPointer.position = new Vector3(btn.position.x - 0.1f, btn.position.y + 0.8f, -9.5f);
@@ -280,9 +280,9 @@ public partial class MissionTutorialTutor : MonoBehaviour
     highlight(arenaEditDialog.transform.Find("Growing"), -8f);
     highlight(arenaEditDialog.transform.Find("Evolute"), -8f);
     yield return cutscenePlayer.play(dbManager.cutscenes["ArenaDinoTutor2-2-3"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4f));
-    unHighlight(new Transform[1] { arenaEditDialog.transform.Find("Leveling") });
-    unHighlight(new Transform[1] { arenaEditDialog.transform.Find("Growing") });
-    unHighlight(new Transform[1] { arenaEditDialog.transform.Find("Evolute") });
+    unHighlight(arenaEditDialog.transform.Find("Leveling"));
+    unHighlight(arenaEditDialog.transform.Find("Growing"));
+    unHighlight(arenaEditDialog.transform.Find("Evolute"));
 
     
     btn = arenaEditDialog.transform.Find("Switch");
@@ -295,9 +295,9 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
     yield return StartCoroutine(waitForClick());
 
-    unHighlight(new Transform[1] { arenaEditDialog.transform.Find("Switch") });
+    unHighlight(arenaEditDialog.transform.Find("Switch"));
     arenaEditDialog.transform.Find("Switch").GetComponent<BoxCollider2D>().enabled = true;
-    hideItems(new Transform[3] { stillPointer, instructionPanel, instructionPanelBig });
+    hideItems(stillPointer, instructionPanel, instructionPanelBig);
 
     // Outside the arena reset time the player is led to close the dialog through its cancel
     // button. During reset time only a cutscene plays.
@@ -321,14 +321,14 @@ public partial class MissionTutorialTutor : MonoBehaviour
         }
         yield return null;
       }
-      unHighlight(new Transform[1] { exitBtn });
+      unHighlight(exitBtn);
     }
     else
     {
       yield return cutscenePlayer.play(dbManager.cutscenes["ArenaDinoTutor2-2-5"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4f));
     }
     cameraCtrl.hideFilter();
-    hideItems(new Transform[2] { clickPointer, instructionPanel });
+    hideItems(clickPointer, instructionPanel);
     windowManager.hideNaviBars();
     disableBlocker();
     cameraCtrl.mouseLock = false;
@@ -348,7 +348,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
     cameraCtrl.showFilter(-6f);
     setInstructionText(dbManager.localeString("tutorial", "ins540-1"), cameraCtrl.transform.position + new Vector3(0f, 0f, -7f));
     yield return StartCoroutine(waitForClick());
-    hideItems(new Transform[2] { instructionPanel, instructionPanelBig });
+    hideItems(instructionPanel, instructionPanelBig);
 
     if (!windowManager.naviBars.slgSliderPanel.sliderPanel.isMenuOpen)
     {
@@ -373,8 +373,8 @@ public partial class MissionTutorialTutor : MonoBehaviour
       }
       yield return null;
     }
-    hideItems(new Transform[3] { clickPointer, instructionPanel, instructionPanelBig });
-    unHighlight(new Transform[1] { combat.transform });
+    hideItems(clickPointer, instructionPanel, instructionPanelBig);
+    unHighlight(combat.transform);
 
     CombatModeSelectDialog combatModeSelectDialog = windowManager.pvpDialogs.combatModeSelectDialog;
     yield return StartCoroutine(isDialogAnimFinished(combatModeSelectDialog));
@@ -400,8 +400,8 @@ public partial class MissionTutorialTutor : MonoBehaviour
     yield return StartCoroutine(isDialogAnimFinished(arenaDinoSelectDialgo));
     combatModeSelectDialog.isArenaDinoTutorialMode = false;
 
-    unHighlight(new Transform[1] { arenaBtn });
-    hideItems(new Transform[1] { clickPointer });
+    unHighlight(arenaBtn);
+    hideItems(clickPointer);
     
     yield return cutscenePlayer.play(dbManager.cutscenes["ArenaDinoTutor3-2"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4f));
 
@@ -415,7 +415,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
     yield return StartCoroutine(waitForClick());
 
-    unHighlight(new Transform[1] { btn });
+    unHighlight(btn);
     btn.GetComponent<BoxCollider2D>().enabled = true;
     btn = arenaDinoSelectDialgo.transform.Find("DinoCombatInfoPannel/FeedPanel");
 
@@ -429,10 +429,10 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
     yield return StartCoroutine(waitForClick());
 
-    unHighlight(new Transform[1] { btn });
+    unHighlight(btn);
     btn.transform.Find("FoodFeedButton").GetComponent<BoxCollider2D>().enabled = true;
     btn.transform.Find("CloverFeedButton").GetComponent<BoxCollider2D>().enabled = true;
-    hideItems(new Transform[3] { stillPointer, instructionPanel, instructionPanelBig });
+    hideItems(stillPointer, instructionPanel, instructionPanelBig);
 
     // The task closes before the closing cutscene, so it stays closed even if the scene is left
     // midway.
@@ -470,7 +470,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
     windowManager.naviBars.show();
     setInstructionText(dbManager.localeString("tutorial", "ins545-1"), cameraCtrl.transform.position + new Vector3(0f, 0f, -7f));
     yield return StartCoroutine(waitForClick());
-    hideItems(new Transform[] {instructionPanel, instructionPanelBig});
+    hideItems(instructionPanel, instructionPanelBig);
 
     if (!windowManager.naviBars.slgSliderPanel.sliderPanel.isMenuOpen)
     {
@@ -493,8 +493,8 @@ public partial class MissionTutorialTutor : MonoBehaviour
       }
       yield return null;
     }
-    hideItems(new Transform[3] { clickPointer, instructionPanel, instructionPanelBig });
-    unHighlight(new Transform[1] { menuBtn.transform });
+    hideItems(clickPointer, instructionPanel, instructionPanelBig);
+    unHighlight(menuBtn.transform);
 
     MainMenuDialog mainMenuDialog = windowManager.menuDialogs.mainMenuDialog;
     yield return StartCoroutine(isDialogAnimFinished(mainMenuDialog));
@@ -514,8 +514,8 @@ public partial class MissionTutorialTutor : MonoBehaviour
       }
       yield return null;
     }
-    unHighlight(new Transform[1] { market.parent });
-    hideItems(new Transform[1] { clickPointer });
+    unHighlight(market.parent);
+    hideItems(clickPointer);
 
     MarketDialog marketDialog = windowManager.menuDialogs.marketDialog;
     yield return StartCoroutine(isDialogAnimFinished(marketDialog));
@@ -532,8 +532,8 @@ public partial class MissionTutorialTutor : MonoBehaviour
       }
       yield return null;
     }
-    unHighlight(new Transform[1] { marketDialog.marketPageBtn3.transform });
-    hideItems(new Transform[1] { clickPointer });
+    unHighlight(marketDialog.marketPageBtn3.transform);
+    hideItems(clickPointer);
 
     yield return cutscenePlayer.play(dbManager.cutscenes["ArenaMarketTutor1-2"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4f));
     
@@ -545,8 +545,8 @@ public partial class MissionTutorialTutor : MonoBehaviour
     clickPointer.position = btn.position + new Vector3(0.2f, -0.44f, -1f);
     yield return new WaitForSeconds(0.5f);
     
-    unHighlight(new Transform[1] { btn });
-    hideItems(new Transform[1] { clickPointer });
+    unHighlight(btn);
+    hideItems(clickPointer);
 
     yield return cutscenePlayer.play(dbManager.cutscenes["ArenaMarketTutor1-3"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4f));
     btn.GetComponent<BoxCollider2D>().enabled = true;
