@@ -34,7 +34,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
     // The egg is created in every branch, even when the dinosaur already exists. It only exists
     // for the hatching animation and is destroyed once the highlight reel ends.
-    Transform egg = (Transform)GameObject.Instantiate(Resources.Load<Transform>("Animations/Gachapon/ArenaDinoEgg"), maya.transform.position + new Vector3(0.5f, 0.2f, -5f), Quaternion.identity);
+    Transform egg = GameObject.Instantiate(Resources.Load<Transform>("Animations/Gachapon/ArenaDinoEgg"), maya.transform.position + new Vector3(0.5f, 0.2f, -5f), Quaternion.identity);
     ItemInfoObject[] giftArray = null;
 
     // Rewards are looked up with taskId - 1 here, while soulBoneTutor01 indexes settings with
