@@ -165,7 +165,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         // The stop-sign position is saved before the cutscene plays, then used for the camera move
         // after it.
-        originPos = tribalManager.houseManager.stopSign.transform.position + new Vector3(-1.5f, 2f, 0); ;
+        originPos = tribalManager.houseManager.stopSign.transform.position + new Vector3(-1.5f, 2f, 0);
         yield return cutscenePlayer.play(dbManager.cutscenes["HealVillagerTutor1-1-2"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4));
 
         yield return StartCoroutine(moveCameraTo(originPos));
@@ -611,7 +611,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
             tutor.slgPeopleManager.resumeMoveInPeople();
         }
 
-        originPos = tribalManager.houseManager.stopSign.transform.position + new Vector3(-1.5f, 2f, 0); ;
+        originPos = tribalManager.houseManager.stopSign.transform.position + new Vector3(-1.5f, 2f, 0);
         yield return StartCoroutine(moveCameraTo(originPos));
 
         yield return cutscenePlayer.play(dbManager.cutscenes["EquipSoldierTutor1-2"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4));

@@ -105,7 +105,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
         // Skip the wait when the slider menu is already open; otherwise the combat button is not
         // on screen yet and its position would be wrong for the pointer.
         if (!slgSliderPanel.sliderPanel.isMenuOpen) yield return StartCoroutine(waitForSliderOpen());
-        Transform combat = slgSliderPanel.combatNaviBar.combatBtn.transform; ;
+        Transform combat = slgSliderPanel.combatNaviBar.combatBtn.transform;
         // Collider stays off until the pointer and hint are placed and secondsForClick has passed,
         // then is switched back on for the real tap.
         combat.GetComponent<BoxCollider2D>().enabled = false;
@@ -197,7 +197,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
         SLGsliderPanel slgSliderPanel = windowManager.naviBars.slgSliderPanel;
         if (!slgSliderPanel.sliderPanel.isMenuOpen) yield return StartCoroutine(waitForSliderOpen());
-        Transform record = slgSliderPanel.combatNaviBar.recordBtn.transform; ;
+        Transform record = slgSliderPanel.combatNaviBar.recordBtn.transform;
         // Same pattern as raidTutor, but the collider here is reached through UIScreenButton
         // instead of BoxCollider2D.
         record.GetComponent<UIScreenButton>().collider2D.enabled = false;
@@ -318,7 +318,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
         SLGsliderPanel slgSliderPanel = windowManager.naviBars.slgSliderPanel;
         if (!slgSliderPanel.sliderPanel.isMenuOpen) yield return StartCoroutine(waitForSliderOpen());
-        Transform combat = slgSliderPanel.combatNaviBar.combatBtn.transform; ;
+        Transform combat = slgSliderPanel.combatNaviBar.combatBtn.transform;
         combat.GetComponent<UIScreenButton>().collider2D.enabled = false;
 
         highlight(combat.transform, -8f);
@@ -406,7 +406,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
         SLGsliderPanel slgSliderPanel = windowManager.naviBars.slgSliderPanel;
         if (!slgSliderPanel.sliderPanel.isMenuOpen) yield return StartCoroutine(waitForSliderOpen());
-        Transform ranking = slgSliderPanel.combatNaviBar.rankingBtn.transform; ;
+        Transform ranking = slgSliderPanel.combatNaviBar.rankingBtn.transform;
         ranking.GetComponent<UIScreenButton>().collider2D.enabled = false;
 
         highlight(ranking.transform, -8f);
