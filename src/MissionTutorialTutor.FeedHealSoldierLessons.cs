@@ -288,7 +288,6 @@ public partial class MissionTutorialTutor : MonoBehaviour {
         cameraCtrl.showFilter(-5);
         highlight(apiary.transform, -8f);
         clickPointer.position = new Vector3(apiary.transform.position.x, -0.3f, -8.5f);
-        clickPointer.position = new Vector3(apiary.transform.position.x, -0.3f, -8.5f);
         instructionText.setText(dbManager.localeString("tutorial", "apiary"));
         instructionPanel.position = clickPointer.position + Vector3.right * 1.6f;
 
@@ -442,7 +441,6 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         cameraCtrl.showFilter(-5);
         highlight(target, -8f);
-        clickPointer.position = new Vector3(target.position.x, -0.3f, -8.5f);
         clickPointer.position = new Vector3(target.position.x, -0.3f, -8.5f);
         if (tutor.targetHouse.type == 11) {
             instructionText.setText(dbManager.localeString("tutorial", "ins527-1"));

@@ -50,7 +50,6 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 			cameraCtrl.showFilter (-5f);
 			highlight (barrack.transform, -8f);
 			clickPointer.position = new Vector3 (barrack.transform.position.x, -0.3f, -8.5f);
-			clickPointer.position = new Vector3 (barrack.transform.position.x, -0.3f, -8.5f);
 			instructionText.setText (dbManager.localeString ("tutorial", "barrack"));
 			instructionPanel.position = clickPointer.position + Vector3.right * 1.6f;
 			// Waits until the player opens a window; with the blocker up, the highlighted barrack
