@@ -1,5 +1,3 @@
-using UnityEngine.EventSystems;
-
 public class ExchangeTutor : MissionState
 {	
 	public const int TASK_ID_1 = 517;
