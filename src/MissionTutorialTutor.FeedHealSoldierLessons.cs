@@ -347,9 +347,9 @@ public partial class MissionTutorialTutor : MonoBehaviour {
                 // The spend-soulgem confirm dialog is looked up by its clone name until it is
                 // found; while it is showing or a drag is under way the drag hint is hidden.
                 if (spendSoulgemDialog == null) {
-                    var gameObject = GameObject.Find("ConfirmSpendSoulgemDialog(Clone)");
-                    if (gameObject != null) {
-                        spendSoulgemDialog = gameObject.GetComponent<ConfirmSpendSoulgemDialog>();
+                    var dialogObject = GameObject.Find("ConfirmSpendSoulgemDialog(Clone)");
+                    if (dialogObject != null) {
+                        spendSoulgemDialog = dialogObject.GetComponent<ConfirmSpendSoulgemDialog>();
                     }
                 }
 

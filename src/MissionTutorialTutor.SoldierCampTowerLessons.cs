@@ -232,11 +232,11 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 		yield return cutscenePlayer.play (dbManager.cutscenes ["GatheringCampTutor1"], new Vector3 (cameraCtrl.transform.position.x, 2.1f, -4));
 
 		// send the new villager home if it cannot work at the camp
-		bool notNeedPro = (slgPeopleManager.newPeople.data.profession != People.Profession.miner && 
+		bool cannotWorkAtCamp = (slgPeopleManager.newPeople.data.profession != People.Profession.miner && 
 			slgPeopleManager.newPeople.data.profession != People.Profession.lumberjack);
 		// Villagers who are neither miners nor lumberjacks cannot work at the camp, so that one
 		// walks home and move-ins are paused until a fitting one is summoned below.
-		if (notNeedPro) {
+		if (cannotWorkAtCamp) {
 			slgPeopleManager.newPeople.slgPeople.aiCtrl.setAI ("AIgoHome");
 			slgPeopleManager.removePeople (slgPeopleManager.newPeople.data.id);
 			slgPeopleManager.pauseMoveInPeople ();
@@ -252,7 +252,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 		cameraCtrl.mouseLock = true;
 		enableBlocker (-7.9f);
 
-		if (notNeedPro) {
+		if (cannotWorkAtCamp) {
 			// Summons a lumberjack or miner at random; the 6.1 second wait is meant to give the
 			// new villager time to arrive.
 			slgPeopleManager.setMoveInPeopleParameters (5f, 0.0f, 0.1f, (Random.Range(0,2) == 0? 
@@ -413,15 +413,15 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 				// Finishes once any produce id from 121 to 125 exists in the tribe's produce data,
 				// meaning production has started.
 				while (true) {
-					bool check = false;
+					bool isAnyProducing = false;
 					for (int i = 1; i <= 5; i++) {
 						if (dbManager.tribeInfo.produceDataList.ContainsKey (120 + i)) {
-							check = true;
+							isAnyProducing = true;
 							break;
 						}
 					}
 
-					if (check)
+					if (isAnyProducing)
 						break;
 					
 					if (dlg == null) {
