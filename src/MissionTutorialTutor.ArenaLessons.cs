@@ -571,8 +571,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
     }
 
     List<ItemInfoObject> giftList = new List<ItemInfoObject>();
-    List<ItemInfoObject> items = dbManager.missionCenter.settings[tutor.taskId].rewards;
-    giftList.AddRange(items);
+    giftList.AddRange(dbManager.missionCenter.settings[tutor.taskId].rewards);
     dbManager.tribeInfo.backpack.AddRange(giftList);
 
     List<int> exchangeSoulBoneIDList = new List<int>();

@@ -152,8 +152,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         yield return cutscenePlayer.play(dbManager.cutscenes["HealVillagerTutor1-1-1"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4));
 
-        var maya = cutscenePlayer.actors["Maya"];
-        maya.transform.position = cameraCtrl.transform.position + new Vector3(2.5f, -2, -4f);
+        cutscenePlayer.actors["Maya"].transform.position = cameraCtrl.transform.position + new Vector3(2.5f, -2, -4f);
 
         // Sends the villager already waiting home and pauses arrivals, so the tutorial controls
         // who arrives next.
@@ -424,16 +423,13 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         if (tutor.targetHouse.type == 11) {
             //from farmhouse
-            var targetFarmhouse = tribalManager.houseManager.farmhouse;
-            target = targetFarmhouse.transform;
+            target = tribalManager.houseManager.farmhouse.transform;
         } else if (tutor.targetHouse.type == 12) {
             //from camp
-            var targetCamp = tribalManager.houseManager.gatheringCamp;
-            target = targetCamp.transform;
+            target = tribalManager.houseManager.gatheringCamp.transform;
         } else if (tutor.targetHouse.type == 10) {
             //from barrack
-            var targetBarrack = tribalManager.houseManager.barrack;
-            target = targetBarrack.transform;
+            target = tribalManager.houseManager.barrack.transform;
         }
 
         Vector3 originPos = new Vector3(target.transform.position.x, 2f, 0);
@@ -506,8 +502,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
         talkBubble.transform.position = cameraCtrl.transform.position + new Vector3(0, -2.55f, -8.1f);
         yield return StartCoroutine(showTalkBubble(new CutsceneLine("Maya", dbManager.localeString("tutorial", "ins532-0"), "MayaHead")));
 
-        var clickPos = target.position;
-        clickPointer.position = clickPos + new Vector3(0.1f, -0.68f, -1);
+        clickPointer.position = target.position + new Vector3(0.1f, -0.68f, -1);
 
         while (true) {
 

@@ -65,8 +65,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 			// warrior-slot steps; otherwise a single cutscene replaces them.
 			if (!tutor.needHealVillager) {
 				yield return cutscenePlayer.play (dbManager.cutscenes ["EquipSoldierTutor2-2-1-1"], new Vector3 (cameraCtrl.transform.position.x, 2.1f, -4));
-				var barrackDlg = windowManager.houseDialogs.barrackDialog;
-				var exitBtn = barrackDlg.transform.Find ("ButtonCancel");
+				var exitBtn = windowManager.houseDialogs.barrackDialog.transform.Find ("ButtonCancel");
 				// A cutscene may leave the blocker off, so it is enabled again after each one.
 				enableBlocker (-7.9f);
 
@@ -246,8 +245,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
 		var keenActor = cutscenePlayer.actors ["Keen"];
 
-		var startingPos = new Vector3(tribalManager.houseManager.stopSign.transform.position.x - 1.5f, 2, 0);
-		yield return StartCoroutine (moveCameraTo (startingPos, 2));
+		yield return StartCoroutine (moveCameraTo (new Vector3(tribalManager.houseManager.stopSign.transform.position.x - 1.5f, 2, 0), 2));
 
 		cameraCtrl.mouseLock = true;
 		enableBlocker (-7.9f);
@@ -513,8 +511,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
 		var cutscenePlayer = getCutscenePlayer ();
 
-		var target = tribalManager.zooManager.ArenaZoo;
-		yield return StartCoroutine (moveCameraTo (new Vector2 (target.transform.position.x, 2)));
+		yield return StartCoroutine (moveCameraTo (new Vector2 (tribalManager.zooManager.ArenaZoo.transform.position.x, 2)));
 
 		yield return cutscenePlayer.play (dbManager.cutscenes ["ArenaDinoTutor1-1"], new Vector3 (cameraCtrl.transform.position.x, 2.1f, -4));
 
@@ -525,8 +522,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 		StartCoroutine (DBCcloseTeachingTaskExt.closeTeachingTask (dbManager, tutor.taskId));
 		// Rewards are copied into a new list before each item is added to the tribe.
 		var giftList = new List<ItemInfoObject> ();
-		var items = dbManager.missionCenter.settings[tutor.taskId].rewards;
-		giftList.AddRange (items);
+		giftList.AddRange (dbManager.missionCenter.settings[tutor.taskId].rewards);
 		for (int i = 0; i < giftList.Count; i++) {
 			giftList [i].addToTribe (tribalManager.tribe);
 			Debug.Log (giftList [i].type);
