@@ -179,7 +179,7 @@ public class FarmhouseTutor : MissionState
 		{
 			// Produce ids for this house are its type times ten plus a slot number, so type 11
 			// gives 111 to 113 and integer division by ten recovers 11.
-			if (data.Key / 10 == 11 && targetProfession == tribalManager.peopleManager.people[data.Value.peopleID].profession)
+			if (data.Key / 10 == houseType && targetProfession == tribalManager.peopleManager.people[data.Value.peopleID].profession)
 			{
 				isTargetWorking = true;
 				break;

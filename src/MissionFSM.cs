@@ -42,7 +42,7 @@ public class MissionFSM
 		case 503: return new MissionState(executor, id) { tutorProcess = executor.rankTutor() };
 		case 504: return new MissionState(executor, id) { tutorProcess = executor.rankingTutor() };
 		case 526: case 528: return new FarmhouseTutor(executor, id);
-		case 529: case 530: case 531: case 532: return new HealVillagerTutor(executor, id);
+		case HealVillagerTutor.TASK_ID_1: case HealVillagerTutor.TASK_ID_2: case HealVillagerTutor.TASK_ID_3: case HealVillagerTutor.TASK_ID_4: return new HealVillagerTutor(executor, id);
 		case 533: case 534: return new EquipSoldierTutor(executor, id);
 		case 535: case 536: return new GatheringCampTutor(executor, id);
 		case 537: return new RepairTowerTutor(executor, id);
