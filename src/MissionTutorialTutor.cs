@@ -45,7 +45,7 @@ public partial class MissionTutorialTutor : MonoBehaviour
 
     public MissionFSM missionFSM;
     /// <summary>
-    /// Keyed by highlighted transform; the stored Vector3 is presumably what unHighlight restores,
+    /// Keyed by highlighted transform; the stored Vector3 is the position unHighlight restores,
     /// so each highlight should be matched by an unHighlight on the same transform.
     /// </summary>
     Dictionary<Transform, Vector3> highlightNotes = new Dictionary<Transform, Vector3>();
