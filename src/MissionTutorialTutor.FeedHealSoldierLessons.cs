@@ -152,8 +152,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         yield return cutscenePlayer.play(dbManager.cutscenes["HealVillagerTutor1-1-1"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4));
 
-        var maya = cutscenePlayer.actors["Maya"];
-        maya.transform.position = cameraCtrl.transform.position + new Vector3(2.5f, -2, -4f);
+        cutscenePlayer.actors["Maya"].transform.position = cameraCtrl.transform.position + new Vector3(2.5f, -2, -4f);
 
         // Sends the villager already waiting home and pauses arrivals, so the tutorial controls
         // who arrives next.
@@ -165,7 +164,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         // The stop-sign position is saved before the cutscene plays, then used for the camera move
         // after it.
-        originPos = tribalManager.houseManager.stopSign.transform.position + new Vector3(-1.5f, 2f, 0); ;
+        originPos = tribalManager.houseManager.stopSign.transform.position + new Vector3(-1.5f, 2f, 0);
         yield return cutscenePlayer.play(dbManager.cutscenes["HealVillagerTutor1-1-2"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4));
 
         yield return StartCoroutine(moveCameraTo(originPos));
@@ -288,7 +287,6 @@ public partial class MissionTutorialTutor : MonoBehaviour {
         cameraCtrl.showFilter(-5);
         highlight(apiary.transform, -8f);
         clickPointer.position = new Vector3(apiary.transform.position.x, -0.3f, -8.5f);
-        clickPointer.position = new Vector3(apiary.transform.position.x, -0.3f, -8.5f);
         instructionText.setText(dbManager.localeString("tutorial", "apiary"));
         instructionPanel.position = clickPointer.position + Vector3.right * 1.6f;
 
@@ -348,9 +346,9 @@ public partial class MissionTutorialTutor : MonoBehaviour {
                 // The spend-soulgem confirm dialog is looked up by its clone name until it is
                 // found; while it is showing or a drag is under way the drag hint is hidden.
                 if (spendSoulgemDialog == null) {
-                    var gameObject = GameObject.Find("ConfirmSpendSoulgemDialog(Clone)");
-                    if (gameObject != null) {
-                        spendSoulgemDialog = gameObject.GetComponent<ConfirmSpendSoulgemDialog>();
+                    var dialogObject = GameObject.Find("ConfirmSpendSoulgemDialog(Clone)");
+                    if (dialogObject != null) {
+                        spendSoulgemDialog = dialogObject.GetComponent<ConfirmSpendSoulgemDialog>();
                     }
                 }
 
@@ -425,16 +423,13 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         if (tutor.targetHouse.type == 11) {
             //from farmhouse
-            var targetFarmhouse = tribalManager.houseManager.farmhouse;
-            target = targetFarmhouse.transform;
+            target = tribalManager.houseManager.farmhouse.transform;
         } else if (tutor.targetHouse.type == 12) {
             //from camp
-            var targetCamp = tribalManager.houseManager.gatheringCamp;
-            target = targetCamp.transform;
+            target = tribalManager.houseManager.gatheringCamp.transform;
         } else if (tutor.targetHouse.type == 10) {
             //from barrack
-            var targetBarrack = tribalManager.houseManager.barrack;
-            target = targetBarrack.transform;
+            target = tribalManager.houseManager.barrack.transform;
         }
 
         Vector3 originPos = new Vector3(target.transform.position.x, 2f, 0);
@@ -442,7 +437,6 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
         cameraCtrl.showFilter(-5);
         highlight(target, -8f);
-        clickPointer.position = new Vector3(target.position.x, -0.3f, -8.5f);
         clickPointer.position = new Vector3(target.position.x, -0.3f, -8.5f);
         if (tutor.targetHouse.type == 11) {
             instructionText.setText(dbManager.localeString("tutorial", "ins527-1"));
@@ -508,8 +502,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
         talkBubble.transform.position = cameraCtrl.transform.position + new Vector3(0, -2.55f, -8.1f);
         yield return StartCoroutine(showTalkBubble(new CutsceneLine("Maya", dbManager.localeString("tutorial", "ins532-0"), "MayaHead")));
 
-        var clickPos = target.position;
-        clickPointer.position = clickPos + new Vector3(0.1f, -0.68f, -1);
+        clickPointer.position = target.position + new Vector3(0.1f, -0.68f, -1);
 
         while (true) {
 
@@ -611,7 +604,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
             tutor.slgPeopleManager.resumeMoveInPeople();
         }
 
-        originPos = tribalManager.houseManager.stopSign.transform.position + new Vector3(-1.5f, 2f, 0); ;
+        originPos = tribalManager.houseManager.stopSign.transform.position + new Vector3(-1.5f, 2f, 0);
         yield return StartCoroutine(moveCameraTo(originPos));
 
         yield return cutscenePlayer.play(dbManager.cutscenes["EquipSoldierTutor1-2"], new Vector3(cameraCtrl.transform.position.x, 2.1f, -4));

@@ -50,7 +50,6 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 			cameraCtrl.showFilter (-5f);
 			highlight (barrack.transform, -8f);
 			clickPointer.position = new Vector3 (barrack.transform.position.x, -0.3f, -8.5f);
-			clickPointer.position = new Vector3 (barrack.transform.position.x, -0.3f, -8.5f);
 			instructionText.setText (dbManager.localeString ("tutorial", "barrack"));
 			instructionPanel.position = clickPointer.position + Vector3.right * 1.6f;
 			// Waits until the player opens a window; with the blocker up, the highlighted barrack
@@ -66,8 +65,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 			// warrior-slot steps; otherwise a single cutscene replaces them.
 			if (!tutor.needHealVillager) {
 				yield return cutscenePlayer.play (dbManager.cutscenes ["EquipSoldierTutor2-2-1-1"], new Vector3 (cameraCtrl.transform.position.x, 2.1f, -4));
-				var barrackDlg = windowManager.houseDialogs.barrackDialog;
-				var exitBtn = barrackDlg.transform.Find ("ButtonCancel");
+				var exitBtn = windowManager.houseDialogs.barrackDialog.transform.Find ("ButtonCancel");
 				// A cutscene may leave the blocker off, so it is enabled again after each one.
 				enableBlocker (-7.9f);
 
@@ -233,11 +231,11 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 		yield return cutscenePlayer.play (dbManager.cutscenes ["GatheringCampTutor1"], new Vector3 (cameraCtrl.transform.position.x, 2.1f, -4));
 
 		// send the new villager home if it cannot work at the camp
-		bool notNeedPro = (slgPeopleManager.newPeople.data.profession != People.Profession.miner && 
+		bool cannotWorkAtCamp = (slgPeopleManager.newPeople.data.profession != People.Profession.miner && 
 			slgPeopleManager.newPeople.data.profession != People.Profession.lumberjack);
 		// Villagers who are neither miners nor lumberjacks cannot work at the camp, so that one
 		// walks home and move-ins are paused until a fitting one is summoned below.
-		if (notNeedPro) {
+		if (cannotWorkAtCamp) {
 			slgPeopleManager.newPeople.slgPeople.aiCtrl.setAI ("AIgoHome");
 			slgPeopleManager.removePeople (slgPeopleManager.newPeople.data.id);
 			slgPeopleManager.pauseMoveInPeople ();
@@ -247,13 +245,12 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
 		var keenActor = cutscenePlayer.actors ["Keen"];
 
-		var startingPos = new Vector3(tribalManager.houseManager.stopSign.transform.position.x - 1.5f, 2, 0);
-		yield return StartCoroutine (moveCameraTo (startingPos, 2));
+		yield return StartCoroutine (moveCameraTo (new Vector3(tribalManager.houseManager.stopSign.transform.position.x - 1.5f, 2, 0), 2));
 
 		cameraCtrl.mouseLock = true;
 		enableBlocker (-7.9f);
 
-		if (notNeedPro) {
+		if (cannotWorkAtCamp) {
 			// Summons a lumberjack or miner at random; the 6.1 second wait is meant to give the
 			// new villager time to arrive.
 			slgPeopleManager.setMoveInPeopleParameters (5f, 0.0f, 0.1f, (Random.Range(0,2) == 0? 
@@ -414,15 +411,15 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 				// Finishes once any produce id from 121 to 125 exists in the tribe's produce data,
 				// meaning production has started.
 				while (true) {
-					bool check = false;
+					bool isAnyProducing = false;
 					for (int i = 1; i <= 5; i++) {
 						if (dbManager.tribeInfo.produceDataList.ContainsKey (120 + i)) {
-							check = true;
+							isAnyProducing = true;
 							break;
 						}
 					}
 
-					if (check)
+					if (isAnyProducing)
 						break;
 					
 					if (dlg == null) {
@@ -514,8 +511,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 
 		var cutscenePlayer = getCutscenePlayer ();
 
-		var target = tribalManager.zooManager.ArenaZoo;
-		yield return StartCoroutine (moveCameraTo (new Vector2 (target.transform.position.x, 2)));
+		yield return StartCoroutine (moveCameraTo (new Vector2 (tribalManager.zooManager.ArenaZoo.transform.position.x, 2)));
 
 		yield return cutscenePlayer.play (dbManager.cutscenes ["ArenaDinoTutor1-1"], new Vector3 (cameraCtrl.transform.position.x, 2.1f, -4));
 
@@ -526,8 +522,7 @@ public partial class MissionTutorialTutor : MonoBehaviour {
 		StartCoroutine (DBCcloseTeachingTaskExt.closeTeachingTask (dbManager, tutor.taskId));
 		// Rewards are copied into a new list before each item is added to the tribe.
 		var giftList = new List<ItemInfoObject> ();
-		var items = dbManager.missionCenter.settings[tutor.taskId].rewards;
-		giftList.AddRange (items);
+		giftList.AddRange (dbManager.missionCenter.settings[tutor.taskId].rewards);
 		for (int i = 0; i < giftList.Count; i++) {
 			giftList [i].addToTribe (tribalManager.tribe);
 			Debug.Log (giftList [i].type);
