@@ -113,7 +113,7 @@ public class InboxPage : UIIcon
 				mailIDs.Add( pair.Value.id );
 				// Friend IDs stay index-aligned with mailIDs; one clover goes to each payback
 				// sender.
-				friendIDs.Add( (long)pair.Value.senderShowID );
+				friendIDs.Add( pair.Value.senderShowID );
 			}
 		}
 		if( mailIDs.Count > 0 )

@@ -89,7 +89,7 @@ public class SellSoulBoneScrollAdder : UIScrollFieldAdder {
 	}
 
 	protected override void createNewElement(int i) {
-		Transform tmp = (Transform)Instantiate(soulBoneDisplayPrefab);
+		Transform tmp = Instantiate(soulBoneDisplayPrefab);
 		tmp.GetComponent<SoulBoneDisplay>().initialize(true, true);
 		tmp.GetComponent<SoulBoneDisplay>().selectEvent += dragCtrl.selectSoulBone;
 		// Items in the right half of a row mirror their info panel; with 3 per row, columns 1 and
