@@ -40,7 +40,7 @@ public class SellSoulBoneScrollAdder : UIScrollFieldAdder {
 			if (i < soulBoneList.Count) {
 				// Selection is matched by reference, so an equal but distinct bone object would
 				// show as unselected.
-				items[i].GetComponent<SoulBoneDisplay>().setItem(soulBoneList[i], dragCtrl.selectedSoulBoneInList.Find(x => x == soulBoneList[i]) != null ? true : false);
+				items[i].GetComponent<SoulBoneDisplay>().setItem(soulBoneList[i], dragCtrl.selectedSoulBoneInList.Find(x => x == soulBoneList[i]) != null);
 				showAnItem(items[i]);
 			} else {
 				hideAnItem(items[i]);
