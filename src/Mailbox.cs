@@ -167,8 +167,7 @@ public class Mailbox : MonoBehaviour
 		
 		for(int i = 0; i < data.Count; i++)
 		{
-			Gift mail = new Gift(data[i]);
-			this.gifts.Add(mail);
+			this.gifts.Add(new Gift(data[i]));
 			
 		}
 

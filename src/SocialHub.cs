@@ -300,26 +300,19 @@ public class SocialHub : MonoBehaviour {
 	/// Throws if the member id is not in myFriendList.
 	/// </summary>
 	public int useMemberIdGetShowId(int id) {
-		FriendInfoObject info = myFriendList.Find(x => x.memberId == id);
-
-		return info.showId;
+		return myFriendList.Find(x => x.memberId == id).showId;
 	}
 
 	public bool checkMemberIdIsFriend(int id) {
-		FriendInfoObject info = myFriendList.Find(x => x.memberId == id);
-		return info != null;
+		return myFriendList.Find(x => x.memberId == id) != null;
 	}
 
 	public FriendInfoObject useShowIdGetFriend(int id) {
-		FriendInfoObject info = myFriendList.Find(x => x.showId == id);
-
-		return info;
+		return myFriendList.Find(x => x.showId == id);
 	}
 
 	public string useShowIDGetFbImage(int id) {
-		FriendInfoObject info = myFriendList.Find(x => x.showId == id);
-
-		return info.fbImageURL;
+		return myFriendList.Find(x => x.showId == id).fbImageURL;
 	}
 
 	/// <summary>

@@ -86,10 +86,9 @@ public class SoulBoneInfoObject
 		jsonData["level"]		= level;
 
 		//abilities[0] : mainEffect
-		List<int> tmpList = new List<int>();
 		// With no abilities, mainEffect is written as an empty JSON array rather than an effect
 		// object.
-		string tmpJson = JsonMapper.ToJson(tmpList);
+		string tmpJson = JsonMapper.ToJson(new List<int>());
 		jsonData["subEffectList"] = JsonMapper.ToObject(new JsonReader(tmpJson));
 		if(abilities.Count == 0)
 		{
@@ -231,8 +230,7 @@ public class SoulBoneInfoObject
 			return string.Empty;
 		else
 		{
-			string ability = getValueDescription(abilities[num].type, getAbilityValue(num));
-			return ability;
+			return getValueDescription(abilities[num].type, getAbilityValue(num));
 		}
 	}
 
@@ -456,8 +454,7 @@ public class SoulBoneInfoObject
 		// Every step is integer arithmetic, so the result is already whole and CeilToInt changes
 		// nothing. (L+1)*L is always even, so the halving is exact. Example: level 3 gives
 		// 4*3/2*890 = 5340, and level 0 gives 0.
-		int cost = Mathf.CeilToInt((currentLevel+1) * currentLevel / 2 * 890);
-		return cost;
+		return Mathf.CeilToInt((currentLevel+1) * currentLevel / 2 * 890);
 	}
 
 	public static int getSalePrice(int currentLevel, int currentStar)
@@ -465,16 +462,13 @@ public class SoulBoneInfoObject
 		int levelUpCost = getLevelUpCost(currentLevel);
 		// Sale price is 1000 per star plus 70% of the level cost, rounded up. Example: star 2,
 		// level 3 gives 2000 + 5340*0.7 = 5738.
-		int result = Mathf.CeilToInt(currentStar * 1000 + levelUpCost * 0.7f);		
-		return result;
+		return Mathf.CeilToInt(currentStar * 1000 + levelUpCost * 0.7f);
 	}
 
 	public static float getSoulBoneEffect(DinoDynamicInfoObject dinoInfo, TribalInfoObject tribalInfo, SoulBoneType type)
 	{
 		// Always returns 0, whatever the arguments.
-		float result = 0;
-
-		return result;
+		return 0;
 	}
 
 	public static string getEnhanceAbilityValueDes(SoulBoneInfoObject data)
