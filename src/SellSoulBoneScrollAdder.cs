@@ -15,14 +15,14 @@ public class SellSoulBoneScrollAdder : UIScrollFieldAdder {
 	private List<SoulBoneInfoObject> soulBoneList = new List<SoulBoneInfoObject>();
 	public List<Transform> items = new List<Transform>();
 
-	private SellSoulBoneDialog dragCtrl;
+	private SellSoulBoneDialog sellDialog;
 
 	/// <summary>
-	/// Must run before updateInfo or createNewElement, since both read dragCtrl and dbManager.
+	/// Must run before updateInfo or createNewElement, since both read sellDialog and dbManager.
 	/// </summary>
-	public void initializingAdder (SellSoulBoneDialog dragCtrl) {
+	public void initializingAdder (SellSoulBoneDialog sellDialog) {
 		dbManager = DatabaseManager.getRuntime ();
-		this.dragCtrl = dragCtrl;
+		this.sellDialog = sellDialog;
 		base.initializingAdder ();
 	}
 
@@ -40,7 +40,7 @@ public class SellSoulBoneScrollAdder : UIScrollFieldAdder {
 			if (i < soulBoneList.Count) {
 				// Selection is matched by reference, so an equal but distinct bone object would
 				// show as unselected.
-				items[i].GetComponent<SoulBoneDisplay>().setItem(soulBoneList[i], dragCtrl.selectedSoulBoneInList.Find(x => x == soulBoneList[i]) != null);
+				items[i].GetComponent<SoulBoneDisplay>().setItem(soulBoneList[i], sellDialog.selectedSoulBoneInList.Find(x => x == soulBoneList[i]) != null);
 				showAnItem(items[i]);
 			} else {
 				hideAnItem(items[i]);
@@ -69,7 +69,7 @@ public class SellSoulBoneScrollAdder : UIScrollFieldAdder {
 	{
 		soulBoneList.Clear();
 		
-		SoulBoneFilter filter = dragCtrl.soulBoneFilter;
+		SoulBoneFilter filter = sellDialog.soulBoneFilter;
 		foreach(SoulBoneInfoObject bone in dbManager.tribeInfo.soulBoneBackPack)
 		{
 			if(filter == null)
@@ -89,23 +89,23 @@ public class SellSoulBoneScrollAdder : UIScrollFieldAdder {
 	}
 
 	protected override void createNewElement(int i) {
-		Transform tmp = Instantiate(soulBoneDisplayPrefab);
-		tmp.GetComponent<SoulBoneDisplay>().initialize(true, true);
-		tmp.GetComponent<SoulBoneDisplay>().selectEvent += dragCtrl.selectSoulBone;
+		Transform item = Instantiate(soulBoneDisplayPrefab);
+		item.GetComponent<SoulBoneDisplay>().initialize(true, true);
+		item.GetComponent<SoulBoneDisplay>().selectEvent += sellDialog.selectSoulBone;
 		// Items in the right half of a row mirror their info panel; with 3 per row, columns 1 and
 		// 2 flip because 3/2 is 1.
 		bool flipped = (i % itemInRow) >= (itemInRow/2);
 		if(flipped) {
-			Transform infoTransform = tmp.Find("SoulBoneInfoDisplayDVD");
+			Transform infoTransform = item.Find("SoulBoneInfoDisplayDVD");
 			if(infoTransform != null) {
 				infoTransform.localPosition = new Vector3(-infoTransform.localPosition.x, infoTransform.localPosition.y, infoTransform.localPosition.z);
 			}
 		}
-		items.Add(tmp);
+		items.Add(item);
 
-		content.addChild(tmp.GetComponent<UIIcon>());
+		content.addChild(item.GetComponent<UIIcon>());
 		Vector3 destination = new Vector3(0f,0f,0f);
-		float itemX = tmp.GetComponent<UIComponent>().width, itemY = tmp.GetComponent<UIComponent>().height;
+		float itemX = item.GetComponent<UIComponent>().width, itemY = item.GetComponent<UIComponent>().height;
 		int xIndex = (i % itemInRow), yIndex = i/itemInRow;
 		if(xIndex == 0) {
 			destination.x = padding.x + margin.x + itemX/2;
@@ -123,6 +123,6 @@ public class SellSoulBoneScrollAdder : UIScrollFieldAdder {
 			destination.y -= itemY + margin.w + margin.y;
 		}
 
-		tmp.localPosition = destination;
+		item.localPosition = destination;
 	}
 }
