@@ -88,11 +88,11 @@ public class SoulBoneInfoObject
 		//abilities[0] : mainEffect
 		// With no abilities, mainEffect is written as an empty JSON array rather than an effect
 		// object.
-		string tmpJson = JsonMapper.ToJson(new List<int>());
-		jsonData["subEffectList"] = JsonMapper.ToObject(new JsonReader(tmpJson));
+		string emptyArrayJson = JsonMapper.ToJson(new List<int>());
+		jsonData["subEffectList"] = JsonMapper.ToObject(new JsonReader(emptyArrayJson));
 		if(abilities.Count == 0)
 		{
-			jsonData["mainEffect"]	= JsonMapper.ToObject(new JsonReader(tmpJson));
+			jsonData["mainEffect"]	= JsonMapper.ToObject(new JsonReader(emptyArrayJson));
 		}
 		else
 		{
@@ -381,11 +381,11 @@ public class SoulBoneInfoObject
 
 	public List<string> getAbilitiesDescription()
 	{
-		List<string> abilities = new List<string>();
+		List<string> descriptions = new List<string>();
 		for(int i = 0; i < this.abilities.Count; i++)
-			abilities.Add(getAbilityDescription(this.abilities[i].type));
+			descriptions.Add(getAbilityDescription(this.abilities[i].type));
 		
-		return abilities;
+		return descriptions;
 	}
 
 	public static string getSoulBoneBonusDescription(SoulBoneName name, int num)
